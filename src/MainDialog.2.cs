@@ -1,0 +1,88 @@
+using LockheedMartin.Prepar3D.SimConnect;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Drawing;
+using System.IO.Compression;
+using System.IO.Ports;
+using System.Threading;
+using System.Windows.Forms;
+using Image = System.Drawing.Image;
+using System.Drawing.Drawing2D;
+using System.Data.SQLite;
+using static WhereAreMyAircraft.MainDialog;
+using Application = System.Windows.Forms.Application;
+using Button = System.Windows.Forms.Button;
+using Point = System.Drawing.Point;
+
+namespace WhereAreMyAircraft
+{
+    public partial class MainDialog : Form
+    {
+        private StaticAircraft posToLoad = null;
+
+		private bool movementCycleRunning = false;
+
+		private IconButton buttonSendFltNum;
+		private IconButton buttonEnter;
+		private SimConnect simconnect;
+		public List<StaticAircraft> createAiFIFO;
+		private List<StaticAircraft> staticAircraft;
+		private System.Windows.Forms.Timer keypressTimer;
+
+		private void setLookAtButton(bool bEnable)
+		{
+			// Returns early when the state is unchanged, so disabling an already disabled button
+			// keeps posToLoad as it is.
+			if (buttonEnter.Enabled == bEnable) return;
+			buttonEnter.Enabled = bEnable;
+			if (!bEnable) posToLoad = null;
+		}
+
+		private void setSendFltNumButton(bool bEnable)
+		{
+			if (buttonSendFltNum.Enabled == bEnable) return;
+			buttonSendFltNum.Enabled = bEnable;
+		}
+
+		private void closeConnection()
+		{
+			keypressTimer.Stop();
+			try
+			{
+				if (null != simconnect)
+				{
+					ResetWeight();
+					// Each loop request is cancelled with period NEVER before the connection is
+					// disposed, so no further position data is sent for these request IDs.
+					simconnect.RequestDataOnSimObject(DATA_REQUESTS.USER_DATA_LOOP, DEFINITIONS.AC_POSITIONSTRUCT, SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_PERIOD.NEVER, SIMCONNECT_DATA_REQUEST_FLAG.DEFAULT, 0, 0, 0);
+					simconnect.RequestDataOnSimObject(DATA_REQUESTS.INITIALIZE_LOOP, DEFINITIONS.AC_POSITIONSTRUCT, SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_PERIOD.NEVER, SIMCONNECT_DATA_REQUEST_FLAG.DEFAULT, 0, 0, 0);
+					// The movement loop is only cancelled when its cycle is marked as running.
+					if (movementCycleRunning) simconnect.RequestDataOnSimObject(DATA_REQUESTS.MOVEMENT_DATA_LOOP, DEFINITIONS.AC_POSITIONSTRUCT, SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_PERIOD.NEVER, SIMCONNECT_DATA_REQUEST_FLAG.DEFAULT, 0, 0, 0);
+					simconnect.Dispose();
+					simconnect = null;
+				}
+			}
+			catch
+			{
+				simconnect = null;
+			}
+
+			// Queued and parked aircraft are cleared because their placement depends on the
+			// connection that was just closed.
+			createAiFIFO.Clear();
+			staticAircraft.Clear();
+
+			// The control states below only change after the lists are cleared, even when
+			// simconnect was already null.
+			setButtons(true, false);
+			setLookAtButton(false);
+			setSendFltNumButton(false);
+			setWantToFlyButton(false);
+			setWarpButton(false);
+			setSaveButton(false);
+			setDestinationsButton(false);
+			setInventoryButton(false);
+			setGeLiveButton(false);
+		}
+	}
+}
