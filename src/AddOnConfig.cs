@@ -76,6 +76,14 @@ namespace WhereAreMyAircraft
         }
     }
 
+    /// <summary>
+    /// A [DiscoveryPath.N] section of add-ons.cfg; ReadData skips these sections, so the list
+    /// stays empty.
+    /// </summary>
+    public class DiscoveryPath
+    {
+    }
+
     public class AddonPackage : IComparable<AddonPackage>
     {
         public string type; //"Path" , "Disabled"

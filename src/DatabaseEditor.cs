@@ -47,32 +47,32 @@ namespace WhereAreMyAircraft
 
         private GroupBox groupBox2;
         private TreeView treeView1;
-        private IconButton buttonCancel;
+        private ResizeIconButton buttonCancel;
         private GroupBox groupBox3;
         private ProgressBar progressBar1;
-        private IconButton buttonScan;
-        private IconButton buttonApplyFilter;
+        private ResizeIconButton buttonScan;
+        private ResizeIconButton buttonApplyFilter;
         private Label label1;
         private TextBox tbFilter;
         private GroupBox groupBox4;
-        private IconButton buttonRemoveModel;
+        private ResizeIconButton buttonRemoveModel;
         private ComboBox comboBoxPlaneModels;
-        private IconButton buttonDeleteModel;
+        private ResizeIconButton buttonDeleteModel;
         private TextBox textBoxAiModel;
-        private IconButton buttonImport;
+        private ResizeIconButton buttonImport;
         private Panel pnlTop;
         private Label lblClose;
         private Label lblTop;
         private PictureBox pictureBox1;
         private Panel panel1;
         private TextBox tbDescription;
-        private IconButton buttonSaveDescript;
+        private ResizeIconButton buttonSaveDescript;
         private Label label4;
-        private IconButton buttonSwitchLivery;
-        private IconButton buttonWarpMe;
+        private ResizeIconButton buttonSwitchLivery;
+        private ResizeIconButton buttonWarpMe;
         private GroupBox groupBox5;
         private TextBox tbDefaultVehicle;
-        private IconButton bSetDefault;
+        private ResizeIconButton bSetDefault;
         private CheckBox cbFreeze;
         private TabControl tabControl1;
         private TabPage tabPage1;
@@ -96,7 +96,7 @@ namespace WhereAreMyAircraft
         private ComboBox comboBoxScenes;
         private TabPage tabPage3;
         private TextBox tbSceneTitle;
-        private IconButton bCreateScene;
+        private ResizeIconButton bCreateScene;
         private DataGridView dgvScenes;
         private Label label5;
         private ContextMenuStrip contextMenuStrip2;
@@ -107,8 +107,8 @@ namespace WhereAreMyAircraft
         private SaveFileDialog saveFileDialog1;
         private OpenFileDialog openFileDialog1;
         private TabPage tabPage4;
-        private IconButton bArrival;
-        private IconButton bDeparture;
+        private ResizeIconButton bArrival;
+        private ResizeIconButton bDeparture;
         private TextBox tbArrival;
         private Label label11;
         private TextBox tbDeparture;
@@ -121,9 +121,9 @@ namespace WhereAreMyAircraft
         private TextBox tbNumGates;
         private Label label7;
         private Label label6;
-        private IconButton bImportMkrw;
+        private ResizeIconButton bImportMkrw;
         private GroupBox groupBox8;
-        private IconButton bTransferNow;
+        private ResizeIconButton bTransferNow;
         private ComboBox comboboxAircraftGate;
         private CheckBox cbUseGateDescr;
         private RadioButton rbFlythere;
@@ -136,13 +136,13 @@ namespace WhereAreMyAircraft
         private ToolStripMenuItem addRouteToolStripMenuItem;
         private ToolStripMenuItem deleteRouteToolStripMenuItem;
         private GroupBox groupBox1;
-        private IconButton ibRemovePrefVehicle;
-        private IconButton ibAddPrefVehicle;
+        private ResizeIconButton ibRemovePrefVehicle;
+        private ResizeIconButton ibAddPrefVehicle;
         private ComboBox cbPrefVehicles;
         private BackgroundWorker bgWSceneryScanner;
         private ToolStripMenuItem exportAsSceneryToolStripMenuItem;
-        private IconButton ibSceneFromTraffic;
-        private IconButton ibSceneFromParked;
+        private ResizeIconButton ibSceneFromTraffic;
+        private ResizeIconButton ibSceneFromParked;
         private DataGridViewTextBoxColumn dataGridViewTextBoxColumn1;
         private DataGridViewTextBoxColumn dataGridViewTextBoxColumn2;
         private DataGridViewTextBoxColumn dataGridViewTextBoxColumn3;
@@ -154,8 +154,8 @@ namespace WhereAreMyAircraft
         private DataGridViewTextBoxColumn freeze;
         private DataGridViewTextBoxColumn Gate;
         private DataGridViewTextBoxColumn description;
-        private IconButton ibGetGates;
-        private IconButton ibGetAirports;
+        private ResizeIconButton ibGetGates;
+        private ResizeIconButton ibGetAirports;
 
 
         /// <summary>
@@ -1243,7 +1243,7 @@ namespace WhereAreMyAircraft
                         // modelIndex is one field shared by all positions. It is read and then
                         // advanced, and wraps below: with 3 liveries, successive clicks use 0, 1,
                         // 2, 0.
-                        pos.title = alternateModels[modelIndex++];
+                        pos.title = alternateModels[modelIndex++ % alternateModels.Count];
                         FileInfo fi = new FileInfo(pos.flightFile);
                         if (fi.Exists)
                         {
@@ -1357,6 +1357,7 @@ namespace WhereAreMyAircraft
 
         private void qdlg_FormClosed(object sender, FormClosedEventArgs e)
         {
+            ReloadSceneCombobox(true);
             ReloadStaticObjectsList();
             ReloadPositionCombobox();
         }
@@ -2218,27 +2219,27 @@ namespace WhereAreMyAircraft
             DataGridViewCellStyle dataGridViewCellStyle5 = new DataGridViewCellStyle();
             ComponentResourceManager resources = new ComponentResourceManager(typeof(DatabaseEditor));
             this.groupBox2 = new GroupBox();
-            this.buttonApplyFilter = new IconButton();
+            this.buttonApplyFilter = new ResizeIconButton();
             this.label1 = new Label();
             this.tbFilter = new TextBox();
             this.treeView1 = new TreeView();
             this.groupBox3 = new GroupBox();
             this.cbAutoScan = new CheckBox();
             this.progressBar1 = new ProgressBar();
-            this.buttonScan = new IconButton();
+            this.buttonScan = new ResizeIconButton();
             this.groupBox4 = new GroupBox();
             this.cbuserUserDesc = new CheckBox();
             this.groupBox7 = new GroupBox();
             this.textBoxAiModel = new TextBox();
-            this.buttonDeleteModel = new IconButton();
+            this.buttonDeleteModel = new ResizeIconButton();
             this.groupBox6 = new GroupBox();
             this.cbFreeze = new CheckBox();
-            this.buttonSaveDescript = new IconButton();
+            this.buttonSaveDescript = new ResizeIconButton();
             this.label4 = new Label();
             this.tbDescription = new TextBox();
-            this.buttonWarpMe = new IconButton();
-            this.buttonRemoveModel = new IconButton();
-            this.buttonSwitchLivery = new IconButton();
+            this.buttonWarpMe = new ResizeIconButton();
+            this.buttonRemoveModel = new ResizeIconButton();
+            this.buttonSwitchLivery = new ResizeIconButton();
             this.comboBoxPlaneModels = new ComboBox();
             this.pnlTop = new Panel();
             this.pbReadOnly = new PictureBox();
@@ -2250,16 +2251,16 @@ namespace WhereAreMyAircraft
             this.tabControl1 = new TabControl();
             this.tabPage1 = new TabPage();
             this.groupBox1 = new GroupBox();
-            this.ibRemovePrefVehicle = new IconButton();
-            this.ibAddPrefVehicle = new IconButton();
+            this.ibRemovePrefVehicle = new ResizeIconButton();
+            this.ibAddPrefVehicle = new ResizeIconButton();
             this.cbPrefVehicles = new ComboBox();
             this.groupBox5 = new GroupBox();
             this.cbInstaSwitch = new CheckBox();
-            this.bSetDefault = new IconButton();
+            this.bSetDefault = new ResizeIconButton();
             this.tbDefaultVehicle = new TextBox();
             this.tabPage3 = new TabPage();
-            this.ibSceneFromParked = new IconButton();
-            this.ibSceneFromTraffic = new IconButton();
+            this.ibSceneFromParked = new ResizeIconButton();
+            this.ibSceneFromTraffic = new ResizeIconButton();
             this.label5 = new Label();
             this.tbSceneTitle = new TextBox();
             this.dgvScenes = new DataGridView();
@@ -2269,7 +2270,7 @@ namespace WhereAreMyAircraft
             this.Random = new DataGridViewTextBoxColumn();
             this.StaticTraffic = new DataGridViewTextBoxColumn();
             this.dataGridViewTextBoxColumn4 = new DataGridViewTextBoxColumn();
-            this.bCreateScene = new IconButton();
+            this.bCreateScene = new ResizeIconButton();
             this.tabPage2 = new TabPage();
             this.label3 = new Label();
             this.comboBoxScenes = new ComboBox();
@@ -2290,7 +2291,7 @@ namespace WhereAreMyAircraft
             this.nudFlightLevel = new NumericUpDown();
             this.rbFlythere = new RadioButton();
             this.rbImmediately = new RadioButton();
-            this.bTransferNow = new IconButton();
+            this.bTransferNow = new ResizeIconButton();
             this.comboboxAircraftGate = new ComboBox();
             this.tbArrival = new TextBox();
             this.label11 = new Label();
@@ -2304,11 +2305,11 @@ namespace WhereAreMyAircraft
             this.tbNumGates = new TextBox();
             this.label7 = new Label();
             this.label6 = new Label();
-            this.bArrival = new IconButton();
-            this.bDeparture = new IconButton();
-            this.bImportMkrw = new IconButton();
-            this.buttonCancel = new IconButton();
-            this.buttonImport = new IconButton();
+            this.bArrival = new ResizeIconButton();
+            this.bDeparture = new ResizeIconButton();
+            this.bImportMkrw = new ResizeIconButton();
+            this.buttonCancel = new ResizeIconButton();
+            this.buttonImport = new ResizeIconButton();
             this.contextMenuStrip1 = new ContextMenuStrip(this.components);
             this.warpToolStripMenuItem = new ToolStripMenuItem();
             this.lockToolStripMenuItem = new ToolStripMenuItem();
@@ -2326,8 +2327,8 @@ namespace WhereAreMyAircraft
             this.saveFileDialog1 = new SaveFileDialog();
             this.openFileDialog1 = new OpenFileDialog();
             this.bgWSceneryScanner = new BackgroundWorker();
-            this.ibGetGates = new IconButton();
-            this.ibGetAirports = new IconButton();
+            this.ibGetGates = new ResizeIconButton();
+            this.ibGetAirports = new ResizeIconButton();
             this.groupBox2.SuspendLayout();
             this.groupBox3.SuspendLayout();
             this.groupBox4.SuspendLayout();

@@ -11,4 +11,25 @@ namespace WhereAreMyAircraft {
         public List<AircraftCode> AircraftCodes;
         public List<AirportCode> AirportCodes;
     }
+
+    /// <summary>
+    /// One airport of the lookup table: its ICAO code and the name shown for it.
+    /// </summary>
+    public class AirportCode {
+
+        public string icao;
+        public string description;
+    }
+
+    /// <summary>
+    /// Entry of the aircraft code list; nothing reads its content yet.
+    /// </summary>
+    public class AircraftCode {
+    }
+
+    /// <summary>
+    /// Entry of the airline code list; nothing reads its content yet.
+    /// </summary>
+    public class AirlineCode {
+    }
 }

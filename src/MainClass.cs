@@ -7,10 +7,8 @@ using System.Drawing.Imaging;
 using System.IO.Compression;
 using System.Data.SQLite;
 using WhereAreMyAircraft.Database;
-using WhereAreMyAircraft.Utilities;
 using System.Xml.Serialization;
 using System.Linq;
-using WhereAreMyAircraft.Air_Traffic_Control;
 using System.Runtime.InteropServices;
 
 namespace WhereAreMyAircraft
@@ -406,6 +404,19 @@ namespace WhereAreMyAircraft
             FLAPS_UP,
             SITUATION_RESET,
             DISPLAY_FLIGHTPLAN
+        }
+
+        /// <summary>
+        /// The system events simconnect_OnRecvEventFilename handles. Each value equals the EVENTS
+        /// id the event is subscribed with, so the received event id casts straight to it.
+        /// </summary>
+        public enum VIEW_EVENTS
+        {
+            FILE_LOADED = (int)EVENTS.AIRCRAFT_LOADED,
+            FLIGHT_LOADED = (int)EVENTS.FLIGHT_LOADED,
+            FLIGHT_SAVED = (int)EVENTS.FLIGHT_SAVED,
+            FPLN_LOADED = (int)EVENTS.FLIGHTPLAN_ENABLED,
+            FPLN_CLEARED = (int)EVENTS.FLIGHTPLAN_DISABLED
         }
 
         /// <summary>

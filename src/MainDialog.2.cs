@@ -18,17 +18,6 @@ namespace WhereAreMyAircraft
 {
     public partial class MainDialog : Form
     {
-        private StaticAircraft posToLoad = null;
-
-		private bool movementCycleRunning = false;
-
-		private IconButton buttonSendFltNum;
-		private IconButton buttonEnter;
-		private SimConnect simconnect;
-		public List<StaticAircraft> createAiFIFO;
-		private List<StaticAircraft> staticAircraft;
-		private System.Windows.Forms.Timer keypressTimer;
-
 		private void setLookAtButton(bool bEnable)
 		{
 			// Returns early when the state is unchanged, so disabling an already disabled button
@@ -71,6 +60,7 @@ namespace WhereAreMyAircraft
 			// connection that was just closed.
 			createAiFIFO.Clear();
 			staticAircraft.Clear();
+			movementCycleRunning = false;
 
 			// The control states below only change after the lists are cleared, even when
 			// simconnect was already null.

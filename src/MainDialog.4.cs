@@ -638,7 +638,7 @@ namespace WhereAreMyAircraft
                         FileInfo fi = new FileInfo(recEvent.szString);
                         if (fi.Exists)
                         {
-                            currentFlightPlan = new FlightPlan(fi.FullName);
+                            currentFlightPlan = new AiFlightPlan(fi.FullName);
                             // The auto-pause flag is cleared whenever a new plan is picked up,
                             // whether from this reply or from FPLN_LOADED.
                             autoPauseTriggered = false; // New flight plan resets this
@@ -722,7 +722,7 @@ namespace WhereAreMyAircraft
                     FileInfo fi = new FileInfo(recEvent.szFileName);
                     if (fi.Exists)
                     {
-                        currentFlightPlan = new FlightPlan(fi.FullName);
+                        currentFlightPlan = new AiFlightPlan(fi.FullName);
                         autoPauseTriggered = false; // New Plan resets this
                         CreateSimMenu();
                     }

@@ -1447,7 +1447,7 @@ namespace WhereAreMyAircraft
                                 // Within both half-spans and within 60 degrees of the heading, the
                                 // closest aircraft becomes the load target, and its doors are
                                 // opened once.
-                                if (closestDist > 0 && closestDist < userPosition.Wingspan + closest.location.Wingspan && Math.Abs(GeoCalc.RadiansToDegrees(userPosition.Heading) - closestBrg) < 60)
+                                if (closestDist > 0 && closestDist < userPosition.Wingspan + closest.location.Wingspan && Math.Abs(GeoCalc.GetAngleBetween(GeoCalc.RadiansToDegrees(userPosition.Heading), closestBrg)) < 60)
                                 {
                                     if (posToLoad == null)
                                     {

@@ -141,7 +141,7 @@ namespace WhereAreMyAircraft
         // Simulationsrate & Flugplan
 
         private bool AccelerationActive = false;
-        private FlightPlan currentFlightPlan = null;
+        private AiFlightPlan currentFlightPlan = null;
         private long lastReportedSimRate;
         private long lastSimRate;
         private long newSimRate;
@@ -176,7 +176,7 @@ namespace WhereAreMyAircraft
 
         // Formular-Zustand
 
-        private Point _Offset;
+        private System.Drawing.Point _Offset;
         private Image lastLedImage;
         private bool timeValueChanged = false;
         private AircraftPosition currentPos;
@@ -208,26 +208,26 @@ namespace WhereAreMyAircraft
         // Steuerelemente
 
         private IContainer components = null;
-        private IconButton buttonSendFltNum;
+        private ResizeIconButton buttonSendFltNum;
         private TextBox tbFlightNumber;
         private CheckBox cbFlightNumber;
         private CheckBox cbFlightPlan;
-        private IconButton buttonFlightPlan;
+        private ResizeIconButton buttonFlightPlan;
         private OpenFileDialog openFileDialog1;
-        private IconButton buttonClose;
+        private ResizeIconButton buttonClose;
         private GroupBox groupBox1;
         private GroupBox groupBox2;
-        private IconButton buttonDatabase;
-        private IconButton buttonLoad;
+        private ResizeIconButton buttonDatabase;
+        private ResizeIconButton buttonLoad;
         private GroupBox groupBox3;
-        private IconButton buttonSave;
-        private IconButton buttonWarp;
-        private IconButton buttonEnter;
+        private ResizeIconButton buttonSave;
+        private ResizeIconButton buttonWarp;
+        private ResizeIconButton buttonEnter;
         private ComboBox comboBoxPlaneModels;
         private GroupBox groupBox4;
         private GroupBox groupBox5;
-        private IconButton buttonGoogleEarth;
-        private IconButton buttonSettings;
+        private ResizeIconButton buttonGoogleEarth;
+        private ResizeIconButton buttonSettings;
         private Panel pnlTop;
         private PictureBox pictureBox1;
         private Panel pnlMain;
@@ -242,21 +242,21 @@ namespace WhereAreMyAircraft
         private Label label4;
         private PictureBox pbAutoMinimize;
         private Label lbMinimize;
-        private IconButton bLeave;
-        private IconButton buttonFlyThis;
+        private ResizeIconButton bLeave;
+        private ResizeIconButton buttonFlyThis;
         private GroupBox groupBox6;
         private RadioButton rbLocal;
         private RadioButton rbZulu;
         private CheckBox cbChangeTime;
         private DateTimePicker dtpTime;
-        private IconButton ibLogBook;
+        private ResizeIconButton ibLogBook;
         private PictureBox pbRec;
         private CheckBox cbActivateTM;
-        private IconButton ibTimeMachine;
+        private ResizeIconButton ibTimeMachine;
         private DateTimePicker dtpDate;
         private CheckBox cbCurrentPos;
-        private IconButton ibDestinations;
-        private IconButton iBGeLiveView;
+        private ResizeIconButton ibDestinations;
+        private ResizeIconButton iBGeLiveView;
         private Label lbMoveOwnAc;
         private PictureBox pbMoveOwnAc;
         private ResizeIconButton ibCargo;
@@ -308,7 +308,7 @@ namespace WhereAreMyAircraft
 
 
             // Screenshot-Steuerung
-            jgpEncoder = GetEncoder(ImageFormat.Jpeg);
+            jgpEncoder = GetImgEncoder(ImageFormat.Jpeg);
             // Set the quality level for this image.
             myEncoder = System.Drawing.Imaging.Encoder.Quality;
 

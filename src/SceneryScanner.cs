@@ -34,8 +34,8 @@ namespace WhereAreMyAircraft
         private System.Windows.Forms.Label lblTop;
         private System.Windows.Forms.PictureBox pictureBox3;
         private System.Windows.Forms.Panel panel1;
-        private IconButton bSubmit;
-        private IconButton ibScanScenery;
+        private ResizeIconButton bSubmit;
+        private ResizeIconButton ibScanScenery;
         private System.Windows.Forms.Label label1;
         private System.Windows.Forms.CheckedListBox clbSceneryAreas;
         private Definitions profile = Definitions.Instance;
@@ -342,8 +342,8 @@ namespace WhereAreMyAircraft
             this.panel1 = new System.Windows.Forms.Panel();
             this.label1 = new System.Windows.Forms.Label();
             this.clbSceneryAreas = new System.Windows.Forms.CheckedListBox();
-            this.ibScanScenery = new IconButton();
-            this.bSubmit = new IconButton();
+            this.ibScanScenery = new ResizeIconButton();
+            this.bSubmit = new ResizeIconButton();
             this.pnlTop.SuspendLayout();
             ((System.ComponentModel.ISupportInitialize)(this.pictureBox3)).BeginInit();
             this.panel1.SuspendLayout();

@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using System.Xml.Serialization;
+using WhereAreMyAircraft.Configfiles;
 
 
 namespace WhereAreMyAircraft
@@ -67,7 +68,6 @@ namespace WhereAreMyAircraft
 
         public void GetSimObjectsPaths(List<string> retList)
         {
-            localPaths.Clear();
 
             // Each Prepar3D branch differs only in its version folder. The user add-ons.cfg comes
             // from roaming AppData. The shared add-ons.cfg and simobjects.cfg come from
@@ -335,6 +335,64 @@ namespace WhereAreMyAircraft
             if (bom[0] == 0 && bom[1] == 0 && bom[2] == 0xfe && bom[3] == 0xff) return Encoding.UTF32;
 
             return Encoding.Default;
+        }
+    }
+
+    /// <summary>
+    /// The simulator's own config file (fsx.cfg, Prepar3D.cfg), read as [Section] headers, each
+    /// with the lines below it.
+    /// </summary>
+    public class ConfigFile
+    {
+        public string fileName;
+
+        private List<CfgSection> sections = new List<CfgSection>();
+
+        public ConfigFile(string fileName)
+        {
+            this.fileName = fileName;
+        }
+
+        /// <summary>
+        /// Reads the whole file again; empty lines are dropped by CfgSection.
+        /// </summary>
+        public void ReadData()
+        {
+            sections = new List<CfgSection>();
+            using (StreamReader reader = new StreamReader(fileName, Encoding.Default, true))
+            {
+                string line = reader.ReadLine();
+                while (line != null)
+                {
+                    // A header that ends the inner loop is already held and must not be skipped.
+                    bool readNext = true;
+                    if (line.Trim().StartsWith("["))
+                    {
+                        CfgSection section = new CfgSection(line.Trim());
+                        while ((line = reader.ReadLine()) != null && section.AddLine(line))
+                        {
+                        }
+                        sections.Add(section);
+                        readNext = false;
+                    }
+                    if (readNext)
+                        line = reader.ReadLine();
+                }
+            }
+        }
+
+        /// <summary>
+        /// First section whose header starts with the given name, brackets included, e.g.
+        /// "[Main]"; case-insensitive. Null when there is none.
+        /// </summary>
+        public CfgSection GetSection(string sectionName)
+        {
+            foreach (CfgSection section in sections)
+            {
+                if (section.title.ToLower().StartsWith(sectionName.ToLower()))
+                    return section;
+            }
+            return null;
         }
     }
 }

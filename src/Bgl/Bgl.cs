@@ -354,7 +354,7 @@ namespace WhereAreMyAircraft.Bgl
 			numHelipads = info[11];
 			longitude = BglCalc.LongitudeFromDword(BitConverter.ToInt32(info, 12));
 			latitude = BglCalc.LatitudeFromDword(BitConverter.ToInt32(info, 16));
-			altitude = (double)(BitConverter.ToUInt32(info, 20) / 1000.0) / Definitions.FeetInMeters;
+			altitude = (double)(BitConverter.ToInt32(info, 20) / 1000.0) / Definitions.FeetInMeters;
 			towerLongitude = BglCalc.LongitudeFromDword(BitConverter.ToInt32(info, 24));
 			towerLatitude = BglCalc.LatitudeFromDword(BitConverter.ToInt32(info, 28));
 			towerAltitude = (double)BitConverter.ToInt32(info, 32) / 1000.0 / Definitions.FeetInMeters;

@@ -195,6 +195,7 @@ namespace WhereAreMyAircraft.Database
 			// refilled.
 			icaos = null;
 			icaosGates = null;
+			gateDict.Clear();
 			GetAllAirports();
 			GetAllAirportsWithGates(); //populates the icaos list, which can save a lot of time
 		}

@@ -10,7 +10,7 @@ namespace WhereAreMyAircraft.KML {
     public class GoogleEarthStarter : Form {
 
         Definitions profile = Definitions.Instance;
-        private Point _Offset;
+        private System.Drawing.Point _Offset;
         private bool _Moving = false;
 
         private System.ComponentModel.IContainer components = null;
@@ -21,9 +21,9 @@ namespace WhereAreMyAircraft.KML {
         private PictureBox pictureBox3;
         private Panel panel1;
         private CheckBox cbAutoStart;
-        private IconButton button1;
-        private IconButton bStop;
-        private IconButton bStart;
+        private ResizeIconButton button1;
+        private ResizeIconButton bStop;
+        private ResizeIconButton bStart;
         private CheckBox cbGeSeparate;
         private TextBox tbRemotePath;
         private Label label40;
@@ -153,12 +153,12 @@ namespace WhereAreMyAircraft.KML {
 
         private void MainDialog_MouseDown(object sender, MouseEventArgs e) {
             this._Moving = true;
-            _Offset = new Point(e.X, e.Y);
+            _Offset = new System.Drawing.Point(e.X, e.Y);
         }
 
         private void MainDialog_MouseMove(object sender, MouseEventArgs e) {
             if (_Moving) {
-                Point new_location = this.Location;
+                System.Drawing.Point new_location = this.Location;
                 // The offset is in the pressed control's coordinates, which move with the form.
                 // Pressing at (10,5) and moving to (30,8) shifts the form by (20,3).
                 new_location.X += e.X - _Offset.X;
@@ -220,9 +220,9 @@ namespace WhereAreMyAircraft.KML {
             this.label1 = new Label();
             this.nudFollowAlt = new NumericUpDown();
             this.cbAutoStart = new CheckBox();
-            this.button1 = new IconButton();
-            this.bStop = new IconButton();
-            this.bStart = new IconButton();
+            this.button1 = new ResizeIconButton();
+            this.bStop = new ResizeIconButton();
+            this.bStart = new ResizeIconButton();
             this.cbGeSeparate = new CheckBox();
             this.tbRemotePath = new TextBox();
             this.label40 = new Label();
@@ -251,7 +251,7 @@ namespace WhereAreMyAircraft.KML {
             this.pnlTop.Controls.Add(this.lblClose);
             this.pnlTop.Controls.Add(this.lblTop);
             this.pnlTop.Controls.Add(this.pictureBox3);
-            this.pnlTop.Location = new Point(0, 0);
+            this.pnlTop.Location = new System.Drawing.Point(0, 0);
             this.pnlTop.Margin = new Padding(4, 5, 4, 5);
             this.pnlTop.Name = "pnlTop";
             this.pnlTop.Size = new Size(898, 45);
@@ -262,7 +262,7 @@ namespace WhereAreMyAircraft.KML {
             this.lblClose.AutoSize = true;
             this.lblClose.Font = new Font("Consolas", 12F, FontStyle.Bold, GraphicsUnit.Point, 0);
             this.lblClose.ForeColor = Color.FromArgb(255, 90, 0);
-            this.lblClose.Location = new Point(861, 6);
+            this.lblClose.Location = new System.Drawing.Point(861, 6);
             this.lblClose.Margin = new Padding(4, 0, 4, 0);
             this.lblClose.Name = "lblClose";
             this.lblClose.Size = new Size(25, 28);
@@ -274,7 +274,7 @@ namespace WhereAreMyAircraft.KML {
             // 
             this.lblTop.AutoSize = true;
             this.lblTop.Font = new Font("Microsoft Sans Serif", 9.75F, FontStyle.Regular, GraphicsUnit.Point, 0);
-            this.lblTop.Location = new Point(64, 9);
+            this.lblTop.Location = new System.Drawing.Point(64, 9);
             this.lblTop.Margin = new Padding(4, 0, 4, 0);
             this.lblTop.Name = "lblTop";
             this.lblTop.Size = new Size(291, 25);
@@ -284,7 +284,7 @@ namespace WhereAreMyAircraft.KML {
             // pictureBox3
             // 
             this.pictureBox3.Image = WhereAreMyAircraft.Properties.Resources.WAMA_GEPos;
-            this.pictureBox3.Location = new Point(8, 0);
+            this.pictureBox3.Location = new System.Drawing.Point(8, 0);
             this.pictureBox3.Margin = new Padding(4, 5, 4, 5);
             this.pictureBox3.Name = "pictureBox3";
             this.pictureBox3.Size = new Size(40, 42);
@@ -316,7 +316,7 @@ namespace WhereAreMyAircraft.KML {
             this.panel1.Controls.Add(this.rbIcons);
             this.panel1.Controls.Add(this.rbModels);
             this.panel1.Controls.Add(this.cbFollowMe);
-            this.panel1.Location = new Point(0, 45);
+            this.panel1.Location = new System.Drawing.Point(0, 45);
             this.panel1.Margin = new Padding(4, 5, 4, 5);
             this.panel1.Name = "panel1";
             this.panel1.Size = new Size(898, 348);
@@ -325,7 +325,7 @@ namespace WhereAreMyAircraft.KML {
             // label2
             // 
             this.label2.AutoSize = true;
-            this.label2.Location = new Point(294, 134);
+            this.label2.Location = new System.Drawing.Point(294, 134);
             this.label2.Margin = new Padding(6, 0, 6, 0);
             this.label2.Name = "label2";
             this.label2.Size = new Size(30, 20);
@@ -336,7 +336,7 @@ namespace WhereAreMyAircraft.KML {
             // 
             this.label1.AutoSize = true;
             this.label1.ImeMode = ImeMode.NoControl;
-            this.label1.Location = new Point(569, 135);
+            this.label1.Location = new System.Drawing.Point(569, 135);
             this.label1.Margin = new Padding(4, 0, 4, 0);
             this.label1.Name = "label1";
             this.label1.Size = new Size(132, 20);
@@ -345,7 +345,7 @@ namespace WhereAreMyAircraft.KML {
             // 
             // nudFollowAlt
             // 
-            this.nudFollowAlt.Location = new Point(222, 134);
+            this.nudFollowAlt.Location = new System.Drawing.Point(222, 134);
             this.nudFollowAlt.Margin = new Padding(6, 8, 6, 8);
             this.nudFollowAlt.Maximum = 9999M;
             this.nudFollowAlt.Minimum = 1M;
@@ -358,7 +358,7 @@ namespace WhereAreMyAircraft.KML {
             // cbAutoStart
             // 
             this.cbAutoStart.ImeMode = ImeMode.NoControl;
-            this.cbAutoStart.Location = new Point(28, 6);
+            this.cbAutoStart.Location = new System.Drawing.Point(28, 6);
             this.cbAutoStart.Name = "cbAutoStart";
             this.cbAutoStart.RightToLeft = RightToLeft.Yes;
             this.cbAutoStart.Size = new Size(370, 42);
@@ -374,7 +374,7 @@ namespace WhereAreMyAircraft.KML {
             this.button1.FlatAppearance.BorderColor = Color.FromArgb(255, 90, 0);
             this.button1.FlatAppearance.BorderSize = 2;
             this.button1.FlatStyle = FlatStyle.Flat;
-            this.button1.Location = new Point(741, 283);
+            this.button1.Location = new System.Drawing.Point(741, 283);
             this.button1.Name = "button1";
             this.button1.Size = new Size(106, 45);
             this.button1.TabIndex = 42;
@@ -389,7 +389,7 @@ namespace WhereAreMyAircraft.KML {
             this.bStop.FlatAppearance.BorderColor = Color.FromArgb(255, 90, 0);
             this.bStop.FlatAppearance.BorderSize = 2;
             this.bStop.FlatStyle = FlatStyle.Flat;
-            this.bStop.Location = new Point(441, 274);
+            this.bStop.Location = new System.Drawing.Point(441, 274);
             this.bStop.Name = "bStop";
             this.bStop.Size = new Size(174, 63);
             this.bStop.TabIndex = 41;
@@ -404,7 +404,7 @@ namespace WhereAreMyAircraft.KML {
             this.bStart.FlatAppearance.BorderColor = Color.FromArgb(255, 90, 0);
             this.bStart.FlatAppearance.BorderSize = 2;
             this.bStart.FlatStyle = FlatStyle.Flat;
-            this.bStart.Location = new Point(201, 274);
+            this.bStart.Location = new System.Drawing.Point(201, 274);
             this.bStart.Name = "bStart";
             this.bStart.Size = new Size(174, 63);
             this.bStart.TabIndex = 40;
@@ -415,7 +415,7 @@ namespace WhereAreMyAircraft.KML {
             // cbGeSeparate
             // 
             this.cbGeSeparate.ImeMode = ImeMode.NoControl;
-            this.cbGeSeparate.Location = new Point(52, 182);
+            this.cbGeSeparate.Location = new System.Drawing.Point(52, 182);
             this.cbGeSeparate.Name = "cbGeSeparate";
             this.cbGeSeparate.RightToLeft = RightToLeft.Yes;
             this.cbGeSeparate.Size = new Size(346, 26);
@@ -426,7 +426,7 @@ namespace WhereAreMyAircraft.KML {
             // 
             // tbRemotePath
             // 
-            this.tbRemotePath.Location = new Point(292, 214);
+            this.tbRemotePath.Location = new System.Drawing.Point(292, 214);
             this.tbRemotePath.Name = "tbRemotePath";
             this.tbRemotePath.Size = new Size(553, 26);
             this.tbRemotePath.TabIndex = 38;
@@ -436,7 +436,7 @@ namespace WhereAreMyAircraft.KML {
             // 
             this.label40.AutoSize = true;
             this.label40.ImeMode = ImeMode.NoControl;
-            this.label40.Location = new Point(56, 217);
+            this.label40.Location = new System.Drawing.Point(56, 217);
             this.label40.Name = "label40";
             this.label40.Size = new Size(230, 20);
             this.label40.TabIndex = 37;
@@ -444,7 +444,7 @@ namespace WhereAreMyAircraft.KML {
             // 
             // tbKMLPath
             // 
-            this.tbKMLPath.Location = new Point(222, 54);
+            this.tbKMLPath.Location = new System.Drawing.Point(222, 54);
             this.tbKMLPath.Name = "tbKMLPath";
             this.tbKMLPath.ReadOnly = true;
             this.tbKMLPath.Size = new Size(506, 26);
@@ -454,7 +454,7 @@ namespace WhereAreMyAircraft.KML {
             // 
             this.label34.AutoSize = true;
             this.label34.ImeMode = ImeMode.NoControl;
-            this.label34.Location = new Point(134, 58);
+            this.label34.Location = new System.Drawing.Point(134, 58);
             this.label34.Name = "label34";
             this.label34.Size = new Size(81, 20);
             this.label34.TabIndex = 32;
@@ -463,7 +463,7 @@ namespace WhereAreMyAircraft.KML {
             // bChangeKml
             // 
             this.bChangeKml.ImeMode = ImeMode.NoControl;
-            this.bChangeKml.Location = new Point(754, 54);
+            this.bChangeKml.Location = new System.Drawing.Point(754, 54);
             this.bChangeKml.Name = "bChangeKml";
             this.bChangeKml.Size = new Size(93, 35);
             this.bChangeKml.TabIndex = 36;
@@ -475,7 +475,7 @@ namespace WhereAreMyAircraft.KML {
             // 
             this.label35.AutoSize = true;
             this.label35.ImeMode = ImeMode.NoControl;
-            this.label35.Location = new Point(29, 98);
+            this.label35.Location = new System.Drawing.Point(29, 98);
             this.label35.Name = "label35";
             this.label35.Size = new Size(187, 20);
             this.label35.TabIndex = 33;
@@ -483,7 +483,7 @@ namespace WhereAreMyAircraft.KML {
             // 
             // nudKmlSeconds
             // 
-            this.nudKmlSeconds.Location = new Point(222, 95);
+            this.nudKmlSeconds.Location = new System.Drawing.Point(222, 95);
             this.nudKmlSeconds.Maximum = 60M;
             this.nudKmlSeconds.Minimum = 1M;
             this.nudKmlSeconds.Name = "nudKmlSeconds";
@@ -495,7 +495,7 @@ namespace WhereAreMyAircraft.KML {
             // cbLabels
             // 
             this.cbLabels.AutoSize = true;
-            this.cbLabels.Location = new Point(607, 169);
+            this.cbLabels.Location = new System.Drawing.Point(607, 169);
             this.cbLabels.Margin = new Padding(4, 5, 4, 5);
             this.cbLabels.Name = "cbLabels";
             this.cbLabels.RightToLeft = RightToLeft.Yes;
@@ -509,7 +509,7 @@ namespace WhereAreMyAircraft.KML {
             // 
             this.nudModelScale.DecimalPlaces = 1;
             this.nudModelScale.Increment = 0.1M;
-            this.nudModelScale.Location = new Point(709, 133);
+            this.nudModelScale.Location = new System.Drawing.Point(709, 133);
             this.nudModelScale.Margin = new Padding(4, 5, 4, 5);
             this.nudModelScale.Maximum = 9M;
             this.nudModelScale.Minimum = 0.1M;
@@ -523,7 +523,7 @@ namespace WhereAreMyAircraft.KML {
             // 
             this.rbIcons.AutoSize = true;
             this.rbIcons.Checked = true;
-            this.rbIcons.Location = new Point(420, 98);
+            this.rbIcons.Location = new System.Drawing.Point(420, 98);
             this.rbIcons.Margin = new Padding(4, 5, 4, 5);
             this.rbIcons.Name = "rbIcons";
             this.rbIcons.RightToLeft = RightToLeft.Yes;
@@ -537,7 +537,7 @@ namespace WhereAreMyAircraft.KML {
             // rbModels
             // 
             this.rbModels.AutoSize = true;
-            this.rbModels.Location = new Point(643, 98);
+            this.rbModels.Location = new System.Drawing.Point(643, 98);
             this.rbModels.Margin = new Padding(4, 5, 4, 5);
             this.rbModels.Name = "rbModels";
             this.rbModels.RightToLeft = RightToLeft.Yes;
@@ -550,7 +550,7 @@ namespace WhereAreMyAircraft.KML {
             // cbFollowMe
             // 
             this.cbFollowMe.AutoSize = true;
-            this.cbFollowMe.Location = new Point(70, 135);
+            this.cbFollowMe.Location = new System.Drawing.Point(70, 135);
             this.cbFollowMe.Margin = new Padding(4, 5, 4, 5);
             this.cbFollowMe.Name = "cbFollowMe";
             this.cbFollowMe.Size = new Size(145, 24);
@@ -567,7 +567,7 @@ namespace WhereAreMyAircraft.KML {
             this.Controls.Add(this.panel1);
             this.Controls.Add(this.pnlTop);
             this.FormBorderStyle = FormBorderStyle.None;
-            this.Icon = ((Icon)(resources.GetObject("$this.Icon")));
+            this.Icon = ((System.Drawing.Icon)(resources.GetObject("$this.Icon")));
             this.Margin = new Padding(4, 5, 4, 5);
             this.Name = "GoogleEarthStarter";
             this.StartPosition = FormStartPosition.CenterParent;

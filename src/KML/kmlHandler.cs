@@ -568,7 +568,7 @@ namespace WhereAreMyAircraft.KML
         /// metres.
         /// </summary>
         public void KmlExportLive(GeoLocation userPosition, List<AiAircraft> aiAircraft, 
-                        FlightPlan userFp, List<LogSet> userRoute)
+                        AiFlightPlan userFp, List<LogSet> userRoute)
         {
             string file = Path.Combine(profile.GeLivePath, "Wama_Live.kml");
 

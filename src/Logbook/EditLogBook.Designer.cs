@@ -45,7 +45,7 @@ namespace WhereAreMyAircraft.Logbook
             this.lblTop = new System.Windows.Forms.Label();
             this.pictureBox1 = new System.Windows.Forms.PictureBox();
             this.panel1 = new System.Windows.Forms.Panel();
-            this.iBSaveNow = new IconButton();
+            this.iBSaveNow = new ResizeIconButton();
             this.buttonPanel = new System.Windows.Forms.Panel();
             this.groupBox3 = new System.Windows.Forms.GroupBox();
             this.label7 = new System.Windows.Forms.Label();
@@ -57,7 +57,7 @@ namespace WhereAreMyAircraft.Logbook
             this.label5 = new System.Windows.Forms.Label();
             this.nudrecSec = new System.Windows.Forms.NumericUpDown();
             this.nudLandAlt = new System.Windows.Forms.NumericUpDown();
-            this.ibDeleteLandings = new IconButton();
+            this.ibDeleteLandings = new ResizeIconButton();
             this.groupBox2 = new System.Windows.Forms.GroupBox();
             this.cbCropScs = new System.Windows.Forms.CheckBox();
             this.label6 = new System.Windows.Forms.Label();
@@ -67,9 +67,9 @@ namespace WhereAreMyAircraft.Logbook
             this.nudWaypointTimeout = new System.Windows.Forms.NumericUpDown();
             this.nudFlightDuration = new System.Windows.Forms.NumericUpDown();
             this.cbLogRoutes = new System.Windows.Forms.CheckBox();
-            this.buttonNo = new IconButton();
-            this.bExportRows = new IconButton();
-            this.bDeleteRows = new IconButton();
+            this.buttonNo = new ResizeIconButton();
+            this.bExportRows = new ResizeIconButton();
+            this.bDeleteRows = new ResizeIconButton();
             this.dragPanel = new System.Windows.Forms.Panel();
             this.groupBox1 = new System.Windows.Forms.GroupBox();
             this.tbComment = new System.Windows.Forms.TextBox();
@@ -84,7 +84,7 @@ namespace WhereAreMyAircraft.Logbook
             this.fDateFrom = new System.Windows.Forms.CheckBox();
             this.dpiTo = new System.Windows.Forms.DateTimePicker();
             this.dpiFrom = new System.Windows.Forms.DateTimePicker();
-            this.bLoad = new IconButton();
+            this.bLoad = new ResizeIconButton();
             this.dgvLogBook = new AmxDataGridView();
             this.GUID = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.Aircraft = new System.Windows.Forms.DataGridViewTextBoxColumn();
@@ -820,11 +820,11 @@ namespace WhereAreMyAircraft.Logbook
         private System.Windows.Forms.PictureBox pictureBox1;
         private System.Windows.Forms.Panel panel1;
         private System.Windows.Forms.GroupBox groupBox1;
-        private IconButton buttonNo;
-        private IconButton bLoad;
+        private ResizeIconButton buttonNo;
+        private ResizeIconButton bLoad;
         private AmxDataGridView dgvLogBook;
-        private IconButton bDeleteRows;
-        private IconButton bExportRows;
+        private ResizeIconButton bDeleteRows;
+        private ResizeIconButton bExportRows;
         private System.Windows.Forms.DateTimePicker dpiTo;
         private System.Windows.Forms.DateTimePicker dpiFrom;
         private System.Windows.Forms.ComboBox cbDestination;
@@ -846,7 +846,7 @@ namespace WhereAreMyAircraft.Logbook
         private SuggestComboBox cbAircraft;
         private System.Windows.Forms.Panel dragPanel;
         private System.Windows.Forms.Panel buttonPanel;
-        private IconButton iBSaveNow;
+        private ResizeIconButton iBSaveNow;
         private System.Windows.Forms.CheckBox cbRecord;
         private System.Windows.Forms.Label label5;
         private System.Windows.Forms.NumericUpDown nudLandAlt;
@@ -859,7 +859,7 @@ namespace WhereAreMyAircraft.Logbook
         private System.Windows.Forms.DataGridViewTextBoxColumn Timeaway;
         private System.Windows.Forms.DataGridViewTextBoxColumn Milestraveled;
         private System.Windows.Forms.DataGridViewButtonColumn Landing;
-        private IconButton ibDeleteLandings;
+        private ResizeIconButton ibDeleteLandings;
         private System.Windows.Forms.Label label8;
         private System.Windows.Forms.Label label6;
         private System.Windows.Forms.NumericUpDown nudrecSec;

@@ -502,7 +502,7 @@ namespace WhereAreMyAircraft.Logbook
         private String[] htmlHeader = { "<!DOCTYPE HTML PUBLIC \"-//W3C//DTD HTML 4.0 Transitional//EN\">",
                                         "<HTML>",
                                         "<HEAD>",
-                                        "<META HTTP-EQUIV=\"CONTENT-TYPE\" CONTENT=\"text/html; charset=windows-1252\">",
+                                        "<META HTTP-EQUIV=\"CONTENT-TYPE\" CONTENT=\"text/html; charset=utf-8\">",
                                         "<TITLE></TITLE>",
                                         "<META NAME=\"GENERATOR\" CONTENT=\"WAMA logbook\">",
                                         "<META NAME=\"AUTHOR\" CONTENT=\"Sample Author\">",

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Data.SQLite;
 using System.Windows.Forms;
 using System.Xml.Serialization;
-using WhereAreMyAircraft.Common;
 
 namespace WhereAreMyAircraft.Logbook
 {
@@ -145,13 +144,11 @@ namespace WhereAreMyAircraft.Logbook
             command2.ExecuteNonQuery();
 
             // Numbers are formatted with Definitions.Instance.culture rather than the thread
-            // culture, so the decimal separator stays valid in SQL. Every value is printed with
-            // "F1", so values rounded to 0 digits get ".0" and pitch, bank and heading keep only
-            // one decimal in the SQL despite being rounded to 2 (for example 3.14159 becomes 3.14
-            // and is written as 3.1).
+            // culture, so the decimal separator stays valid in SQL. Values rounded to 0 digits
+            // are printed with "F1" and get ".0"; pitch, bank and heading keep their 2 decimals.
             sql = "insert into logentry (guid, aircraft, milestraveled, durationsim, verticalspeed, lateralspeed, longitudinalspeed, fuelburn, pitch, bank, heading, payload, wind, temperature, precipitation, visibility, pressure) values (@guid,@aircraft," + Math.Round(entry.milesTraveled, 1).ToString("F1", Definitions.Instance.culture) + "," +
                 Math.Round(entry.durationsim, 1).ToString("F1", Definitions.Instance.culture) + "," + Math.Round(entry.verticalspeed, 0).ToString("F1", Definitions.Instance.culture) + "," + Math.Round(entry.lateralspeed, 0).ToString("F1", Definitions.Instance.culture) + "," + Math.Round(entry.longitudinalspeed, 0).ToString("F1", Definitions.Instance.culture) + "," + Math.Round(entry.fuelburn, 0).ToString("F1", Definitions.Instance.culture) + "," +
-                Math.Round(entry.pitch, 2).ToString("F1", Definitions.Instance.culture) + "," + Math.Round(entry.bank, 2).ToString("F1", Definitions.Instance.culture) + "," + Math.Round(entry.heading, 2).ToString("F1", Definitions.Instance.culture) + "," + Math.Round(entry.payload, 0).ToString("F1", Definitions.Instance.culture) +
+                Math.Round(entry.pitch, 2).ToString("F2", Definitions.Instance.culture) + "," + Math.Round(entry.bank, 2).ToString("F2", Definitions.Instance.culture) + "," + Math.Round(entry.heading, 2).ToString("F2", Definitions.Instance.culture) + "," + Math.Round(entry.payload, 0).ToString("F1", Definitions.Instance.culture) +
                 ",@wind,@temperature,@precipitation,@visibility,@pressure)";
             command = new SQLiteCommand(sql, m_dbConnection);
             command.Parameters.AddWithValue("@guid", entry.guid ?? "");
@@ -668,8 +665,8 @@ namespace WhereAreMyAircraft.Logbook
             // Looks for the first recording path not starting with accountPath and returns the
             // part before "WhereAreMyAircraft" minus one character (the separator). Example:
             // "D:\X\WhereAreMyAircraft\a.fsr" gives "D:\X". In SQLite, substr(x,0,n) returns only
-            // n-1 characters.
-            string sql = "SELECT filename FROM recordings WHERE substr(filename,0," + accountPath.Length + ") != @accountPath";
+            // n-1 characters, hence length + 1.
+            string sql = "SELECT filename FROM recordings WHERE substr(filename,0," + (accountPath.Length + 1).ToString() + ") != @accountPath";
             SQLiteCommand command = new SQLiteCommand(sql, m_dbConnection);
             command.Parameters.AddWithValue("@accountPath", accountPath);
             SQLiteDataReader reader = command.ExecuteReader();
