@@ -1,0 +1,30 @@
+using System;
+using System.Windows.Forms;
+
+namespace WhereAreMyAircraft.Helpers
+{
+    /// <summary>
+    /// A small borderless message that closes itself after the given number of seconds. The
+    /// countdown starts when the form is shown, so ShowDialog holds the caller for that long.
+    /// </summary>
+    public partial class TimedMessage : Form
+    {
+        public TimedMessage(string text, int seconds)
+        {
+            InitializeComponent();
+            lblMessage.Text = text;
+            closeTimer.Interval = seconds * 1000;
+        }
+
+        private void TimedMessage_Shown(object sender, EventArgs e)
+        {
+            closeTimer.Start();
+        }
+
+        private void closeTimer_Tick(object sender, EventArgs e)
+        {
+            closeTimer.Stop();
+            Close();
+        }
+    }
+}
