@@ -14,7 +14,7 @@ namespace WhereAreMyAircraft
         [STAThread]
         static void Main()
         {
-            Directory.SetCurrentDirectory(AppDomain.CurrentDomain.BaseDirectory);
+            Directory.SetCurrentDirectory(Path.GetDirectoryName(typeof(Program).Assembly.Location));
 
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);

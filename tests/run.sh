@@ -10,4 +10,5 @@ runner="$(dotnet nuget locals global-packages --list | sed 's/^global-packages: 
 # the program writes under the user's documents and local data folders
 export HOME="$(mktemp -d)"
 export MONO_IOMAP=all
-xvfb-run -a mono "$runner" tests/WhereAreMyAircraft.Tests/bin/Release/net48/WhereAreMyAircraft.Tests.dll "$@"
+# -noappdomain: the program reads its entry assembly, which a test AppDomain lacks
+xvfb-run -a mono "$runner" tests/WhereAreMyAircraft.Tests/bin/Release/net48/WhereAreMyAircraft.Tests.dll -noappdomain "$@"

@@ -1,0 +1,176 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using LockheedMartin.Prepar3D.SimConnect;
+
+// One program (MainDialog and Definitions are singletons) serves every test, one test at a time.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
+namespace WhereAreMyAircraft.Tests
+{
+    /// <summary>
+    /// Starts the program through its own entry point (Program.Main) on an STA thread of its own and
+    /// lets tests act on its UI thread, as a user would through the main window.
+    /// </summary>
+    public static class ProgramHost
+    {
+        private const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
+        private static Thread uiThread;
+
+        /// <summary>
+        /// The running main window; the program is started (again) when it is not running.
+        /// </summary>
+        public static MainDialog Main
+        {
+            get
+            {
+                MainDialog main = Running();
+                if (main != null)
+                    return main;
+                // A program that has quit closed its database: a new start is a new process, so the
+                // profile singleton is made again too.
+                if (uiThread != null)
+                    typeof(Definitions).GetField("instance", Any).SetValue(null, null);
+                uiThread = new Thread(() => typeof(MainDialog).Assembly.EntryPoint.Invoke(null, null));
+                uiThread.SetApartmentState(ApartmentState.STA);
+                uiThread.IsBackground = true;
+                uiThread.Start();
+                for (int i = 0; i < 600 && (main = Running()) == null; i++)
+                    Thread.Sleep(100);
+                if (main == null)
+                    throw new TimeoutException("The main window did not open.");
+                return main;
+            }
+        }
+
+        private static MainDialog Running()
+        {
+            MainDialog main = (MainDialog)typeof(MainDialog).GetField("instance", Any).GetValue(null);
+            if (uiThread == null || !uiThread.IsAlive || main == null || !main.IsHandleCreated || main.IsDisposed)
+                return null;
+            return main.Visible ? main : null;
+        }
+
+        /// <summary>
+        /// Whether the program's UI thread still runs (it ends when the program exits).
+        /// </summary>
+        public static bool IsRunning
+        {
+            get { return uiThread != null && uiThread.IsAlive; }
+        }
+
+        public static T Ui<T>(Func<T> f)
+        {
+            return (T)Main.Invoke(f);
+        }
+
+        public static void Ui(Action a)
+        {
+            Main.Invoke(a);
+        }
+
+        /// <summary>
+        /// Runs an action on the UI thread without waiting for it, for actions that open modal windows.
+        /// </summary>
+        public static void Post(Action a)
+        {
+            Main.BeginInvoke(a);
+        }
+
+        /// <summary>
+        /// A field of an object (private ones included); read on the UI thread.
+        /// </summary>
+        public static T Get<T>(object owner, string name)
+        {
+            return Ui(() => (T)Member(owner, name).GetValue(owner));
+        }
+
+        public static T Get<T>(string name)
+        {
+            return Get<T>(Main, name);
+        }
+
+        public static void Set(object owner, string name, object value)
+        {
+            Ui(() => Member(owner, name).SetValue(owner, value));
+        }
+
+        private static FieldInfo Member(object owner, string name)
+        {
+            for (Type t = owner.GetType(); t != null; t = t.BaseType)
+            {
+                FieldInfo f = t.GetField(name, Any);
+                if (f != null)
+                    return f;
+            }
+            throw new MissingFieldException(owner.GetType().Name, name);
+        }
+
+        /// <summary>
+        /// Calls a method of an object (private ones included) on the UI thread.
+        /// </summary>
+        public static object Call(object owner, string name, params object[] args)
+        {
+            return Ui(() => owner.GetType().GetMethod(name, Any).Invoke(owner, args));
+        }
+
+        /// <summary>
+        /// Clicks a button of a form (by its field name) as the user does; false when it is disabled
+        /// or hidden. The click runs without waiting, since it may open a modal window.
+        /// </summary>
+        public static bool Click(object form, string button)
+        {
+            Button b = Get<Button>(form, button);
+            if (!Ui(() => b.Enabled && b.Visible))
+                return false;
+            Post(() => b.PerformClick());
+            return true;
+        }
+
+        public static bool Click(string button)
+        {
+            return Click(Main, button);
+        }
+
+        /// <summary>
+        /// Waits until the condition, checked on the UI thread, holds.
+        /// </summary>
+        public static bool WaitFor(Func<bool> condition, int seconds = 30)
+        {
+            DateTime end = DateTime.Now.AddSeconds(seconds);
+            while (DateTime.Now < end)
+            {
+                if (Ui(condition))
+                    return true;
+                Thread.Sleep(100);
+            }
+            return false;
+        }
+
+        /// <summary>
+        /// An open window of the program of the given type (waits for it), or null.
+        /// </summary>
+        public static T OpenForm<T>(int seconds = 30) where T : Form
+        {
+            T form = null;
+            WaitFor(() => (form = Application.OpenForms.OfType<T>().FirstOrDefault()) != null, seconds);
+            return form;
+        }
+
+        /// <summary>
+        /// Connects the main window to the simulator stand-in, as the Connect button does, and waits
+        /// for the first data of the user aircraft.
+        /// </summary>
+        public static MainDialog Connect()
+        {
+            MainDialog main = Main;
+            if (Get<object>(main, "simconnect") == null)
+                Click(main, "buttonLoad");
+            if (!WaitFor(() => main.userPosition != null && main.userPosition.Title != null && StandIn.Current != null, 60))
+                throw new TimeoutException("No connection to the simulator stand-in.");
+            return main;
+        }
+    }
+}

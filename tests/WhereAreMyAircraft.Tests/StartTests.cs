@@ -1,0 +1,46 @@
+using System.Windows.Forms;
+using LockheedMartin.Prepar3D.SimConnect;
+using Xunit;
+
+namespace WhereAreMyAircraft.Tests
+{
+    public class StartTests
+    {
+        // Program.Main opens the main window; Connect reaches the simulator, which turns the
+        // simulator-dependent buttons on and builds the add-on menu in the simulator.
+        [Fact]
+        public void MainWindowStartsAndConnectsToTheSimulator()
+        {
+            MainDialog main = ProgramHost.Main;
+            Assert.False(ProgramHost.Get<Button>("buttonSave").Enabled);
+
+            ProgramHost.Connect();
+
+            Assert.True(ProgramHost.WaitFor(() => ProgramHost.Get<Button>("buttonSave").Enabled
+                && ProgramHost.Get<Button>("buttonWarp").Enabled && !ProgramHost.Get<Button>("buttonLoad").Enabled));
+            Assert.Equal("Mooney Bravo", main.userPosition.Title);
+            Assert.NotEmpty(StandIn.MenuItems);
+        }
+
+        // Closing asks first (Cancel keeps the program); Quit goes through ShutDown, which writes
+        // the profile, and the program exits.
+        [Fact]
+        public void ClosingAsksAndQuitsThroughShutDown()
+        {
+            MainDialog main = ProgramHost.Main;
+            Assert.True(ProgramHost.Click("buttonClose"));
+            QuitDialog ask = ProgramHost.OpenForm<QuitDialog>();
+            Assert.True(ProgramHost.Click(ask, "buttonNo"));
+            Assert.True(ProgramHost.WaitFor(() => ask.IsDisposed || !ask.Visible));
+            Assert.True(ProgramHost.IsRunning);
+
+            Assert.True(ProgramHost.Click("buttonClose"));
+            ask = ProgramHost.OpenForm<QuitDialog>();
+            Assert.True(ProgramHost.Click(ask, "buttonYes"));
+            for (int i = 0; i < 100 && ProgramHost.IsRunning; i++)
+                System.Threading.Thread.Sleep(100);
+            Assert.False(ProgramHost.IsRunning);
+            Assert.True(main.IsDisposed);
+        }
+    }
+}
