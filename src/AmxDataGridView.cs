@@ -16,7 +16,9 @@ namespace WhereAreMyAircraft
         public AmxDataGridView()
         {
             VerticalScrollBar.Visible = false;
-            VerticalScrollBar.VisibleChanged += VerticalScrollBar_VisibleChanged;
+            // Mono's grid hides the bar again on each layout, so showing it there would never end.
+            if (Type.GetType("Mono.Runtime") == null)
+                VerticalScrollBar.VisibleChanged += VerticalScrollBar_VisibleChanged;
             VerticalScrollBar.Visible = true;
         }
 

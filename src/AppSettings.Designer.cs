@@ -108,8 +108,8 @@ namespace WhereAreMyAircraft
             // 
             // AppSettings
             // 
-            this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
-            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
+            this.AutoScaleDimensions = new System.Drawing.SizeF(96F, 96F);
+            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Dpi;
             this.ClientSize = new System.Drawing.Size(500, 580);
             this.Controls.Add(this.panel1);
             this.Controls.Add(this.pnlTop);

@@ -319,6 +319,7 @@ namespace WhereAreMyAircraft
         {
             if (e.ClickedItem.Text.Equals("Delete"))
             {
+                MainDialog.Instance.RemoveOneScene(selectedSceneGuid);
                 profile.DeleteSceneFromDataBase(selectedSceneGuid);
                 selectedObjectGuid = null;
                 selectedScene = null;
@@ -365,9 +366,12 @@ namespace WhereAreMyAircraft
                     StreamReader file = new StreamReader(openFileDialog1.FileName);
                     Scene sc = (Scene)reader.Deserialize(file);
                     file.Close();
-                    // Each import gets a fresh upper-case guid, so re-importing a scene, even
-                    // one's own export, never collides with an existing one.
+                    // Each import gets fresh upper-case guids for the scene and its objects, so
+                    // re-importing a scene, even one's own export, never collides with an
+                    // existing one.
                     sc.guid = Guid.NewGuid().ToString().ToUpper();
+                    foreach (ObjectPosition op in sc.scenery)
+                        op.guid = Guid.NewGuid().ToString().ToUpper();
                     // This branch adds the scene to the in-memory list; it calls no database
                     // write.
                     profile.database.scenes.Add(sc);

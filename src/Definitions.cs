@@ -1391,6 +1391,7 @@ namespace WhereAreMyAircraft
                         // The return leaves both loops right after Remove, which changing the list
                         // during foreach requires.
                         scene.scenery.Remove(loc);
+                        WritePositionDatabase(false);
                         return;
                     }
                 }

@@ -172,7 +172,6 @@ namespace WhereAreMyAircraft
         {
             if (simconnect == null) return;
             flightToLoad = flightFile;
-            SimLoading = true;
             simconnect.FlightSave(Path.Combine(profile.wamaDocumentsPath, "POSFLIGHT_CURRENT" + Definitions.flightPlanSuffix), "Current flight", "Saved automatically", 0);
             flightSaveRequests++;
             SavedTypeFIFO.Add(SAVE_TYPE.SAVE_TO_LOAD);

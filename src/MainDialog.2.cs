@@ -60,6 +60,8 @@ namespace WhereAreMyAircraft
 			// connection that was just closed.
 			createAiFIFO.Clear();
 			staticAircraft.Clear();
+			createObjectsFIFO.Clear();
+			staticObjects.Clear();
 			movementCycleRunning = false;
 
 			// The control states below only change after the lists are cleared, even when

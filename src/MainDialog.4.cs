@@ -630,7 +630,15 @@ namespace WhereAreMyAircraft
                     // This assumes a model is selected in the combo box. The KML is exported even
                     // when no plan file exists, with a null plan.
                     myKmlHandler.KmlExportLookAt(((ComboItem)this.comboBoxPlaneModels.SelectedItem).guid, my);
-                    System.Diagnostics.Process.Start(profile.tempKmzFile);
+                    try
+                    {
+                        System.Diagnostics.Process.Start(profile.tempKmzFile);
+                    }
+                    catch
+                    {
+                        // The same message as buttonGoogleEarth_Click gives without a connection.
+                        MessageBox.Show("Opening Google Earth failed!");
+                    }
                     break;
                 case MainDialog.DATA_REQUESTS.FLIGHTPLAN_ACTIVE:
                     if (recEvent.szString != null && recEvent.szString.Length > 0)

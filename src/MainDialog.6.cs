@@ -695,8 +695,9 @@ namespace WhereAreMyAircraft
                                     if (!AccelerationActive)
                                     {
                                         // Acceleration turns on only once the aircraft is farther
-                                        // than the set distance from departure.
-                                        if (distDep > profile.AutostartDistanceDeparture)
+                                        // than the set distance from departure, and not again
+                                        // inside the distance from arrival where it stops.
+                                        if (distDep > profile.AutostartDistanceDeparture && distArr >= profile.AutostartDistanceArrival)
                                         {
                                             AccelerationActive = true;
                                         }

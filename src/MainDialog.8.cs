@@ -26,6 +26,8 @@ namespace WhereAreMyAircraft
             if (!entry.aircraft.Equals(userPosition.Title)) return 2;
             
             currentLogEntry = entry;
+            // A flight logged with route logging off has no route list.
+            if (currentLogEntry.route == null) currentLogEntry.route = new List<LogSet>();
 
             // The next set id is one above the highest id in the route. Ids 0, 3 and 5 give 6, and
             // an empty route gives 0.

@@ -712,8 +712,6 @@ namespace WhereAreMyAircraft
             {
                 KeyboardHook.Stop();
 
-                ForceLogbookSave();
-
                 // Autogespeicherte Daten am Dateisystem nachschlagen: alles außer den letzten 2 FLTs löschen (+ weitere potentiell damit verbundene Dateien)
                 DirectoryInfo di = new DirectoryInfo(profile.simDocumentsPath);
                 try
@@ -767,6 +765,7 @@ namespace WhereAreMyAircraft
             minimizeTimer.Stop();
             movementTimer.Stop();
 
+            ForceLogbookSave();
             if (simconnect != null)
             {
                 this.closeConnection();

@@ -21,10 +21,15 @@ namespace WhereAreMyAircraft.Helpers
             closeTimer.Start();
         }
 
+        /// <summary>
+        /// Under Mono a Close() while a later modal window is open on top does not end this
+        /// ShowDialog, so the timer keeps trying until the form is gone.
+        /// </summary>
         private void closeTimer_Tick(object sender, EventArgs e)
         {
-            closeTimer.Stop();
             Close();
+            if (!Visible)
+                closeTimer.Stop();
         }
     }
 }

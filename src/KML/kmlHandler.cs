@@ -635,7 +635,8 @@ namespace WhereAreMyAircraft.KML
                 // The style built above is discarded in this branch.
                 placemark.Style.IconStyle = null;
                 Model model = new Model();
-                model.id = 0.ToString();
+                // A KML id is an XML ID: it starts with a letter and is unique in the document.
+                model.id = "user";
                 model.altitudeMode = "absolute";
                 model.Location = new Location();
 
@@ -816,7 +817,7 @@ namespace WhereAreMyAircraft.KML
                 if (profile.GeUseAircraft3DModels){
                     placemark.Style.IconStyle = null;
                     Model model = new Model();
-                    model.id = 0.ToString();
+                    model.id = "ai" + ac.objectId.ToString();
                     model.altitudeMode = "absolute";
                     model.Location = new Location();
 

@@ -80,12 +80,12 @@ namespace WhereAreMyAircraft.Logbook
             // lies within 500 ft of the new altitude and the new heading is within 5 degrees of
             // the bearing into it, the point is dropped as collinear. Heading comparison does not
             // wrap at 360.
+            LogSet last = route.Count > 0 ? route[route.Count - 1] : departure;
+            milesTraveled += GeoCalc.distanceFeet(last.latitude, last.longitude, latitude, longitude) / Definitions.NmInFeet;
             if (route.Count > 1)
             {
                 int pos = route.Count - 1;
                 int prev2 = pos - 1;
-
-                milesTraveled += GeoCalc.distanceFeet(route[pos].latitude, route[pos].longitude, latitude, longitude) / Definitions.NmInFeet;
 
                 if (Math.Abs(altitude - route[pos].altitude) < 500)
                 {
@@ -140,6 +140,9 @@ namespace WhereAreMyAircraft.Logbook
         /// </summary>
         public void AddLanding(double durationsim, double fuelburn, LastState state)
         {
+            // The leg from the last route point to the arrival, which is set before this call.
+            if (route != null && route.Count > 0 && arrival != null)
+                milesTraveled += GeoCalc.distanceFeet(route[route.Count - 1].latitude, route[route.Count - 1].longitude, arrival.latitude, arrival.longitude) / Definitions.NmInFeet;
             this.durationsim = durationsim - this.durationsim;
             this.fuelburn = this.fuelburn - fuelburn;
 

@@ -67,7 +67,8 @@ namespace LockheedMartin.Prepar3D.SimConnect
 
         private static readonly MethodInfo WndProc = typeof(Control).GetMethod("WndProc", BindingFlags.Instance | BindingFlags.NonPublic);
         private readonly object sync = SimWorld.Sync;
-        private readonly SimWorld world;
+        // The world of StandIn.Reset(), also for a connection that is already open.
+        private SimWorld world { get { return SimWorld.Instance; } }
         private readonly Queue<SIMCONNECT_RECV> queue = new Queue<SIMCONNECT_RECV>();
         private readonly IntPtr hWnd;
         private readonly Control window;
@@ -106,7 +107,6 @@ namespace LockheedMartin.Prepar3D.SimConnect
             waitHandle = hEventHandle as EventWaitHandle;
             lock (sync)
             {
-                world = SimWorld.Instance;
                 world.Advance();
                 StandIn.current = this;
                 Enqueue(new SIMCONNECT_RECV_OPEN

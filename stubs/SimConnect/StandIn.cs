@@ -76,6 +76,33 @@ namespace LockheedMartin.Prepar3D.SimConnect
         }
 
         /// <summary>
+        /// Adds an aircraft of the simulator's own AI traffic (not created by the program), e.g. a
+        /// parked airliner in the "sleep" traffic state.
+        /// </summary>
+        public static SimObject AddTraffic(string title, double latitude, double longitude, string trafficState)
+        {
+            lock (SimWorld.Sync)
+            {
+                SimObject o = SimWorld.Instance.Create(title, null);
+                o.Vars["PLANE LATITUDE"] = latitude;
+                o.Vars["PLANE LONGITUDE"] = longitude;
+                o.Vars["AI TRAFFIC STATE"] = trafficState;
+                return o;
+            }
+        }
+
+        /// <summary>
+        /// Takes an aircraft of the AI traffic away again.
+        /// </summary>
+        public static void RemoveTraffic(SimObject traffic)
+        {
+            lock (SimWorld.Sync)
+            {
+                SimWorld.Instance.Objects.Remove(traffic);
+            }
+        }
+
+        /// <summary>
         /// The texts shown with Text(), oldest first ("\0" separators of a menu shown as line breaks).
         /// </summary>
         public static string[] Texts

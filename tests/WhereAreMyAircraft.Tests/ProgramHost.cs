@@ -18,9 +18,13 @@ namespace WhereAreMyAircraft.Tests
     {
         private const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
         private static Thread uiThread;
+        private static readonly AutoResetEvent startProgram = new AutoResetEvent(false);
+        private static volatile bool running, started;
 
         /// <summary>
-        /// The running main window; the program is started (again) when it is not running.
+        /// The running main window; the program is started (again) when it is not running. Every
+        /// start runs on the same UI thread: WinForms under Mono keeps a window of the first UI
+        /// thread for its synchronization context, so a second thread would never get its posts.
         /// </summary>
         public static MainDialog Main
         {
@@ -29,14 +33,30 @@ namespace WhereAreMyAircraft.Tests
                 MainDialog main = Running();
                 if (main != null)
                     return main;
-                // A program that has quit closed its database: a new start is a new process, so the
-                // profile singleton is made again too.
-                if (uiThread != null)
-                    typeof(Definitions).GetField("instance", Any).SetValue(null, null);
-                uiThread = new Thread(() => typeof(MainDialog).Assembly.EntryPoint.Invoke(null, null));
-                uiThread.SetApartmentState(ApartmentState.STA);
-                uiThread.IsBackground = true;
-                uiThread.Start();
+                if (uiThread == null)
+                {
+                    uiThread = new Thread(RunPrograms);
+                    uiThread.SetApartmentState(ApartmentState.STA);
+                    uiThread.IsBackground = true;
+                    uiThread.Start();
+                    // At the end of the tests the runtime stops the UI thread; the program closes
+                    // then without asking.
+                    AppDomain.CurrentDomain.ProcessExit += (s, e) =>
+                    {
+                        MainDialog last = (MainDialog)typeof(MainDialog).GetField("instance", Any).GetValue(null);
+                        if (last != null)
+                            typeof(MainDialog).GetField("ShutMeDown", Any).SetValue(last, true);
+                    };
+                }
+                if (!running)
+                {
+                    // A program that has quit closed its database: a new start is a new process,
+                    // so the profile singleton is made again too.
+                    if (started)
+                        typeof(Definitions).GetField("instance", Any).SetValue(null, null);
+                    started = running = true;
+                    startProgram.Set();
+                }
                 for (int i = 0; i < 600 && (main = Running()) == null; i++)
                     Thread.Sleep(100);
                 if (main == null)
@@ -45,20 +65,36 @@ namespace WhereAreMyAircraft.Tests
             }
         }
 
+        private static void RunPrograms()
+        {
+            while (true)
+            {
+                startProgram.WaitOne();
+                try
+                {
+                    typeof(MainDialog).Assembly.EntryPoint.Invoke(null, null);
+                }
+                finally
+                {
+                    running = false;
+                }
+            }
+        }
+
         private static MainDialog Running()
         {
             MainDialog main = (MainDialog)typeof(MainDialog).GetField("instance", Any).GetValue(null);
-            if (uiThread == null || !uiThread.IsAlive || main == null || !main.IsHandleCreated || main.IsDisposed)
+            if (!running || main == null || !main.IsHandleCreated || main.IsDisposed)
                 return null;
             return main.Visible ? main : null;
         }
 
         /// <summary>
-        /// Whether the program's UI thread still runs (it ends when the program exits).
+        /// Whether the program runs (Program.Main has not returned).
         /// </summary>
         public static bool IsRunning
         {
-            get { return uiThread != null && uiThread.IsAlive; }
+            get { return running; }
         }
 
         public static T Ui<T>(Func<T> f)

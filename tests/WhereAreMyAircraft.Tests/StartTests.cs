@@ -12,7 +12,11 @@ namespace WhereAreMyAircraft.Tests
         public void MainWindowStartsAndConnectsToTheSimulator()
         {
             MainDialog main = ProgramHost.Main;
-            Assert.False(ProgramHost.Get<Button>("buttonSave").Enabled);
+            // Another test may have connected already: the simulator quits first.
+            if (ProgramHost.Get<object>("simconnect") != null)
+                Assert.True(StandIn.SendSystemEvent("Quit"));
+            Assert.True(ProgramHost.WaitFor(() => ProgramHost.Get<object>("simconnect") == null
+                && !ProgramHost.Get<Button>("buttonSave").Enabled));
 
             ProgramHost.Connect();
 
