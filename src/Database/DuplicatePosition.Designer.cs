@@ -141,10 +141,10 @@ namespace WhereAreMyAircraft.Database
 
         private System.Windows.Forms.Panel pnlTop;
         private System.Windows.Forms.Label lblClose;
-        private System.Windows.Forms.Label lblTop;
+        protected System.Windows.Forms.Label lblTop;
         private System.Windows.Forms.PictureBox pictureBox1;
         private System.Windows.Forms.Panel panel1;
-        private System.Windows.Forms.Label lblMessage;
+        protected System.Windows.Forms.Label lblMessage;
         private ResizeIconButton buttonOk;
     }
 }

@@ -313,7 +313,7 @@ namespace WhereAreMyAircraft.KML
         /// Draws the flown route exactly as logged, with no altitude shaping. Altitudes are in feet
         /// and converted to metres.
         /// </summary>
-        private Placemark GetRouteLine(List<LogSet> wpList, ColorHolder colors)
+        internal Placemark GetRouteLine(List<LogSet> wpList, ColorHolder colors)
         {
             Placemark placemark = new Placemark();
             placemark.name = "";

@@ -45,7 +45,7 @@ namespace WhereAreMyAircraft.Logbook
                 if (entry.route != null)
                     points.AddRange(entry.route);
                 points.Add(entry.arrival);
-                folder.Placemarks.Add(GetRouteLine(points, new ColorHolder(entry.guid)));
+                folder.Placemarks.Add(new KmlHandler().GetRouteLine(points, new ColorHolder(entry.guid)));
 
                 folder.Placemarks.Add(GetPin(entry.departure, "Departure " + entry.departure.location,
                     "Departure " + entry.departure.timestamp.ToString("yyyy-MM-dd HH:mm") + "<BR>" + GetComment(comments, entry.departure.timestamp),
@@ -171,35 +171,6 @@ namespace WhereAreMyAircraft.Logbook
             placemark.Style.IconStyle.hotSpot.yunits = "fraction";
             placemark.Style.IconStyle.Icon = new Icon();
             placemark.Style.IconStyle.Icon.href = icon;
-            return placemark;
-        }
-
-        /// <summary>
-        /// The flown route as one line at the logged altitudes, in the flight's own colours.
-        /// </summary>
-        private Placemark GetRouteLine(List<LogSet> points, ColorHolder colors)
-        {
-            Placemark placemark = new Placemark();
-            placemark.name = "";
-            placemark.description = "";
-            placemark.Style = new Style();
-            placemark.Style.LineStyle = new LineStyle();
-            placemark.Style.LineStyle.color = "af" + colors.lineColor;
-            placemark.Style.LineStyle.width = 4;
-            placemark.Style.PolyStyle = new PolyStyle();
-            placemark.Style.PolyStyle.color = "7f" + colors.fillColor;
-            placemark.LineString = new LineString();
-            placemark.LineString.altitudeMode = "absolute";
-            placemark.LineString.tesselate = 1;
-            placemark.LineString.extrude = profile.GeRouteExtrude ? 1 : 0;
-
-            string coordinates = "";
-            foreach (LogSet set in points)
-            {
-                coordinates = coordinates + GetCoordinates(set.longitude, set.latitude, set.altitude) + "\n";
-            }
-            placemark.LineString.coordinates = coordinates;
-
             return placemark;
         }
     }

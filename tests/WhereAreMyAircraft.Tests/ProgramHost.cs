@@ -186,12 +186,13 @@ namespace WhereAreMyAircraft.Tests
         }
 
         /// <summary>
-        /// An open window of the program of the given type (waits for it), or null.
+        /// A shown window of the program of the given type (waits for it), or null. Closed modal
+        /// windows stay hidden in the list of open forms under Mono.
         /// </summary>
         public static T OpenForm<T>(int seconds = 30) where T : Form
         {
             T form = null;
-            WaitFor(() => (form = Application.OpenForms.OfType<T>().FirstOrDefault()) != null, seconds);
+            WaitFor(() => (form = Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible)) != null, seconds);
             return form;
         }
 

@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Windows.Forms;
 using LockheedMartin.Prepar3D.SimConnect;
 using Xunit;
@@ -36,10 +37,13 @@ namespace WhereAreMyAircraft.Tests
             QuitDialog ask = ProgramHost.OpenForm<QuitDialog>();
             Assert.True(ProgramHost.Click(ask, "buttonNo"));
             Assert.True(ProgramHost.WaitFor(() => ask.IsDisposed || !ask.Visible));
-            Assert.True(ProgramHost.IsRunning);
+            // The dialog's modal loop ends just after it is hidden; a user's next click comes later.
+            System.Threading.Thread.Sleep(500);
+            Assert.True(ProgramHost.IsRunning && !main.IsDisposed);
 
             Assert.True(ProgramHost.Click("buttonClose"));
-            ask = ProgramHost.OpenForm<QuitDialog>();
+            QuitDialog first = ask;
+            Assert.True(ProgramHost.WaitFor(() => (ask = Application.OpenForms.OfType<QuitDialog>().FirstOrDefault(f => f != first && f.Visible)) != null));
             Assert.True(ProgramHost.Click(ask, "buttonYes"));
             for (int i = 0; i < 100 && ProgramHost.IsRunning; i++)
                 System.Threading.Thread.Sleep(100);
