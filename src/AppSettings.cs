@@ -28,7 +28,6 @@ namespace WhereAreMyAircraft
             { "AutoSaveFlight", "Files", "Save the flight regularly while flying." },
             { "AutoSaveFlightInterval", "Files", "Minutes between automatic flight saves." },
             { "SimObjectsDir", "Files", "Additional SimObjects folder searched for aircraft liveries (empty: none)." },
-            { "RecordingTime", "Logbook", "Seconds the landing recording goes on after touchdown." },
             { "GeExportPath", "Google Earth", "Folder the Google Earth export is moved to (empty: documents folder)." },
             { "GeLabelColor", "Google Earth", "Colour of the aircraft labels." },
             { "SelectedGeIcon", "Google Earth", "Icon of the saved aircraft: 0 airport, 1 pushpin, 2 WAMA icon." },

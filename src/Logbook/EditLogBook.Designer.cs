@@ -321,6 +321,7 @@ namespace WhereAreMyAircraft.Logbook
             this.nudrecSec.Size = new System.Drawing.Size(45, 20);
             this.nudrecSec.TabIndex = 49;
             this.nudrecSec.Value = new decimal(new int[] { 20, 0, 0, 0 });
+            this.nudrecSec.ValueChanged += new System.EventHandler(this.nudrecSec_ValueChanged);
             // 
             // nudLandAlt
             // 

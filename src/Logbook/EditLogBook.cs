@@ -116,6 +116,7 @@ namespace WhereAreMyAircraft.Logbook
 
             cbRecord.Checked = profile.RecordLandings;
             nudLandAlt.Value = Convert.ToDecimal(profile.LandingAlt);
+            nudrecSec.Value = Convert.ToDecimal(profile.RecordingTime);
             // Setting either radio button raises both CheckedChanged handlers. They write the same
             // ArmManually value, so their order does not matter.
             if (profile.ArmManually) rbArmManually.Checked = true; else rbArmBelow.Checked = true;
@@ -1103,6 +1104,11 @@ namespace WhereAreMyAircraft.Logbook
         private void nudLandAlt_ValueChanged(object sender, EventArgs e)
         {
             profile.LandingAlt = Convert.ToDouble(nudLandAlt.Value);
+        }
+
+        private void nudrecSec_ValueChanged(object sender, EventArgs e)
+        {
+            profile.RecordingTime = Convert.ToDouble(nudrecSec.Value);
         }
 
         private void ibDeleteLandings_Click(object sender, EventArgs e)

@@ -346,6 +346,14 @@ namespace WhereAreMyAircraft.Tests
                 Assert.InRange(first.milesTraveled, nm - 0.1, nm + 0.1);
                 Assert.True(first.route.Count >= 2 && first.screenshots.Count == 1);
                 Assert.Equal("KBFI", ProgramHost.Ui(() => Row(book, second.guid).Cells[2].Value));
+
+                // The landing recording's length is shown and set here.
+                NumericUpDown seconds = Control<NumericUpDown>(book, "nudrecSec");
+                double kept = ProgramHost.Ui(() => Definitions.Instance.RecordingTime);
+                Assert.Equal(kept, ProgramHost.Ui(() => (double)seconds.Value));
+                ProgramHost.Ui(() => seconds.Value = 45);
+                Assert.Equal(45, ProgramHost.Ui(() => Definitions.Instance.RecordingTime));
+                ProgramHost.Ui(() => seconds.Value = (decimal)kept);
             });
             Assert.Empty(ProgramHost.Ui(() => Application.OpenForms.OfType<EditLogBook>().ToList()));
         }
