@@ -534,6 +534,43 @@ namespace WhereAreMyAircraft.Tests
             }
         }
 
+        // A right click on the position list of the first page, or on the aircraft list of the
+        // gates page, opens the list window; the aircraft chosen there is selected in that list.
+        [Fact]
+        public void PositionIsPickedFromTheListWindowOnBothPages()
+        {
+            DatabaseEditor dbe = Open();
+            AircraftPosition red = null, blue = null;
+            try
+            {
+                red = Import(dbe, "Test Cub Red", 47.4590, -122.3082);
+                blue = Import(dbe, "Test Cub Blue", 47.4592, -122.3082);
+                foreach (string name in new[] { "comboBoxPlaneModels", "comboboxAircraftGate" })
+                {
+                    ComboBox combo = Field<ComboBox>(dbe, name);
+                    string pick = ProgramHost.Ui(() => ((ComboItem)combo.SelectedItem).guid) == red.guid ? blue.guid : red.guid;
+                    ProgramHost.Post(() => ProgramHost.Call(combo, "OnMouseDown", new MouseEventArgs(MouseButtons.Right, 1, 5, 5, 0)));
+                    SelectPosition list = ProgramHost.OpenForm<SelectPosition>();
+                    Assert.NotNull(list);
+                    ProgramHost.Ui(() =>
+                    {
+                        DataGridView grid = Field<DataGridView>(list, "dgvPositions");
+                        grid.ClearSelection();
+                        grid.Rows[Row(grid, pick)].Selected = true;
+                    });
+                    Assert.True(ProgramHost.Click(list, "buttonSelect"));
+                    Assert.True(ProgramHost.WaitFor(() => list.IsDisposed && ((ComboItem)combo.SelectedItem).guid == pick));
+                }
+            }
+            finally
+            {
+                Close(dbe);
+                foreach (AircraftPosition pos in new[] { red, blue })
+                    if (pos != null)
+                        Remove(pos);
+            }
+        }
+
         // Set my current vehicle as default shows it and makes it a favourite that cannot be
         // removed; other favourites are added and removed with the two list buttons.
         [Fact]
