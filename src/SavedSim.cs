@@ -58,8 +58,8 @@ namespace WhereAreMyAircraft
         /// </summary>
         public void SetNewPosition(GeoLocation loc)
         {
-            SetValue("SimVars.0", "Latitude", FormatDms(loc.Latitude, 'N', 'S'));
-            SetValue("SimVars.0", "Longitude", FormatDms(loc.Longitude, 'E', 'W'));
+            SetValue("SimVars.0", "Latitude", Definitions.Instance.GetLatStr(loc.Latitude));
+            SetValue("SimVars.0", "Longitude", Definitions.Instance.GetLonStr(loc.Longitude));
             SetValue("SimVars.0", "Altitude", loc.Altitude.ToString("+000000.00;-000000.00", CultureInfo.InvariantCulture));
             SetValue("SimVars.0", "Pitch", FormatNumber(GeoCalc.RadiansToDegrees(loc.Pitch)));
             SetValue("SimVars.0", "Bank", FormatNumber(GeoCalc.RadiansToDegrees(loc.Bank)));
@@ -128,19 +128,6 @@ namespace WhereAreMyAircraft
             if (trimmed.StartsWith("S") || trimmed.StartsWith("W") || trimmed.StartsWith("-"))
                 result = -result;
             return result;
-        }
-
-        /// <summary>
-        /// 47.4564 gives "N47° 27' 23.04\"" (seconds with two decimals).
-        /// </summary>
-        private static string FormatDms(double value, char positive, char negative)
-        {
-            long hundredths = (long)Math.Round(Math.Abs(value) * 360000.0);
-            long degrees = hundredths / 360000;
-            long minutes = hundredths % 360000 / 6000;
-            double seconds = hundredths % 6000 / 100.0;
-            return (value < 0 ? negative : positive) + degrees.ToString(CultureInfo.InvariantCulture) + "° "
-                + minutes.ToString(CultureInfo.InvariantCulture) + "' " + seconds.ToString("0.00", CultureInfo.InvariantCulture) + "\"";
         }
     }
 }
