@@ -473,31 +473,39 @@ namespace WhereAreMyAircraft
         }
 
         /// <summary>
-        /// Writes an open flight (departed, not yet arrived) to the logbook now, with the last
-        /// known position as its arrival, the same way a landing does.
+        /// Writes an open flight (departed, not yet arrived) to the logbook now, the same way a
+        /// landing does.
         /// </summary>
         public void ForceLogbookSave()
         {
             if (currentLogEntry == null || currentLogEntry.departure == null || currentLogEntry.arrival != null) return;
             try
             {
-                currentLogEntry.arrival = new LogSet(1, userSus.latitude, userSus.longitude, userSus.altitude, DateTime.Now);
-                GeoLocation depPos = new GeoLocation(currentLogEntry.departure.latitude, currentLogEntry.departure.longitude);
-                GeoLocation arrPos = new GeoLocation(currentLogEntry.arrival.latitude, currentLogEntry.arrival.longitude);
-                AirportInformation aptInfo = profile.gateinfo.GetClosestAirport(depPos, 5);
-                if (aptInfo != null)
-                    currentLogEntry.departure.location = aptInfo.icao;
-                aptInfo = profile.gateinfo.GetClosestAirport(arrPos, 5);
-                if (aptInfo != null)
-                    currentLogEntry.arrival.location = aptInfo.icao;
-                currentLogEntry.AddLanding(userSus.time, userSus.fuelTotalWeight, myLastState);
-                profile.AddEntryToLogbook(currentLogEntry);
+                StoreLogEntryArrival();
             }
             catch (Exception e)
             {
                 profile.logIt("ForceLogbookSave: " + e.Message);
             }
             ResetLogbook();
+        }
+
+        /// <summary>
+        /// Ends the open log entry at the user's last known position, names the nearest airport
+        /// within 5 of departure and arrival when one is found, and writes the entry with its
+        /// landing to the logbook.
+        /// </summary>
+        private void StoreLogEntryArrival()
+        {
+            currentLogEntry.arrival = new LogSet(1, userSus.latitude, userSus.longitude, userSus.altitude, DateTime.Now);
+            AirportInformation aptInfo = profile.gateinfo.GetClosestAirport(new GeoLocation(currentLogEntry.departure.latitude, currentLogEntry.departure.longitude), 5);
+            if (aptInfo != null)
+                currentLogEntry.departure.location = aptInfo.icao;
+            aptInfo = profile.gateinfo.GetClosestAirport(new GeoLocation(currentLogEntry.arrival.latitude, currentLogEntry.arrival.longitude), 5);
+            if (aptInfo != null)
+                currentLogEntry.arrival.location = aptInfo.icao;
+            currentLogEntry.AddLanding(userSus.time, userSus.fuelTotalWeight, myLastState);
+            profile.AddEntryToLogbook(currentLogEntry);
         }
 
         /// <summary>

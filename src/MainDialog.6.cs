@@ -857,24 +857,11 @@ namespace WhereAreMyAircraft
                                             // entry is thrown away.
                                             if (interval.TotalMinutes > profile.MinDuration && currentLogEntry.maxAltDiff > 10.0)
                                             {
-                                                currentLogEntry.arrival = new LogSet(1, userSus.latitude, userSus.longitude, userSus.altitude, DateTime.Now);
-                                                GeoLocation depPos = new GeoLocation(currentLogEntry.departure.latitude, currentLogEntry.departure.longitude);
-                                                GeoLocation arrPos = new GeoLocation(currentLogEntry.arrival.latitude, currentLogEntry.arrival.longitude);
                                                 touchdownRegistered = true;
                                                 touchdownAt = DateTime.Now;
                                                 try
                                                 {
-                                                    // Names the nearest airport within 5 of departure
-                                                    // and arrival, when one is found.
-                                                    AirportInformation aptInfo = profile.gateinfo.GetClosestAirport(depPos, 5);
-
-                                                    if (aptInfo != null)
-                                                        currentLogEntry.departure.location = aptInfo.icao;
-                                                    aptInfo = profile.gateinfo.GetClosestAirport(arrPos, 5);
-                                                    if (aptInfo != null)
-                                                        currentLogEntry.arrival.location = aptInfo.icao;
-                                                    currentLogEntry.AddLanding(userSus.time, userSus.fuelTotalWeight, myLastState);
-                                                    profile.AddEntryToLogbook(currentLogEntry);
+                                                    StoreLogEntryArrival();
                                                     if (!videoRecActive)
                                                     {
                                                         pbRec.Image = Properties.Resources.led_circle_green_dark;
