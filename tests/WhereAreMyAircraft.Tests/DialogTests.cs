@@ -76,15 +76,6 @@ namespace WhereAreMyAircraft.Tests
             return pos;
         }
 
-        private static void CloseMessages()
-        {
-            ProgramHost.Ui(() =>
-            {
-                foreach (TimedMessage m in Application.OpenForms.OfType<TimedMessage>().ToList())
-                    m.Close();
-            });
-        }
-
         /// <summary>
         /// Quits the program with Close and Yes.
         /// </summary>
@@ -278,9 +269,9 @@ namespace WhereAreMyAircraft.Tests
         public void SavedAircraftPickedFromTheListIsSelectedInTheMainWindow()
         {
             AircraftPosition other = SaveAs(Other, GeoCalc.FindPointAtDistanceFrom(Ramp, 0, 600, Ramp.Altitude));
-            CloseMessages();
+            ProgramHost.CloseMessages();
             AircraftPosition own = SaveAs(Own, Ramp);
-            CloseMessages();
+            ProgramHost.CloseMessages();
             ComboBox combo = ProgramHost.Get<ComboBox>("comboBoxPlaneModels");
             ProgramHost.Ui(() => main.SelectAircraft(own.guid));
 
@@ -310,7 +301,7 @@ namespace WhereAreMyAircraft.Tests
         public void PathsOfAnotherAccountAreMovedAtStartOnYesAndKeptOnNo()
         {
             AircraftPosition pos = SaveAs(Other, GeoCalc.FindPointAtDistanceFrom(Ramp, 0, 600, Ramp.Altitude));
-            CloseMessages();
+            ProgramHost.CloseMessages();
             string home = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
             string ownFile = pos.flightFile;
             string oldAccount = Path.Combine(Path.GetTempPath(), "OtherAccount");

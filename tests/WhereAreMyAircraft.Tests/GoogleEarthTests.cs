@@ -132,22 +132,11 @@ namespace WhereAreMyAircraft.Tests
     public class GoogleEarthTests
     {
         /// <summary>
-        /// The shown window of a type (by class name for Mono's own dialog forms); closed modal
-        /// windows stay in Application.OpenForms hidden until disposed. Null when none shows.
-        /// </summary>
-        internal static T Shown<T>(string typeName = null) where T : Form
-        {
-            T form = null;
-            ProgramHost.WaitFor(() => (form = Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible && (typeName == null || f.GetType().Name == typeName))) != null, 10);
-            return form;
-        }
-
-        /// <summary>
         /// Closes the program's message box and gives its text, or null when none opened.
         /// </summary>
         internal static string CloseMessageBox()
         {
-            Form box = Shown<Form>("MessageBoxForm");
+            Form box = ProgramHost.OpenForm<Form>(10, "MessageBoxForm");
             if (box == null)
                 return null;
             string text = ProgramHost.Get<string>(box, "msgbox_text");
@@ -167,7 +156,7 @@ namespace WhereAreMyAircraft.Tests
             StandIn.SetVariable("VELOCITY BODY Z", 0);
             Assert.True(ProgramHost.WaitFor(() => Math.Abs(main.userPosition.Latitude - latitude) < 1e-7 && main.userPosition.Speed == 0));
             Assert.True(ProgramHost.Click("buttonSave"));
-            Helpers.TimedMessage saved = Shown<Helpers.TimedMessage>();
+            Helpers.TimedMessage saved = ProgramHost.OpenForm<Helpers.TimedMessage>(10);
             Assert.NotNull(saved);
             Assert.True(ProgramHost.WaitFor(() => saved.IsDisposed || !saved.Visible, 10));
             ComboBox list = ProgramHost.Get<ComboBox>("comboBoxPlaneModels");
@@ -331,10 +320,10 @@ namespace WhereAreMyAircraft.Tests
             try
             {
                 Assert.True(ProgramHost.Click("iBGeLiveView"));
-                GoogleEarthStarter ges = Shown<GoogleEarthStarter>();
+                GoogleEarthStarter ges = ProgramHost.OpenForm<GoogleEarthStarter>(10);
                 Assert.NotNull(ges);
                 Assert.True(ProgramHost.Click(ges, "bChangeKml"));
-                Form dialog = Shown<Form>("DialogForm");
+                Form dialog = ProgramHost.OpenForm<Form>(10, "DialogForm");
                 FolderBrowserDialog browse = ProgramHost.Get<FolderBrowserDialog>(dialog, "owner");
                 ProgramHost.Post(() =>
                 {

@@ -166,7 +166,7 @@ namespace WhereAreMyAircraft.Tests
         private static void WithLogbook(Action<EditLogBook> steps)
         {
             Assert.True(ProgramHost.Click("ibLogBook"));
-            EditLogBook book = GoogleEarthTests.Shown<EditLogBook>();
+            EditLogBook book = ProgramHost.OpenForm<EditLogBook>(10);
             Assert.NotNull(book);
             try
             {
@@ -269,7 +269,7 @@ namespace WhereAreMyAircraft.Tests
         /// </summary>
         private static string TimedMessageText()
         {
-            Helpers.TimedMessage tm = GoogleEarthTests.Shown<Helpers.TimedMessage>();
+            Helpers.TimedMessage tm = ProgramHost.OpenForm<Helpers.TimedMessage>(10);
             Assert.NotNull(tm);
             string text = ProgramHost.Ui(() => Control<Label>(tm, "lblMessage").Text);
             Assert.True(ProgramHost.WaitFor(() => tm.IsDisposed || !tm.Visible, 10));
@@ -284,7 +284,7 @@ namespace WhereAreMyAircraft.Tests
         private void Export(EditLogBook book, int type, string file)
         {
             Assert.True(ProgramHost.Click(book, "bExportRows"));
-            Form dialog = GoogleEarthTests.Shown<Form>("DialogForm");
+            Form dialog = ProgramHost.OpenForm<Form>(10, "DialogForm");
             FileDialog save = ProgramHost.Get<FileDialog>(dialog, "owner");
             ProgramHost.Post(() =>
             {
@@ -447,7 +447,7 @@ namespace WhereAreMyAircraft.Tests
                 {
                     Details(book, first.guid);
                     ChooseMenuItem(book, ">Edit Comments<");
-                    LogComments form = GoogleEarthTests.Shown<LogComments>();
+                    LogComments form = ProgramHost.OpenForm<LogComments>(10);
                     Assert.NotNull(form);
                     ListBox list = Control<ListBox>(form, "lbComments");
                     string[] moments = ProgramHost.Ui(() => list.Items.Cast<string>().ToArray());
@@ -500,7 +500,7 @@ namespace WhereAreMyAircraft.Tests
                 {
                     Select(book, copy.guid);
                     Assert.True(ProgramHost.Click(book, "bDeleteRows"));
-                    ConfirmDialog ask = GoogleEarthTests.Shown<ConfirmDialog>();
+                    ConfirmDialog ask = ProgramHost.OpenForm<ConfirmDialog>(10);
                     Assert.NotNull(ask);
                     string[] listed = ProgramHost.Ui(() => Control<ListBox>(ask, "lbEntries").Items.Cast<string>().ToArray());
                     Assert.Equal(new[] { LoggedFlights.Mooney + ": KSEA " + copy.departure.timestamp.ToString("yyyy-MM-dd HH:mm") + " - KBFI " + copy.arrival.timestamp.ToString("yyyy-MM-dd HH:mm") }, listed);
@@ -527,12 +527,13 @@ namespace WhereAreMyAircraft.Tests
                 {
                     Select(book, copy.guid);
                     Assert.True(ProgramHost.Click(book, "ibDeleteLandings"));
-                    ConfirmDialog ask = GoogleEarthTests.Shown<ConfirmDialog>();
+                    ConfirmDialog ask = ProgramHost.OpenForm<ConfirmDialog>(10);
                     Assert.NotNull(ask);
                     Assert.EndsWith("(" + Path.GetFileName(copy.RecordedLanding) + ")", ProgramHost.Ui(() => (string)Control<ListBox>(ask, "lbEntries").Items[0]));
                     Assert.True(ProgramHost.Click(ask, "buttonYes"));
                     Closed(ask);
-                    Assert.Null(ProgramHost.Ui(() => Row(book, copy.guid).Cells[8].Value));
+                    // the list is loaded again once the dialog's modal loop has ended
+                    Assert.True(ProgramHost.WaitFor(() => Row(book, copy.guid).Cells[8].Value == null, 5));
                 });
                 Assert.False(File.Exists(copy.RecordedLanding));
                 Assert.Null(Stored(copy.guid).RecordedLanding);

@@ -34,7 +34,7 @@ namespace WhereAreMyAircraft.Tests
         {
             ProgramHost.Connect();
             // a message another test left open keeps the main window disabled
-            CloseMessages();
+            ProgramHost.CloseMessages();
             oldInstaSwitch = ProgramHost.Ui(() => profile.InstaSwitch);
             oldDefault = ProgramHost.Ui(() => profile.database.defaultVehicle);
             oldGuids = ProgramHost.Ui(() => profile.database.positions.Select(p => p.guid).ToList());
@@ -49,7 +49,7 @@ namespace WhereAreMyAircraft.Tests
         {
             if (!ProgramHost.IsRunning || StandIn.Current == null)
                 return;
-            CloseMessages();
+            ProgramHost.CloseMessages();
             PlaceUser(Own, Ramp, 90);
             ProgramHost.Ui(() =>
             {
@@ -93,22 +93,10 @@ namespace WhereAreMyAircraft.Tests
             return new GeoLocation((double)StandIn.GetVariable("PLANE LATITUDE"), (double)StandIn.GetVariable("PLANE LONGITUDE"));
         }
 
-        /// <summary>
-        /// Closes the self-closing messages the main window shows, so the next step need not wait.
-        /// </summary>
-        private static void CloseMessages()
-        {
-            ProgramHost.Ui(() =>
-            {
-                foreach (TimedMessage m in Application.OpenForms.OfType<TimedMessage>().ToList())
-                    m.Close();
-            });
-        }
-
         private static void DismissMessage()
         {
             Assert.NotNull(ProgramHost.OpenForm<TimedMessage>(10));
-            CloseMessages();
+            ProgramHost.CloseMessages();
         }
 
         /// <summary>

@@ -186,14 +186,27 @@ namespace WhereAreMyAircraft.Tests
         }
 
         /// <summary>
-        /// A shown window of the program of the given type (waits for it), or null. Closed modal
-        /// windows stay hidden in the list of open forms under Mono.
+        /// A shown window of the program of the given type (waits for it), or null; typeName picks
+        /// one of Mono's own dialog forms by class name. Closed modal windows stay hidden in the
+        /// list of open forms under Mono.
         /// </summary>
-        public static T OpenForm<T>(int seconds = 30) where T : Form
+        public static T OpenForm<T>(int seconds = 30, string typeName = null) where T : Form
         {
             T form = null;
-            WaitFor(() => (form = Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible)) != null, seconds);
+            WaitFor(() => (form = Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible && (typeName == null || f.GetType().Name == typeName))) != null, seconds);
             return form;
+        }
+
+        /// <summary>
+        /// Closes the self-closing messages the program shows, so the next step need not wait.
+        /// </summary>
+        public static void CloseMessages()
+        {
+            Ui(() =>
+            {
+                foreach (Helpers.TimedMessage m in Application.OpenForms.OfType<Helpers.TimedMessage>().ToList())
+                    m.Close();
+            });
         }
 
         /// <summary>
