@@ -1167,8 +1167,9 @@ namespace WhereAreMyAircraft
 
         /// <summary>
         /// Fills alternateModels with every livery that shares an aircraft folder with the selected
-        /// position. The button is enabled whenever livery data exists, even if nothing matches;
-        /// the click handler then reports that the livery was not found.
+        /// position, and points modelIndex at the livery after the position's own. The button is
+        /// enabled whenever livery data exists, even if nothing matches; the click handler then
+        /// reports that the livery was not found.
         /// </summary>
         void CheckForLiveries()
         {
@@ -1181,12 +1182,14 @@ namespace WhereAreMyAircraft
             {
                 buttonSwitchLivery.Enabled = true;
                 string dirname = null;
+                // The combo may show the description, so the position's own title is matched.
+                AircraftPosition selected = profile.database.positions.Find(p => p.guid.Equals(((ComboItem)comboBoxPlaneModels.SelectedItem).guid));
+                string title = selected == null ? "" : selected.title;
                 foreach (Livery lvr in soFinder.liveryData)
                 {
-                    // Matching is by prefix: the combo text must start with the livery title, and
-                    // the first match picks the folder. The combo text is the position's display
-                    // string.
-                    if (((ComboItem)comboBoxPlaneModels.SelectedItem).title.StartsWith(lvr.title))
+                    // Matching is by prefix: the title must start with the livery title, and the
+                    // first match picks the folder.
+                    if (title.StartsWith(lvr.title))
                     {
                         dirname = lvr.aircraftdir.Name;
                         break;
@@ -1202,6 +1205,7 @@ namespace WhereAreMyAircraft
                         }
                     }
                 }
+                modelIndex = alternateModels.IndexOf(title) + 1;
             }
         }
 
@@ -1244,9 +1248,9 @@ namespace WhereAreMyAircraft
                     if (pos.guid.Equals(((ComboItem)comboBoxPlaneModels.SelectedItem).guid))
                     {
                         MainDialog.Instance.RemoveOneModel(pos.guid);
-                        // modelIndex is one field shared by all positions. It is read and then
-                        // advanced, and wraps below: with 3 liveries, successive clicks use 0, 1,
-                        // 2, 0.
+                        // modelIndex points at the livery after the current one. It is read and
+                        // then advanced, and wraps: with 3 liveries and the first one current,
+                        // successive clicks use 1, 2, 0.
                         pos.title = alternateModels[modelIndex++ % alternateModels.Count];
                         FileInfo fi = new FileInfo(pos.flightFile);
                         if (fi.Exists)

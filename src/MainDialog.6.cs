@@ -460,6 +460,8 @@ namespace WhereAreMyAircraft
                             if (userPosition == null)
                             {
                                 userPosition = new GeoLocation(userSus.latitude, userSus.longitude);
+                                // A simulator that starts parked is not a brake set by the user.
+                                userPosition.ParkingBrakeOn = userSus.parkingBrake == 1;
                                 positionMobil = true;
                             }
                             userPosition.Title = userSus.title ?? "";
@@ -1598,8 +1600,8 @@ namespace WhereAreMyAircraft
                         if (!(geCounter < profile.GeLiveInterval)) {
                             geCounter = 0;
                             myKmlHandler.KmlExportLive(userPosition, realAi, currentFlightPlan, currentLogEntry != null ? currentLogEntry.route : null);
-                            if (!geLiveActive) {
-                                geLiveActive = true;
+                            if (!geLiveLoopWritten) {
+                                geLiveLoopWritten = true;
                                 String fileNL = myKmlHandler.KmlExportLiveLoop(userPosition);
                                 if (profile.GeAutoStart && !profile.isProcessRunning("googleearth")) {
                                     Process.Start(fileNL);
@@ -1607,7 +1609,7 @@ namespace WhereAreMyAircraft
                             }
                         }
                         //Dealing with GeFollowMe
-                        if (geLiveActive && profile.GeFollowMe) {
+                        if (geLiveActive && geLiveLoopWritten && profile.GeFollowMe) {
                             if (lastUserPosition == null) {
                                 lastUserPosition = userPosition.clone();
                                 String fileNL = myKmlHandler.KmlExportLiveLoop(lastUserPosition);

@@ -36,10 +36,19 @@ namespace WhereAreMyAircraft
             {
                 if (ls.id >= currentLogEntry.setIDs) currentLogEntry.setIDs = ls.id + 1;
             }
+            // The stored totals become start readings, so that the next landing adds the resumed
+            // part to them. The legs after the last route set that stays (the old arrival leg and
+            // the dropped set's) are counted again from there.
+            currentLogEntry.durationsim = userSus.time - entry.durationsim;
+            currentLogEntry.fuelburn = userSus.fuelTotalWeight + entry.fuelburn;
+            List<LogSet> route = currentLogEntry.route;
+            if (route.Count > 0 && entry.arrival != null)
+                currentLogEntry.milesTraveled -= GeoCalc.distanceFeet(route[route.Count - 1].latitude, route[route.Count - 1].longitude, entry.arrival.latitude, entry.arrival.longitude) / Definitions.NmInFeet;
             // The last route set is dropped only when there are more than two. With two or fewer,
             // the route is kept whole.
             if (currentLogEntry.route.Count > 2)
             {
+                currentLogEntry.milesTraveled -= GeoCalc.distanceFeet(route[route.Count - 2].latitude, route[route.Count - 2].longitude, route[route.Count - 1].latitude, route[route.Count - 1].longitude) / Definitions.NmInFeet;
                 currentLogEntry.route.RemoveAt(currentLogEntry.route.Count - 1);
             }
             currentLogEntry.arrival = null;
@@ -63,6 +72,9 @@ namespace WhereAreMyAircraft
         {
             if (!geLiveActive)
             {
+                // Active from the start on, so that a Stop before the first export stops it.
+                geLiveActive = true;
+                geLiveLoopWritten = false;
                 simconnect.RequestDataOnSimObject(DATA_REQUESTS.GE_ONE_SECOND_LOOP, DEFINITIONS.AC_POSITIONSTRUCT, SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_PERIOD.SECOND, SIMCONNECT_DATA_REQUEST_FLAG.DEFAULT, 0, 0, 0);
             }
             else
@@ -225,6 +237,8 @@ namespace WhereAreMyAircraft
         private void MyInventoryEditor_FormClosed(object sender, FormClosedEventArgs e)
         {
             myInventoryEditor = null;
+            minimizeTimeout = 0;
+            minimizeTimer.Start();
         }
 
 

@@ -161,6 +161,8 @@ namespace WhereAreMyAircraft
         private KmlHandler myKmlHandler;
 
         public bool geLiveActive = false;
+        // The live loop file is written (and Google Earth started) once, at the first export.
+        private bool geLiveLoopWritten = false;
         private int geCounter = 0;
 		
 				//SimID
@@ -942,7 +944,7 @@ namespace WhereAreMyAircraft
         private void buttonFlightPlan_Click(object sender, EventArgs e)
         {
             // Stops the auto-minimize countdown so the window is not minimized while the file
-            // dialog is open.
+            // dialog is open; it runs again however the dialog ends.
             minimizeTimer.Stop();
             this.openFileDialog1.InitialDirectory = profile.simDocumentsPath;
             this.openFileDialog1.FileName = "";
@@ -952,10 +954,10 @@ namespace WhereAreMyAircraft
 
             if (this.openFileDialog1.ShowDialog() == DialogResult.OK)
             {
-                minimizeTimer.Start();
                 FileInfo f = new FileInfo(openFileDialog1.FileName);
                 this.flightPlanPath = f.FullName;
             }
+            minimizeTimer.Start();
         }
 
         private void buttonClose_Click(object sender, EventArgs e)

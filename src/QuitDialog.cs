@@ -17,9 +17,10 @@ namespace WhereAreMyAircraft
         {
             InitializeComponent();
 
-            // The Save button is enabled while the current position can still be saved.
+            // The Save button is enabled while the current position can be saved; whether it was
+            // saved already is not known here.
             if (MainDialog.Instance.SavePossible)
-                lblQuestion.Text = "The current position has not been saved yet." + Environment.NewLine + "Do you really want to quit?";
+                lblQuestion.Text = "The current position can still be saved." + Environment.NewLine + "Do you really want to quit?";
 
             this.pnlTop.MouseDown += new MouseEventHandler(this.MainDialog_MouseDown);
             this.pnlTop.MouseMove += new MouseEventHandler(this.MainDialog_MouseMove);

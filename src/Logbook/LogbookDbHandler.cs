@@ -689,8 +689,9 @@ namespace WhereAreMyAircraft.Logbook
             string wrongPath = null;
 
             // Uses length + 1 so that substr starting at 0 yields exactly accountPath.Length
-            // characters, which are compared with and returned as the differing prefix.
-            string sql = "SELECT substr(filename,0," + (accountPath.Length + 1).ToString() + ") FROM screenshots WHERE substr(filename,0," + (accountPath.Length + 1).ToString() + ") != @accountPath";
+            // characters to compare. As in GetWrongRecordingPath, the differing path is returned
+            // up to the separator before "WhereAreMyAircraft".
+            string sql = "SELECT filename FROM screenshots WHERE substr(filename,0," + (accountPath.Length + 1).ToString() + ") != @accountPath";
             SQLiteCommand command = new SQLiteCommand(sql, m_dbConnection);
             command.Parameters.AddWithValue("@accountPath", accountPath);
             SQLiteDataReader reader = command.ExecuteReader();
@@ -698,6 +699,7 @@ namespace WhereAreMyAircraft.Logbook
             if (reader.Read())
             {
                 wrongPath = getStringField(reader, 0);
+                wrongPath = wrongPath.Substring(0, wrongPath.IndexOf("WhereAreMyAircraft") - 1);
             }
 
             reader.Close();

@@ -420,25 +420,31 @@ namespace WhereAreMyAircraft.Tests
         }
 
         // Import saved flights copies the simulator's saved flight into a new position; Switch
-        // livery cycles through the liveries of its aircraft folder, in the database and in its
-        // flight file; Remove Position deletes the position and its flight file.
+        // livery moves on from its own livery through the liveries of its aircraft folder, in the
+        // database and in its flight file, also while the list shows descriptions; Remove
+        // Position deletes the position and its flight file.
         [Fact]
         public void ImportedFlightSwitchesLiveryAndIsRemoved()
         {
             DatabaseEditor dbe = Open();
             AircraftPosition pos = null;
+            bool descriptions = ProgramHost.Ui(() => Profile.UseUserDescriptions);
             try
             {
-                pos = Import(dbe, "Test Cub Blue", 47.4580, -122.3082);
+                pos = Import(dbe, "Test Cub Red", 47.4580, -122.3082);
                 Assert.True(File.Exists(pos.flightFile));
-                Assert.Equal("Test Cub Blue", ProgramHost.Ui(() => Field<ComboBox>(dbe, "comboBoxPlaneModels").Text));
+                Assert.Equal("Test Cub Red", ProgramHost.Ui(() => Field<ComboBox>(dbe, "comboBoxPlaneModels").Text));
+                ProgramHost.Ui(() => Field<TextBox>(dbe, "tbDescription").Text = "My Cub");
+                Assert.True(ProgramHost.Click(dbe, "buttonSaveDescript"));
+                ProgramHost.Ui(() => Field<CheckBox>(dbe, "cbuserUserDesc").Checked = true);
+                Assert.True(ProgramHost.WaitFor(() => Field<ComboBox>(dbe, "comboBoxPlaneModels").Text == "My Cub"));
 
                 Assert.True(ProgramHost.Click(dbe, "buttonSwitchLivery"));
-                Assert.True(ProgramHost.WaitFor(() => pos.title == "Test Cub Red"));
-                Assert.Contains("Sim=Test Cub Red", File.ReadAllText(pos.flightFile));
-                Assert.Contains("<title>Test Cub Red</title>", SavedXml);
-                Assert.True(ProgramHost.Click(dbe, "buttonSwitchLivery"));
                 Assert.True(ProgramHost.WaitFor(() => pos.title == "Test Cub Blue"));
+                Assert.Contains("Sim=Test Cub Blue", File.ReadAllText(pos.flightFile));
+                Assert.Contains("<title>Test Cub Blue</title>", SavedXml);
+                Assert.True(ProgramHost.Click(dbe, "buttonSwitchLivery"));
+                Assert.True(ProgramHost.WaitFor(() => pos.title == "Test Cub Red"));
 
                 string flightFile = pos.flightFile;
                 Assert.True(ProgramHost.Click(dbe, "buttonRemoveModel"));
@@ -449,6 +455,7 @@ namespace WhereAreMyAircraft.Tests
             }
             finally
             {
+                ProgramHost.Ui(() => Profile.UseUserDescriptions = descriptions);
                 Close(dbe);
                 if (pos != null)
                     Remove(pos);
@@ -1079,6 +1086,10 @@ namespace WhereAreMyAircraft.Tests
                 ObjectPosition back = ProgramHost.Ui(() => Profile.GetSceneryObject(unloaded));
                 Assert.Equal("Test Cub Red", back.title);
                 Assert.InRange(GeoCalc.distanceFeet(User, back.GetLoc()), 40, 60);
+
+                // Closing the editor starts the auto-minimize countdown again.
+                Close(cargo);
+                Assert.True(Field<Timer>(main, "minimizeTimer").Enabled);
             }
             finally
             {

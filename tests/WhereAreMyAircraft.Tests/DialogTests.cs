@@ -10,6 +10,7 @@ using System.Windows.Forms;
 using LockheedMartin.Prepar3D.SimConnect;
 using WhereAreMyAircraft.Database;
 using WhereAreMyAircraft.Helpers;
+using WhereAreMyAircraft.Logbook;
 using Xunit;
 
 namespace WhereAreMyAircraft.Tests
@@ -74,18 +75,6 @@ namespace WhereAreMyAircraft.Tests
             Assert.True(ProgramHost.WaitFor(() => (pos = profile.database.positions.FirstOrDefault(p => p.title == title && p.timestamp >= start)) != null
                 && ProgramHost.Get<List<string>>("SavedFlightsFIFO").Count == 0));
             return pos;
-        }
-
-        /// <summary>
-        /// Quits the program with Close and Yes.
-        /// </summary>
-        private static void Quit()
-        {
-            Assert.True(ProgramHost.Click("buttonClose"));
-            Assert.True(ProgramHost.Click(ProgramHost.OpenForm<QuitDialog>(), "buttonYes"));
-            for (int i = 0; i < 100 && ProgramHost.IsRunning; i++)
-                Thread.Sleep(100);
-            Assert.False(ProgramHost.IsRunning);
         }
 
         /// <summary>
@@ -170,7 +159,7 @@ namespace WhereAreMyAircraft.Tests
                 Assert.Contains("<disableSpeedCheck>true</disableSpeedCheck>", File.ReadAllText(profile.configFile));
 
                 // the next start reads it from the profile
-                Quit();
+                ProgramHost.Quit();
                 Assert.Equal(true, ChangeSetting("ibTimeMachine", "DisableSpeedCheck", false));
                 Assert.Contains("<disableSpeedCheck>false</disableSpeedCheck>", File.ReadAllText(profile.configFile));
             }
@@ -296,7 +285,8 @@ namespace WhereAreMyAircraft.Tests
 
         // A position database whose flight files lie in another account's documents folder makes
         // the program ask at start: No keeps the paths (and asks again), Yes moves them to this
-        // account and writes the database.
+        // account and writes the database. Logbook screenshots alone in another account's folder
+        // (of another length than this one's) are moved the same way.
         [Fact]
         public void PathsOfAnotherAccountAreMovedAtStartOnYesAndKeptOnNo()
         {
@@ -307,15 +297,28 @@ namespace WhereAreMyAircraft.Tests
             string oldAccount = Path.Combine(Path.GetTempPath(), "OtherAccount");
             string oldFile = oldAccount + ownFile.Substring(home.Length);
             ProgramHost.Ui(() => pos.flightFile = oldFile);
-            Quit();
+            ProgramHost.Quit();
 
             StartAndAnswer("buttonNo", oldAccount);
             Assert.Equal(oldFile, ProgramHost.Ui(() => profile.database.positions.First(p => p.guid == pos.guid).flightFile));
-            Quit();
+            ProgramHost.Quit();
 
             StartAndAnswer("buttonYes", oldAccount);
             Assert.Equal(ownFile, ProgramHost.Ui(() => profile.database.positions.First(p => p.guid == pos.guid).flightFile));
             Assert.Contains(ownFile, File.ReadAllText(ProgramHost.Ui(() => profile.positionFile)));
+
+            string guid = Guid.NewGuid().ToString().ToUpper();
+            string ownShot = Path.Combine(ProgramHost.Ui(() => profile.screenshotsDocumentsPath), "shot.jpg");
+            ProgramHost.Ui(() => profile.logBook.AddEntryToLogbook(new LogEntry
+            {
+                guid = guid, aircraft = Other, departure = new LogSet(0, Ramp.Latitude, Ramp.Longitude, Ramp.Altitude, DateTime.Now),
+                arrival = new LogSet(1, Ramp.Latitude, Ramp.Longitude, Ramp.Altitude, DateTime.Now),
+                screenshots = new List<ScreenShot> { new ScreenShot(Ramp.Latitude, Ramp.Longitude, Ramp.Altitude, DateTime.Now, oldAccount + ownShot.Substring(home.Length)) }
+            }));
+            ProgramHost.Quit();
+            StartAndAnswer("buttonYes", oldAccount);
+            Assert.Equal(ownShot, ProgramHost.Ui(() => profile.GetEntryFromLog(guid).screenshots.Single().fileName));
+            ProgramHost.Ui(() => profile.RemoveEntryFromLog(guid));
         }
 
         // The Pause event opens the pause window; resuming or the simulator quitting closes it.

@@ -307,7 +307,8 @@ namespace WhereAreMyAircraft.Tests
         // The live view settings go into the profile as they are changed (the folder through the
         // folder dialog); Start writes Wama_Live.kml with the user aircraft every interval and the
         // loop file that makes Google Earth reload it; the file follows the aircraft, shows a 3D
-        // model when chosen, and is no longer written after Stop.
+        // model when chosen, and is no longer written after Stop, also when stopped before the
+        // first export.
         [Fact]
         public void LiveViewRefreshesWamaLiveWhileConnected()
         {
@@ -339,6 +340,14 @@ namespace WhereAreMyAircraft.Tests
                 UserClick(ges, "rbIcons");
                 Assert.Equal(new object[] { 1, false, false, false, true }, ProgramHost.Ui(() => new object[] { p.GeLiveInterval, p.GeAutoStart, p.GeFollowMe, p.GeUseAircraft3DModels, p.GeShowAircraftLabels }));
 
+                ProgramHost.Ui(() =>
+                {
+                    ProgramHost.Get<Button>(ges, "bStart").PerformClick();
+                    ProgramHost.Get<Button>(ges, "bStop").PerformClick();
+                });
+                Thread.Sleep(2500);
+                Assert.False(File.Exists(live));
+                Assert.False(ProgramHost.Get<bool>(main, "geLiveActive"));
                 Assert.True(ProgramHost.Click(ges, "bStart"));
                 double lat = main.userPosition.Latitude, lon = main.userPosition.Longitude;
                 XDocument doc = LoadWhenWritten(live, d => Named(d, "User").Any());

@@ -546,15 +546,20 @@ namespace WhereAreMyAircraft.Tests
         }
 
         // "Resume this flight" fails with a message for another aircraft than the one flown; for
-        // the aircraft flown (here a flight logged without route points) the program logs the
-        // flight on, its landing recording is dropped and the logbook closes.
+        // the aircraft flown (here the flight with route points, from its arrival) the program
+        // logs the flight on, its landing recording is dropped and the logbook closes. Logged
+        // again, its time, fuel burn and miles are the earlier ones plus the resumed part.
         [Fact]
         public void ResumingAFlightContinuesItsLog()
         {
             MainDialog main = ProgramHost.Main;
-            LogEntry other = Copy(first), copy = Copy(second);
+            LogEntry other = Copy(second), copy = Copy(first);
+            StandIn.SetVariable("TITLE", LoggedFlights.Mooney);
+            StandIn.SetVariable("PLANE LATITUDE", copy.arrival.latitude);
+            StandIn.SetVariable("PLANE LONGITUDE", copy.arrival.longitude);
             try
             {
+                Assert.True(ProgramHost.WaitFor(() => main.userPosition.Title == LoggedFlights.Mooney));
                 WithLogbook(book =>
                 {
                     Details(book, other.guid);
@@ -565,15 +570,30 @@ namespace WhereAreMyAircraft.Tests
                     ChooseMenuItem(book, ">Resume this flight<");
                     Assert.True(ProgramHost.WaitFor(() => book.IsDisposed, 10));
                 });
+                DateTime resumed = DateTime.Now;
                 LogEntry current = ProgramHost.Get<LogEntry>(main, "currentLogEntry");
                 Assert.Equal(copy.guid, current.guid);
                 Assert.Null(current.arrival);
                 Assert.True(ProgramHost.Get<bool>(main, "recording"));
                 Assert.False(File.Exists(copy.RecordedLanding));
                 Assert.Null(Stored(copy.guid).RecordedLanding);
+
+                // The last route point is dropped: the miles after the point before it are
+                // counted again, to the same arrival.
+                ProgramHost.Call(main, "ForceLogbookSave");
+                LogEntry logged = Stored(copy.guid);
+                Func<LogSet, LogSet, double> nm = (a, b) => GeoCalc.distanceFeet(a.latitude, a.longitude, b.latitude, b.longitude) / Definitions.NmInFeet;
+                LogSet kept = copy.route[copy.route.Count - 2], dropped = copy.route[copy.route.Count - 1];
+                double miles = copy.milesTraveled - nm(kept, dropped) - nm(dropped, copy.arrival) + nm(kept, copy.arrival);
+                Assert.InRange(logged.milesTraveled, miles - 0.1, miles + 0.1);
+                Assert.InRange(logged.durationsim, copy.durationsim, copy.durationsim + (DateTime.Now - resumed).TotalSeconds + 2);
+                Assert.Equal(copy.fuelburn, logged.fuelburn);
             }
             finally
             {
+                StandIn.SetVariable("TITLE", LoggedFlights.Cub);
+                StandIn.SetVariable("PLANE LATITUDE", second.arrival.latitude);
+                StandIn.SetVariable("PLANE LONGITUDE", second.arrival.longitude);
                 ProgramHost.Call(main, "ResetLogbook");
                 ProgramHost.Ui(() =>
                 {

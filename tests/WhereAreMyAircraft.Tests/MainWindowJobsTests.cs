@@ -175,6 +175,8 @@ namespace WhereAreMyAircraft.Tests
             Assert.True(ProgramHost.WaitFor(() => ProgramHost.Get<Button>("buttonSave").Enabled));
         }
 
+        // A simulator that is parked already when the program starts is no brake set: nothing
+        // is saved then.
         [Fact]
         public void AutosaveSavesWhenTheParkingBrakeIsSet()
         {
@@ -191,6 +193,12 @@ namespace WhereAreMyAircraft.Tests
                 Assert.True(ProgramHost.WaitFor(() => (pos = profile.database.positions.FirstOrDefault(p => p.title == Own && p.timestamp >= start)) != null
                     && ProgramHost.Get<List<string>>("SavedFlightsFIFO").Count == 0));
                 Assert.True(File.Exists(pos.flightFile));
+
+                ProgramHost.Quit();
+                DateTime restart = DateTime.Now;
+                ProgramHost.Connect();
+                Assert.True(ProgramHost.Ui(() => profile.Autosave && main.userPosition.ParkingBrakeOn));
+                Assert.DoesNotContain(ProgramHost.Ui(() => profile.database.positions.ToList()), p => p.timestamp >= restart);
             }
             finally
             {
@@ -410,12 +418,7 @@ namespace WhereAreMyAircraft.Tests
                 && ProgramHost.Get<Logbook.LogEntry>("currentLogEntry").departure != null));
             string guid = ProgramHost.Get<Logbook.LogEntry>("currentLogEntry").guid;
 
-            Assert.True(ProgramHost.Click("buttonClose"));
-            Assert.True(ProgramHost.Click(ProgramHost.OpenForm<QuitDialog>(), "buttonYes"));
-            for (int i = 0; i < 100 && ProgramHost.IsRunning; i++)
-                System.Threading.Thread.Sleep(100);
-            Assert.False(ProgramHost.IsRunning);
-
+            ProgramHost.Quit();
             ProgramHost.Connect();
             Definitions restarted = ProgramHost.Get<Definitions>("profile");
             Assert.NotNull(ProgramHost.Ui(() => restarted.GetEntryFromLog(guid)));

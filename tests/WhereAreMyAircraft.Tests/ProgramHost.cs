@@ -210,6 +210,18 @@ namespace WhereAreMyAircraft.Tests
         }
 
         /// <summary>
+        /// Quits the program with Close and Yes.
+        /// </summary>
+        public static void Quit()
+        {
+            Xunit.Assert.True(Click("buttonClose"));
+            Xunit.Assert.True(Click(OpenForm<QuitDialog>(), "buttonYes"));
+            for (int i = 0; i < 100 && running; i++)
+                Thread.Sleep(100);
+            Xunit.Assert.False(running);
+        }
+
+        /// <summary>
         /// Connects the main window to the simulator stand-in, as the Connect button does, and waits
         /// for the first data of the user aircraft.
         /// </summary>

@@ -116,8 +116,9 @@ namespace WhereAreMyAircraft.Tests
         }
 
         // Send data writes the flight number into the simulator and loads the plan chosen with
-        // Find plan; the simulator's FlightPlanActivated makes it the current plan, and
-        // FlightPlanDeactivated clears it.
+        // Find plan (a cancelled choice starts the auto-minimize countdown again too); the
+        // simulator's FlightPlanActivated makes it the current plan, and FlightPlanDeactivated
+        // clears it.
         [Fact]
         public void SendsTheFlightNumberAndLoadsTheFlightPlan()
         {
@@ -131,7 +132,19 @@ namespace WhereAreMyAircraft.Tests
                     ProgramHost.Get<TextBox>("tbFlightNumber").Text = "4711";
                     ProgramHost.Get<CheckBox>("cbFlightPlan").Checked = true;
                 });
-                ProgramHost.Set(main, "flightPlanPath", plan);
+                foreach (string button in new[] { "cancelButton", "openSaveButton" })
+                {
+                    Assert.True(ProgramHost.Click("buttonFlightPlan"));
+                    Form dialog = ProgramHost.OpenForm<Form>(10, "DialogForm");
+                    FileDialog open = ProgramHost.Get<FileDialog>(dialog, "owner");
+                    ProgramHost.Post(() =>
+                    {
+                        ProgramHost.Get<ComboBox>(open, "fileNameComboBox").Text = plan;
+                        ProgramHost.Get<Button>(open, button).PerformClick();
+                    });
+                    Assert.True(ProgramHost.WaitFor(() => !dialog.Visible && ProgramHost.Get<Timer>("minimizeTimer").Enabled, 10));
+                }
+                Assert.Equal(plan, ProgramHost.Get<string>("flightPlanPath"));
                 Assert.True(ProgramHost.Click("buttonSendFltNum"));
 
                 Assert.True(ProgramHost.WaitFor(() => ProgramHost.Get<AiFlightPlan>("currentFlightPlan") != null));

@@ -27,14 +27,18 @@ namespace WhereAreMyAircraft.Tests
             Assert.NotEmpty(StandIn.MenuItems);
         }
 
-        // Closing asks first (Cancel keeps the program); Quit goes through ShutDown, which writes
-        // the profile, and the program exits.
+        // Closing asks first, saying that the position can still be saved while Save is offered
+        // (Cancel keeps the program); Quit goes through ShutDown, which writes the profile, and the
+        // program exits.
         [Fact]
         public void ClosingAsksAndQuitsThroughShutDown()
         {
-            MainDialog main = ProgramHost.Main;
+            MainDialog main = ProgramHost.Connect();
+            Assert.True(ProgramHost.WaitFor(() => ProgramHost.Get<Button>("buttonSave").Enabled));
             Assert.True(ProgramHost.Click("buttonClose"));
             QuitDialog ask = ProgramHost.OpenForm<QuitDialog>();
+            Assert.Equal("The current position can still be saved." + System.Environment.NewLine + "Do you really want to quit?",
+                ProgramHost.Ui(() => ProgramHost.Get<Label>(ask, "lblQuestion").Text));
             Assert.True(ProgramHost.Click(ask, "buttonNo"));
             Assert.True(ProgramHost.WaitFor(() => ask.IsDisposed || !ask.Visible));
             // The dialog's modal loop ends just after it is hidden; a user's next click comes later.
