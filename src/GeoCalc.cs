@@ -13,11 +13,6 @@ namespace WhereAreMyAircraft
         /// </summary>
         private const double EarthRadiusNm = 3440.065;
 
-        /// <summary>
-        /// Feet in one nautical mile, the same value as Definitions.NmInFeet.
-        /// </summary>
-        private const double FeetPerNm = 6076.12;
-
         public static double RadiansToDegrees(double radians)
         {
             return radians * 180.0 / Math.PI;
@@ -62,7 +57,7 @@ namespace WhereAreMyAircraft
             double a = Math.Sin(dLat / 2) * Math.Sin(dLat / 2) +
                 Math.Cos(DegreesToRadians(lat1)) * Math.Cos(DegreesToRadians(lat2)) * Math.Sin(dLon / 2) * Math.Sin(dLon / 2);
             double c = 2 * Math.Atan2(Math.Sqrt(a), Math.Sqrt(1 - a));
-            return c * EarthRadiusNm * FeetPerNm;
+            return c * EarthRadiusNm * Definitions.NmInFeet;
         }
 
         public static double degreeBearing(GeoLocation from, GeoLocation to)
@@ -108,7 +103,7 @@ namespace WhereAreMyAircraft
         /// </summary>
         public static GeoLocation FindPointAtDistanceFrom(GeoLocation start, double bearingDegrees, double distanceInFeet, double altitude)
         {
-            GeoLocation point = FindPointAtDistanceFrom(start, bearingDegrees, distanceInFeet / FeetPerNm);
+            GeoLocation point = FindPointAtDistanceFrom(start, bearingDegrees, distanceInFeet / Definitions.NmInFeet);
             point.Altitude = altitude;
             return point;
         }

@@ -56,8 +56,8 @@ namespace WhereAreMyAircraft
 				simconnect = null;
 			}
 
-			// Queued and parked aircraft are cleared because their placement depends on the
-			// connection that was just closed.
+			// Queued and parked aircraft and objects, and the movement loop flag, are cleared
+			// because they depend on the connection that was just closed.
 			createAiFIFO.Clear();
 			staticAircraft.Clear();
 			createObjectsFIFO.Clear();

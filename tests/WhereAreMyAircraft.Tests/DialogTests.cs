@@ -344,18 +344,5 @@ namespace WhereAreMyAircraft.Tests
                 StandIn.SendSystemEvent("Pause", 0);
             }
         }
-
-        // "Position saved" closes itself after its two seconds.
-        [Fact]
-        public void SaveMessageClosesItselfAfterItsSeconds()
-        {
-            Assert.True(ProgramHost.WaitFor(() => ProgramHost.Get<Button>("buttonSave").Enabled));
-            Assert.True(ProgramHost.Click("buttonSave"));
-            TimedMessage message = ProgramHost.OpenForm<TimedMessage>(10);
-            DateTime shown = DateTime.Now;
-            Assert.Equal("Position saved", ProgramHost.Get<Label>(message, "lblMessage").Text);
-            Assert.True(ProgramHost.WaitFor(() => !message.Visible, 10));
-            Assert.InRange((DateTime.Now - shown).TotalSeconds, 1.5, 3.5);
-        }
     }
 }

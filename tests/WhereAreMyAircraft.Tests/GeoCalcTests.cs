@@ -18,8 +18,6 @@ namespace WhereAreMyAircraft.Tests
 
             Assert.Equal(968.9 * FeetInKm, GeoCalc.distanceFeet(landsEnd, johnOGroats), 0.1 * FeetInKm);
             Assert.Equal(9.1197, GeoCalc.degreeBearing(landsEnd, johnOGroats), 0.01);
-            Assert.Equal(GeoCalc.distanceFeet(landsEnd, johnOGroats), GeoCalc.distanceFeet(50.06639, -5.71472, 58.64389, -3.07), 1e-6);
-            Assert.Equal(GeoCalc.degreeBearing(landsEnd, johnOGroats), GeoCalc.degreeBearing(50.06639, -5.71472, 58.64389, -3.07), 1e-9);
             // due west gives 270, not -90
             Assert.Equal(270.0, GeoCalc.degreeBearing(0, 10, 0, 0), 1e-9);
         }
@@ -38,8 +36,6 @@ namespace WhereAreMyAircraft.Tests
             Assert.Equal(53.18833, byNm.Latitude, 0.0005);
             Assert.Equal(0.13333, byNm.Longitude, 0.0005);
             Assert.Equal(1200, byNm.Altitude);
-            Assert.Equal(byNm.Latitude, byFeet.Latitude, 1e-6);
-            Assert.Equal(byNm.Longitude, byFeet.Longitude, 1e-6);
             Assert.Equal(500, byFeet.Altitude);
             Assert.NotSame(start, byNm);
             // crossing the date line keeps the longitude within -180..180

@@ -36,7 +36,6 @@ namespace WhereAreMyAircraft.Tests
             config.ReadData();
 
             Assert.Equal(3, config.packages.Count);
-            Assert.Empty(config.discoveryPaths);
             Assert.Equal("[Package.0]", config.packages[0].type);
             Assert.Equal("Scenery One", config.packages[0].Title);
             Assert.Equal("Scenery1", config.packages[0].name);

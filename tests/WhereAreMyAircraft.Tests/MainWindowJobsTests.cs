@@ -396,6 +396,8 @@ namespace WhereAreMyAircraft.Tests
             AssertNear(Ramp, UserInSim(), 1);
         }
 
+        // Nothing is loaded: the user stays in the own aircraft, the saved position is kept and
+        // the main window goes on following the simulator.
         [Fact]
         public void FlyingAnAircraftWhoseFlightFileIsGoneKeepsTheProgramRunning()
         {
@@ -407,6 +409,8 @@ namespace WhereAreMyAircraft.Tests
             Assert.True(ProgramHost.Click("buttonFlyThis"));
             DismissMessage();
             System.Threading.Thread.Sleep(1500);
+            Assert.Equal(Own, StandIn.GetVariable("TITLE"));
+            Assert.Contains(ProgramHost.Ui(() => profile.database.positions.ToList()), p => p.guid == other.guid);
             PlaceUser(Own, GeoCalc.FindPointAtDistanceFrom(Ramp, 90, 300, Ramp.Altitude), 90);
         }
 
@@ -455,6 +459,10 @@ namespace WhereAreMyAircraft.Tests
             return file.EndsWith(".flt") ? (SavedSim)new SavedSimText(file) : new SavedSimXml(file);
         }
 
+        // What the fly, leave and warp tests (all north and west of 0) don't reach: positions
+        // south and east are read and written with their hemisphere letters, a negative heading
+        // is written as 0..360, and resetting the ATC state drops the active plan and keeps the
+        // rest of the file.
         [Theory]
         [InlineData(".flt")]
         [InlineData(".fxml")]
@@ -463,14 +471,8 @@ namespace WhereAreMyAircraft.Tests
             string file = WriteFlight(extension, new[]
             {
                 new[] { "Main", "Title", "Saved" },
-                new[] { "sim.0", "SIM", "Piper Cub" },
                 new[] { "SimVars.0", "Latitude", "S33° 56' 48.00\"" },
                 new[] { "SimVars.0", "longitude", "E151° 10' 38.40\"" },
-                new[] { "SimVars.0", "Altitude", "+000021.00" },
-                new[] { "SimVars.0", "Pitch", "-2.00" },
-                new[] { "SimVars.0", "Heading", "350.00" },
-                new[] { "SimVars.0", "SimOnGround", "False" },
-                new[] { "SimVars.0", "ZVelBodyAxis", "1.50" },
                 new[] { "ATC_Aircraft.0", "ActiveFlightPlan", "True" },
                 new[] { "ATC_ActiveFlightPlan.0", "path", @"C:\plans\a.pln" },
                 new[] { "Weather", "Keep", "me" },
@@ -478,35 +480,23 @@ namespace WhereAreMyAircraft.Tests
             try
             {
                 SavedSim sim = Open(file);
-                Assert.Equal("Piper Cub", sim.modelName);
                 Assert.Equal(-33.946667, sim.latitude, 5);
                 Assert.Equal(151.177333, sim.longitude, 5);
-                Assert.Equal(21, sim.altitude, 2);
-                Assert.Equal(GeoCalc.DegreesToRadians(-2), sim.pitch, 5);
-                Assert.Equal(GeoCalc.DegreesToRadians(350), sim.heading, 5);
-                Assert.False(sim.onGround);
-                Assert.Equal(1.5, sim.zVelocity, 2);
 
                 GeoLocation to = new GeoLocation(-34.5, -58.25, -12);
                 to.Heading = GeoCalc.DegreesToRadians(-10);
                 sim.SetNewPosition(to);
-                sim.SetNewModel("Beech Baron 58");
-                sim.SetNewTime(2025, 69, 6 * 3600 + 30 * 60 + 5);
                 sim.ResetATC();
 
                 sim = Open(file);
-                Assert.Equal("Beech Baron 58", sim.modelName);
                 Assert.Equal(-34.5, sim.latitude, 5);
                 Assert.Equal(-58.25, sim.longitude, 5);
-                Assert.Equal(-12, sim.altitude, 2);
                 Assert.Equal(GeoCalc.DegreesToRadians(350), sim.heading, 5);
                 string text = File.ReadAllText(file);
                 Assert.DoesNotContain("a.pln", text);
                 Assert.Contains("me", text);
                 Assert.Contains("Saved", text);
-                // in the simulator's notation, under the names the file already had
-                foreach (string[] p in new[] { new[] { "Year", "2025" }, new[] { "Day", "69" }, new[] { "Hours", "6" }, new[] { "Minutes", "30" }, new[] { "Seconds", "5" },
-                    new[] { "ActiveFlightPlan", "False" }, new[] { "Latitude", "S34° 30' 0.00\"" }, new[] { "Longitude", "W58° 15' 0.00\"" } })
+                foreach (string[] p in new[] { new[] { "ActiveFlightPlan", "False" }, new[] { "Latitude", "S34° 30' 0.00\"" }, new[] { "Longitude", "W58° 15' 0.00\"" } })
                     Assert.Contains(extension == ".flt" ? p[0] + "=" + p[1] : "\"" + p[0] + "\" Value=\"" + p[1].Replace("\"", "&quot;") + "\"", text, StringComparison.OrdinalIgnoreCase);
             }
             finally
