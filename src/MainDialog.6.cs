@@ -453,8 +453,8 @@ namespace WhereAreMyAircraft
                                 return;
                             dbg = "USER_DATA_LOOP";
                             userSus = (acPositionStruct)data.dwData[0];
-                            // positionMobil is true only on the first sample. It makes sure the
-                            // in-sim menu is built once a user position exists.
+                            // positionMobil is true only on the first sample of a connection. It
+                            // makes sure the in-sim menu is built once a user position exists.
                             bool positionMobil = false;
                             DateTime nowDt;
                             if (userPosition == null)

@@ -902,6 +902,7 @@ namespace WhereAreMyAircraft
 
                     initDataRequest();
                     userWarped = false;
+                    userPosition = null;
 
                     // Polls the user aircraft position once per second after connecting.
                     simconnect.RequestDataOnSimObject(DATA_REQUESTS.INITIALIZE_LOOP, DEFINITIONS.AC_POSITIONSTRUCT,

@@ -194,6 +194,17 @@ namespace WhereAreMyAircraft.Tests
                     && ProgramHost.Get<List<string>>("SavedFlightsFIFO").Count == 0));
                 Assert.True(File.Exists(pos.flightFile));
 
+                // The simulator quits and comes back parked while the program stays open.
+                StandIn.SetVariable("BRAKE PARKING INDICATOR", 0);
+                Assert.True(ProgramHost.WaitFor(() => !main.userPosition.ParkingBrakeOn));
+                Assert.True(StandIn.SendSystemEvent("Quit"));
+                Assert.True(ProgramHost.WaitFor(() => ProgramHost.Get<object>("simconnect") == null));
+                StandIn.SetVariable("BRAKE PARKING INDICATOR", 1);
+                DateTime reconnect = DateTime.Now;
+                ProgramHost.Connect();
+                Assert.True(ProgramHost.WaitFor(() => main.userPosition.ParkingBrakeOn));
+                Assert.DoesNotContain(ProgramHost.Ui(() => profile.database.positions.ToList()), p => p.timestamp >= reconnect);
+
                 ProgramHost.Quit();
                 DateTime restart = DateTime.Now;
                 ProgramHost.Connect();
