@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Security;
 using System.Xml;
 using System.Windows.Forms;
 
@@ -102,9 +103,8 @@ namespace WhereAreMyAircraft
             cruiseAlt = 0;
             x = doc.DocumentElement.SelectSingleNode("/SimBase.Document/FlightPlan.FlightPlan/CruisingAlt");
             // CruisingAlt may be written with a fraction, so it is parsed as a double and rounded
-            // to int; Double.Parse uses the current culture here, unlike the coordinate parsing
-            // below.
-            if (x != null && x.InnerText != null) cruiseAlt = Convert.ToInt32(Double.Parse(x.InnerText));
+            // to int; like the coordinates below, it is read with a dot as decimal separator.
+            if (x != null && x.InnerText != null) cruiseAlt = Convert.ToInt32(Double.Parse(x.InnerText, profile.numberFormat));
 
             foreach (XmlNode n in doc.DocumentElement.SelectNodes("/SimBase.Document/FlightPlan.FlightPlan/ATCWaypoint"))
             {
@@ -187,8 +187,8 @@ namespace WhereAreMyAircraft
                 "    <DepartureLLA>" + getlatLonStr(dplat, dplon, 0) + "</DepartureLLA>",
                 "    <DestinationID>" + aicao + "</DestinationID>",
                 "    <DestinationLLA>" + getlatLonStr(aplat, aplon, 0) + "</DestinationLLA>",
-                "    <DepartureName>"+profile.GetAirportNameForIcao(dicao)+"</DepartureName>",
-                "    <DestinationName>"+profile.GetAirportNameForIcao(aicao)+"</DestinationName>",
+                "    <DepartureName>"+SecurityElement.Escape(profile.GetAirportNameForIcao(dicao))+"</DepartureName>",
+                "    <DestinationName>"+SecurityElement.Escape(profile.GetAirportNameForIcao(aicao))+"</DestinationName>",
                 "    <AppVersion>",
                 "    <AppVersionMajor>10</AppVersionMajor>",
                 "    <AppVersionBuild>62615</AppVersionBuild>",
@@ -238,7 +238,7 @@ namespace WhereAreMyAircraft
                 "    <DestinationID>" + aicao + "</DestinationID>",
                 "    <DestinationLLA>" + getlatLonStr(aplat, aplon, 0) + "</DestinationLLA>",
                 "    <DepartureName>Current Position</DepartureName>",
-                "    <DestinationName>" + profile.GetAirportNameForIcao(aicao) + "</DestinationName>",
+                "    <DestinationName>" + SecurityElement.Escape(profile.GetAirportNameForIcao(aicao)) + "</DestinationName>",
                 "    <AppVersion>",
                 "    <AppVersionMajor>10</AppVersionMajor>",
                 "    <AppVersionBuild>62615</AppVersionBuild>",

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Security;
 using System.Xml;
 
 namespace WhereAreMyAircraft {
@@ -62,7 +63,7 @@ namespace WhereAreMyAircraft {
             // CruisingAlt is optional and may hold a decimal value, so it is parsed as double and
             // rounded to an int, staying 0 when absent.
             node = xDoc.DocumentElement.SelectSingleNode("/SimBase.Document/FlightPlan.FlightPlan/CruisingAlt");
-            if (node != null && node.InnerText != null) cruiseAlt = Convert.ToInt32(Double.Parse(node.InnerText));
+            if (node != null && node.InnerText != null) cruiseAlt = Convert.ToInt32(Double.Parse(node.InnerText, profile.numberFormat));
 
             foreach (XmlNode nav in xDoc.DocumentElement.SelectNodes("/SimBase.Document/FlightPlan.FlightPlan/ATCWaypoint")) {
                 XmlNode naviaid = nav.SelectSingleNode("WorldPosition");
@@ -149,8 +150,8 @@ namespace WhereAreMyAircraft {
                 "    <DepartureLLA>" + getlatLonStr(dplat, dplon, 0) + "</DepartureLLA>",
                 "    <DestinationID>" + aicao + "</DestinationID>",
                 "    <DestinationLLA>" + getlatLonStr(aplat, aplon, 0) + "</DestinationLLA>",
-                "    <DepartureName>" + profile.GetAirportNameForIcao(dicao) + "</DepartureName>",
-                "    <DestinationName>" + profile.GetAirportNameForIcao(aicao) + "</DestinationName>",
+                "    <DepartureName>" + SecurityElement.Escape(profile.GetAirportNameForIcao(dicao)) + "</DepartureName>",
+                "    <DestinationName>" + SecurityElement.Escape(profile.GetAirportNameForIcao(aicao)) + "</DestinationName>",
                 "    <AppVersion>",
                 "       <AppVersionMajor>11</AppVersionMajor>",
                 "       <AppVersionBuild>282174</AppVersionBuild>",
@@ -200,7 +201,7 @@ namespace WhereAreMyAircraft {
                 "    <DestinationID>" + aicao + "</DestinationID>",
                 "    <DestinationLLA>" + getlatLonStr(aplat, aplon, 0) + "</DestinationLLA>",
                 "    <DepartureName>Current Position</DepartureName>",
-                "    <DestinationName>" + profile.GetAirportNameForIcao(aicao) + "</DestinationName>",
+                "    <DestinationName>" + SecurityElement.Escape(profile.GetAirportNameForIcao(aicao)) + "</DestinationName>",
                 "    <AppVersion>",
                 "       <AppVersionMajor>11</AppVersionMajor>",
                 "       <AppVersionBuild>282174</AppVersionBuild>",

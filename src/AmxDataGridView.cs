@@ -82,7 +82,7 @@ namespace WhereAreMyAircraft
         //--------------------------------------------
         private void SetColumnOrder()
         {
-            if (!AmxDataGridViewSetting.Default.ColumnOrder.ContainsKey(Name)) return;
+            if (AmxDataGridViewSetting.Default.ColumnOrder == null || !AmxDataGridViewSetting.Default.ColumnOrder.ContainsKey(Name)) return;
 
             var sets = AmxDataGridViewSetting.Default.ColumnOrder[Name];
 
@@ -125,7 +125,9 @@ namespace WhereAreMyAircraft
                 }
 
                 // Keyed by control Name, so two grids with the same Name share and overwrite one
-                // saved layout.
+                // saved layout. The first save starts the dictionary.
+                if (AmxDataGridViewSetting.Default.ColumnOrder == null)
+                    AmxDataGridViewSetting.Default.ColumnOrder = new System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<ColumnOrderItem>>();
                 AmxDataGridViewSetting.Default.ColumnOrder[Name] = colOrder;
                 AmxDataGridViewSetting.Default.Save();
             }
@@ -141,8 +143,9 @@ namespace WhereAreMyAircraft
 
         protected override void Dispose(bool disposing)
         {
-            // Saved on every Dispose call, before the base releases the columns it reads.
-            SaveColumnOrder();
+            // Saved on the first Dispose call, before the base releases the columns it reads; not
+            // from the finalizer.
+            if (disposing && !IsDisposed) SaveColumnOrder();
             base.Dispose(disposing);
         }
     }

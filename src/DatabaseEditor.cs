@@ -364,8 +364,22 @@ namespace WhereAreMyAircraft
                 {
                     XmlSerializer reader = new XmlSerializer(typeof(Scene));
                     StreamReader file = new StreamReader(openFileDialog1.FileName);
-                    Scene sc = (Scene)reader.Deserialize(file);
-                    file.Close();
+                    Scene sc;
+                    try
+                    {
+                        sc = (Scene)reader.Deserialize(file);
+                    }
+                    catch (InvalidOperationException)
+                    {
+                        TimedMessage tm = new TimedMessage("This file holds no scene!", 2);
+                        tm.StartPosition = FormStartPosition.CenterParent;
+                        tm.ShowDialog(this);
+                        return;
+                    }
+                    finally
+                    {
+                        file.Close();
+                    }
                     // Each import gets fresh upper-case guids for the scene and its objects, so
                     // re-importing a scene, even one's own export, never collides with an
                     // existing one.
@@ -1406,11 +1420,12 @@ namespace WhereAreMyAircraft
 
         /// <summary>
         /// The button text doubles as the scan state: text starting with "Scan" means idle. Both
-        /// branches, and RunWorkerCompleted, must keep the texts in step.
+        /// branches, and RunWorkerCompleted, must keep the texts in step. A stopped scan that has
+        /// not ended yet is stopped again rather than started twice.
         /// </summary>
         private void bImportMkrw_Click(object sender, EventArgs e)
         {
-            if (bImportMkrw.Text.StartsWith("Scan"))
+            if (bImportMkrw.Text.StartsWith("Scan") && !bgWSceneryScanner.IsBusy)
             {
                 this.Cursor = Cursors.WaitCursor;
                 bImportMkrw.Text = "Stop scanning";

@@ -1575,8 +1575,16 @@ namespace WhereAreMyAircraft
             {
                 XmlSerializer serializer = new XmlSerializer(typeof(Parameters));
                 StreamReader reader = new StreamReader(configFile);
-                appParams = (Parameters)serializer.Deserialize(reader);
-                reader.Close();
+                // A config that cannot be read leaves the default settings in place.
+                try
+                {
+                    appParams = (Parameters)serializer.Deserialize(reader);
+                }
+                catch (InvalidOperationException) { }
+                finally
+                {
+                    reader.Close();
+                }
                 // An older config resets two layout sizes and takes the current version. The new
                 // version only reaches disk on the next WriteXML.
                 if (appParams.configVersion < ConfigVersion)

@@ -143,9 +143,10 @@ namespace WhereAreMyAircraft
 
         private void buttonClose_Click(object sender, EventArgs e)
         {
-            // The jumping object started from the list is stopped before the form closes; lblClose
-            // routes here too.
+            // The jumping object started from the list is stopped and the update timer released
+            // before the form closes; lblClose routes here too.
             MainDialog.Instance.StopJumpingObject();
+            updateTimer.Dispose();
             this.Close();
         }
 

@@ -53,6 +53,7 @@ namespace WhereAreMyAircraft
 			}
 			catch
 			{
+				simconnect?.Dispose();
 				simconnect = null;
 			}
 

@@ -389,7 +389,8 @@ namespace WhereAreMyAircraft.Bgl
 				{
 					case 0x0000:	// blank apparently does nothing
 
-						fsSource.Seek(2, SeekOrigin.Current);
+						// Only its 2 bytes are consumed, so the 4 read ahead are given back.
+						fsSource.Seek(-4, SeekOrigin.Current);
 						ssize = 2;
 						break;
 

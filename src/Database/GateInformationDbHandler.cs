@@ -11,12 +11,13 @@ namespace WhereAreMyAircraft.Database
 	{
 		/// <summary>
 		/// Cached list of airport ICAO codes, null until loaded; reset to null whenever the tables
-		/// are refreshed so the next read reloads it.
+		/// are refreshed so the next read reloads it, and kept in step with airports added and
+		/// deleted.
 		/// </summary>
 		private List<string> icaos;
 		/// <summary>
-		/// Cached list of ICAO codes that have at least one gate; ClearGates keeps it in step with
-		/// deletions.
+		/// Cached list of ICAO codes that have at least one gate; AddGate and ClearGates keep it in
+		/// step.
 		/// </summary>
 		private List<string> icaosGates;
 		/// <summary>
@@ -44,7 +45,7 @@ namespace WhereAreMyAircraft.Database
         public void ClearGateDatabase()
 		{
 			// All three tables are emptied in one transaction so gates, airports and runways never
-			// disagree. The in-memory caches are not touched here.
+			// disagree. The in-memory caches are emptied with them.
 			BeginTransaction();
 			string sql = "delete from gate";
 			ExectueNonQuery(sql);
@@ -56,6 +57,9 @@ namespace WhereAreMyAircraft.Database
             ExectueNonQuery(sql);
 
             CommitTransaction();
+            icaos.Clear();
+            icaosGates.Clear();
+            gateDict.Clear();
 		}
 
         /// <summary>
@@ -68,6 +72,7 @@ namespace WhereAreMyAircraft.Database
             ExectueNonQuery(sql);
 
             CommitTransaction();
+            icaos.Clear();
         }
         /// <summary>
         /// Removes the airport row, then its gates and runways, each in its own transaction, so a
@@ -81,6 +86,7 @@ namespace WhereAreMyAircraft.Database
             command.Parameters.AddWithValue("@icao", icao);
             command.ExecuteNonQuery();
             CommitTransaction();
+            icaos.RemoveAll(i => i == icao);
 
             ClearGates(icao);
             ClearRunways(icao);
@@ -637,6 +643,12 @@ namespace WhereAreMyAircraft.Database
 
 			SQLiteCommand command = new SQLiteCommand(sql, m_dbConnection);
 			command.ExecuteNonQuery();
+
+			// The airport's cached gate list is dropped, and the airport joins the sorted list of
+			// airports with gates.
+			gateDict.Remove(entry.airport);
+			int at = icaosGates.BinarySearch(entry.airport, StringComparer.Ordinal);
+			if (at < 0) icaosGates.Insert(~at, entry.airport);
 		}
 
 		public void AddAirport(AirportInformation entry)
@@ -649,6 +661,9 @@ namespace WhereAreMyAircraft.Database
 
 			SQLiteCommand command = new SQLiteCommand(sql, m_dbConnection);
 			command.ExecuteNonQuery();
+
+			int at = icaos.BinarySearch(entry.icao.ToUpper(), StringComparer.Ordinal);
+			if (at < 0) icaos.Insert(~at, entry.icao.ToUpper());
 		}
 
 		public void DeleteAirport(string icao)
@@ -657,6 +672,7 @@ namespace WhereAreMyAircraft.Database
 
 			SQLiteCommand command = new SQLiteCommand(sql, m_dbConnection);
 			command.ExecuteNonQuery();
+			icaos.RemoveAll(i => i == icao.ToUpper());
 		}
 
 		public int GetNumberOfAirports()

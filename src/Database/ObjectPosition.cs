@@ -80,8 +80,7 @@ namespace WhereAreMyAircraft.Database
         }
 
         /// <summary>
-        /// Copies every field except weight; the route list is new but holds the same waypoint
-        /// objects.
+        /// Copies every field; the route list is new but holds the same waypoint objects.
         /// </summary>
         public ObjectPosition Clone()
         {
@@ -97,6 +96,7 @@ namespace WhereAreMyAircraft.Database
             pos.description = this.description;
             pos.freeze = this.freeze;
             pos.atGate = this.atGate;
+            pos.weight = this.weight;
             pos.staticTraffic = this.staticTraffic;
             pos.createOnIcao = this.createOnIcao;
 
@@ -263,12 +263,11 @@ namespace WhereAreMyAircraft.Database
                 return false;
         }
         /// <summary>
-        /// The hash is per instance, so equal runways can hash differently and hash based
-        /// collections will treat them as distinct.
+        /// Built from the coordinates that Equals compares, so equal runways hash alike.
         /// </summary>
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return latitude.GetHashCode() ^ longitude.GetHashCode();
         }
         public bool Equals(RunwayInformation other)
         {

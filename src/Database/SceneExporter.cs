@@ -213,12 +213,13 @@ namespace WhereAreMyAircraft.Database
 
                                 // The search starts where the GUID read left off, at 0x24 + 16 =
                                 // 0x34. Each miss steps back 3 bytes after a 4-byte read, so the
-                                // window advances one byte at a time until it reads "TEXT".
+                                // window advances one byte at a time until it reads "TEXT" or
+                                // reaches the end of the file.
                                 fs.Read(tbuff, 0, 4);
                                 while (!(tbuff[0] == 0x54) || !(tbuff[1] == 0x45) || !(tbuff[2] == 0x58) || !(tbuff[3] == 0x54)) // TEXT
                                 {
                                     fs.Seek(-3, SeekOrigin.Current);
-                                    fs.Read(tbuff, 0, 4);
+                                    if (fs.Read(tbuff, 0, 4) < 4) break;
                                 }
                                 // The four bytes after the marker are skipped. The texture names
                                 // start right after them, and this position is kept for the
@@ -229,7 +230,8 @@ namespace WhereAreMyAircraft.Database
                                 int ii = 0;
                                 tbuff = new byte[64];
                                 // Texture names are fixed 64-byte, null-padded records. The list
-                                // ends at the first record that begins with "MATE".
+                                // ends at the first record that begins with "MATE", or at the end
+                                // of the file.
                                 fs.Read(tbuff, 0, 64);
                                 while (!(tbuff[0] == 0x4D) || !(tbuff[1] == 0x41) || !(tbuff[2] == 0x54) || !(tbuff[3] == 0x45)) // MATE
                                 {
@@ -239,7 +241,7 @@ namespace WhereAreMyAircraft.Database
                                     // not become part of the file name.
                                     texture = texture.Substring(0, texture.IndexOf('\0'));
                                     textureNames.Add(texture);
-                                    fs.Read(tbuff, 0, 64);
+                                    if (fs.Read(tbuff, 0, 64) < 64) break;
                                 }
 
                                 // go through all the textures in the texture directory and see if there are textures for this model
@@ -285,6 +287,11 @@ namespace WhereAreMyAircraft.Database
                                         tbuff = Encoding.Default.GetBytes(tName);
                                         fs.Write(tbuff, 0, tbuff.Length);
                                         fs.Seek(64 - tbuff.Length, SeekOrigin.Current);
+                                    }
+                                    else
+                                    {
+                                        // A texture that was not copied keeps its record.
+                                        fs.Seek(64, SeekOrigin.Current);
                                     }
                                 }
                             }

@@ -32,6 +32,11 @@ namespace WhereAreMyAircraft.KML
         /// </summary>
         Definitions profile = Definitions.Instance;
 
+        /// <summary>
+        /// One generator for every colour, so colours drawn close together still differ.
+        /// </summary>
+        private Random ran = new Random();
+
         public KmlHandler()
         {
             labelStyle = new LabelStyle();
@@ -354,7 +359,6 @@ namespace WhereAreMyAircraft.KML
         /// </summary>
         private string getRandomColor()
         {
-            Random ran = new Random();
             int r = ran.Next(0, 256);
             int g = ran.Next(0, 256);
             int b = ran.Next(0, 256);

@@ -719,6 +719,12 @@ namespace WhereAreMyAircraft.Tests
                 Assert.True(ProgramHost.WaitFor(() => MainDialog.Instance.staticObjects.ContainsKey(copy)));
                 Assert.Equal(2, GridColumn(grid, 1).Count(t => t == "Renamed scene"));
 
+                // An XML file that holds no scene (here the position database) is refused.
+                SceneMenu(dbe, scene.guid, "Import from file");
+                ChooseFile(Field<OpenFileDialog>(dbe, "openFileDialog1"), Path.Combine(Profile.wamaDocumentsPath, "WAMA_Position_DB.xml"));
+                Assert.Equal("This file holds no scene!", Message());
+                Assert.Equal(2, GridColumn(grid, 1).Count(t => t == "Renamed scene"));
+
                 Assert.True(ProgramHost.WaitFor(() => MainDialog.Instance.staticObjects.ContainsKey(op.guid)));
                 foreach (Scene s in new[] { imported, scene })
                 {
@@ -924,6 +930,31 @@ namespace WhereAreMyAircraft.Tests
                 ChooseGate(dbe, "GATE 1", "bDeparture");
                 Press(Field<Label>(dbe, "lbDelDeparture"));
                 Assert.True(ProgramHost.WaitFor(() => Profile.database.departureGate == null));
+
+                // The cached lists follow the tables: an added gate is listed with its airport, and
+                // a cleared database lists no gate or airport.
+                ProgramHost.Ui(() =>
+                {
+                    Profile.gateinfo.AddGate(new GateInformation { airport = SimulatorFolder.Icao, name = "GATE 3" });
+                    Profile.gateinfo.AddGate(new GateInformation { airport = "WTSU", name = "GATE 1" });
+                });
+                Assert.Equal(3, ProgramHost.Ui(() => Profile.gateinfo.GetGatesForAirport(SimulatorFolder.Icao).Count));
+                Assert.Contains("WTSU", ProgramHost.Ui(() => Profile.gateinfo.GetAllAirportsWithGates().ToList()));
+                ProgramHost.Ui(() => Profile.gateinfo.ClearGateDatabase());
+                Assert.Empty(ProgramHost.Ui(() => Profile.gateinfo.GetGatesForAirport(SimulatorFolder.Icao)));
+                Assert.DoesNotContain(SimulatorFolder.Icao, ProgramHost.Ui(() => Profile.gateinfo.GetAllAirports().ToList()));
+
+                // Scan clicked again right after Stop, before the stopped scan has ended, starts no
+                // second scan.
+                Button scan = Field<Button>(dbe, "bImportMkrw");
+                ProgramHost.Ui(() =>
+                {
+                    scan.PerformClick();
+                    scan.PerformClick();
+                    scan.PerformClick();
+                });
+                Assert.Equal("Completed!", Message());
+                Assert.True(ProgramHost.WaitFor(() => scan.Text.StartsWith("Scan")));
                 ScanGates(dbe, true);
                 Assert.True(ProgramHost.WaitFor(() => Field<TextBox>(dbe, "tbNumGates").Text == "2"));
                 Assert.Contains(SimulatorFolder.Icao, ProgramHost.Ui(() => Field<ComboBox>(dbe, "cbIcao").Items.Cast<string>().ToList()));
@@ -1087,8 +1118,11 @@ namespace WhereAreMyAircraft.Tests
                 Assert.Equal("Test Cub Red", back.title);
                 Assert.InRange(GeoCalc.distanceFeet(User, back.GetLoc()), 40, 60);
 
-                // Closing the editor starts the auto-minimize countdown again.
-                Close(cargo);
+                // Close stops the editor's update timer and starts the auto-minimize countdown again.
+                Timer update = Field<Timer>(cargo, "updateTimer");
+                Assert.True(ProgramHost.Click(cargo, "buttonClose"));
+                Assert.True(ProgramHost.WaitFor(() => !cargo.Visible));
+                Assert.False(ProgramHost.Ui(() => update.Enabled));
                 Assert.True(Field<Timer>(main, "minimizeTimer").Enabled);
             }
             finally

@@ -251,7 +251,7 @@ namespace WhereAreMyAircraft.Tests
             double[][] wps = { new[] { 47.4490, -122.3093, 433 }, new[] { 47.60, -122.40, 0 }, new[] { 47.75, -122.50, 0 }, new[] { 47.9063, -122.2815, 606 } };
             Func<double, string> dms = v => Math.Truncate(Math.Abs(v)) + "° " + Math.Truncate(Math.Abs(v) % 1 * 60) + "' " + Math.Round(Math.Abs(v) * 3600 % 60, 2).ToString(CultureInfo.InvariantCulture) + "\"";
             File.WriteAllText(pln, "<?xml version=\"1.0\" encoding=\"UTF-8\"?><SimBase.Document Type=\"AceXML\" version=\"1,0\"><FlightPlan.FlightPlan>"
-                + "<FPType>VFR</FPType><CruisingAlt>3500</CruisingAlt><DepartureID>KSEA</DepartureID><DestinationID>KPAE</DestinationID>"
+                + "<FPType>VFR</FPType><CruisingAlt>3500.4</CruisingAlt><DepartureID>KSEA</DepartureID><DestinationID>KPAE</DestinationID>"
                 + string.Concat(wps.Select((w, i) => "<ATCWaypoint id=\"WP" + i + "\"><ATCWaypointType>User</ATCWaypointType><WorldPosition>N" + dms(w[0]) + ",W" + dms(w[1])
                     + ",+" + w[2].ToString("000000.00", CultureInfo.InvariantCulture) + "</WorldPosition></ATCWaypoint>"))
                 + "</FlightPlan.FlightPlan></SimBase.Document>");
@@ -260,6 +260,12 @@ namespace WhereAreMyAircraft.Tests
             {
                 StandIn.Current.FlightPlanLoad(pln);
                 Assert.True(ProgramHost.WaitFor(() => ProgramHost.Get<object>(main, "currentFlightPlan") != null));
+                // Read where the decimal separator is a comma, the plan keeps its cruise altitude.
+                Assert.Equal(3500, ProgramHost.Ui(() =>
+                {
+                    Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+                    return new AiFlightPlan(pln).cruiseAlt;
+                }));
                 DateTime before = DateTime.Now.AddSeconds(-1);
                 Assert.True(ProgramHost.Click("buttonGoogleEarth"));
                 Assert.Equal("Opening Google Earth failed!", CloseMessageBox());

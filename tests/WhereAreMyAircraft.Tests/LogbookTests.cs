@@ -329,6 +329,9 @@ namespace WhereAreMyAircraft.Tests
         [Fact]
         public void LogbookOpensFromTheMainWindowAndListsTheLoggedFlights()
         {
+            // As on the first run, no column order is stored yet.
+            object columns = typeof(AmxDataGridView).Assembly.GetType("WhereAreMyAircraft.AmxDataGridViewSetting").GetProperty("Default").GetValue(null);
+            ProgramHost.Ui(() => columns.GetType().GetProperty("ColumnOrder").SetValue(columns, null));
             WithLogbook(book =>
             {
                 Assert.True(ProgramHost.Click("ibLogBook"));

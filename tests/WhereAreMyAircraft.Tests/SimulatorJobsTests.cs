@@ -123,6 +123,9 @@ namespace WhereAreMyAircraft.Tests
         public void SendsTheFlightNumberAndLoadsTheFlightPlan()
         {
             MainDialog main = Ready();
+            // The destination's name holds an ampersand.
+            AirportCode named = new AirportCode { icao = "KBBB", description = "Bellevue & Kent" };
+            ProgramHost.Ui(() => Definitions.Instance.icaoDB.AirportCodes.Add(named));
             string plan = WritePlan("sendplan", 47.5, -122.3, 47.9, -122.3);
             try
             {
@@ -160,6 +163,7 @@ namespace WhereAreMyAircraft.Tests
             finally
             {
                 StandIn.SendSystemEvent("FlightPlanDeactivated");
+                ProgramHost.Ui(() => Definitions.Instance.icaoDB.AirportCodes.Remove(named));
                 ProgramHost.Ui(() => ProgramHost.Get<CheckBox>("cbFlightPlan").Checked = false);
                 ProgramHost.Set(main, "flightPlanPath", "");
             }
