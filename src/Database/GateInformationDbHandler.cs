@@ -662,8 +662,9 @@ namespace WhereAreMyAircraft.Database
 			SQLiteCommand command = new SQLiteCommand(sql, m_dbConnection);
 			command.ExecuteNonQuery();
 
-			int at = icaos.BinarySearch(entry.icao.ToUpper(), StringComparer.Ordinal);
-			if (at < 0) icaos.Insert(~at, entry.icao.ToUpper());
+			string upper = entry.icao.ToUpper();
+			int at = icaos.BinarySearch(upper, StringComparer.Ordinal);
+			if (at < 0) icaos.Insert(~at, upper);
 		}
 
 		public void DeleteAirport(string icao)
@@ -672,7 +673,8 @@ namespace WhereAreMyAircraft.Database
 
 			SQLiteCommand command = new SQLiteCommand(sql, m_dbConnection);
 			command.ExecuteNonQuery();
-			icaos.RemoveAll(i => i == icao.ToUpper());
+			string upper = icao.ToUpper();
+			icaos.RemoveAll(i => i == upper);
 		}
 
 		public int GetNumberOfAirports()
