@@ -130,8 +130,10 @@ namespace WhereAreMyAircraft.Tests
         }
 
         /// <summary>
-        /// Opens the editor as the main window's Edit Database button does (modal), after connecting
-        /// and putting the user back on the ramp at KSEA if another test took it away.
+        /// Opens the editor as the main window's Edit Database button does (modal), after connecting,
+        /// putting the user back on the ramp at KSEA if another test took it away, and waiting until
+        /// the program has seen where the user is (it samples the user once a second; a test before
+        /// may have moved the user or restarted the simulator's world just now).
         /// </summary>
         private static DatabaseEditor Open()
         {
@@ -140,8 +142,8 @@ namespace WhereAreMyAircraft.Tests
             {
                 StandIn.SetVariable("PLANE LATITUDE", 47.456422);
                 StandIn.SetVariable("PLANE LONGITUDE", -122.308194);
-                Assert.True(ProgramHost.WaitFor(() => GeoCalc.distanceFeet(main.userPosition, User) < 100));
             }
+            Assert.True(ProgramHost.WaitFor(() => GeoCalc.distanceFeet(main.userPosition, User) < 1));
             Assert.True(ProgramHost.WaitFor(() => ProgramHost.Get<Button>(main, "buttonDatabase").Enabled));
             Assert.True(ProgramHost.Click(main, "buttonDatabase"));
             DatabaseEditor dbe = ProgramHost.OpenForm<DatabaseEditor>();
