@@ -1,18 +1,3 @@
-namespace Ude
-{
-    using System.IO;
-    using System.Xml.Serialization;
-
-    public enum DetectionConfidence { NoAnswerYet, BestAnswer, SureAnswer, NoAnswerMatch }
-
-    namespace Core
-    {
-        using Ude.Core;
-        using System.IO;
-        public enum ProbingState { Detecting, FoundIt, NotMe };
-        enum InputState { PureASCII, EscASCII, Highbyte }
-    }
-}
 namespace WhereAreMyAircraft
 {
     #region "Simulator File Definitions"
