@@ -900,21 +900,21 @@ namespace WhereAreMyAircraft.Bgl
 					Int32 dw = BitConverter.ToInt32(info, pos);
 					// The packed dword carries several fields: bits 0–5, bits 8–11, bits 12–23 and
 					// the airline code count in the top byte.
-					int rAirlineCodes = dw & 0x3F;
-					int radius = (dw >> 12) & 0xFFF;
-					int heading = (dw >> 8) & 0xF;
+					int gateNameCode = dw & 0x3F;
+					int gateNumber = (dw >> 12) & 0xFFF;
+					int gateTypeCode = (dw >> 8) & 0xF;
 					int nAirlineCodes = dw >> 24;
-					float radius1 = BitConverter.ToSingle(info, pos + 4);
-					float teeOffset1_1 = BitConverter.ToSingle(info, pos + 8);
-					float teeOffset1_2 = BitConverter.ToSingle(info, pos + 12);
-					float teeOffset1_3 = BitConverter.ToSingle(info, pos + 16);
-					float teeOffset1_4 = BitConverter.ToSingle(info, pos + 20);
-					float heading1 = BitConverter.ToSingle(info, pos + 24);
+					float radius = BitConverter.ToSingle(info, pos + 4);
+					float heading = BitConverter.ToSingle(info, pos + 8);
+					float teeOffset1 = BitConverter.ToSingle(info, pos + 12);
+					float teeOffset2 = BitConverter.ToSingle(info, pos + 16);
+					float teeOffset3 = BitConverter.ToSingle(info, pos + 20);
+					float teeOffset4 = BitConverter.ToSingle(info, pos + 24);
 					double longitude = BglCalc.LongitudeFromDword(BitConverter.ToInt32(info, pos + 28));
 					double latitude = BglCalc.LatitudeFromDword(BitConverter.ToInt32(info, pos + 32));
-					TaxiwayParking tp = new TaxiwayParking(parkingIndex++,rAirlineCodes, radius, heading,latitude,longitude,
-						Convert.ToDouble(teeOffset1_1),Convert.ToDouble(radius1),Convert.ToDouble(teeOffset1_2),Convert.ToDouble(teeOffset1_3),
-						Convert.ToDouble(teeOffset1_4),Convert.ToDouble(heading1));
+					TaxiwayParking tp = new TaxiwayParking(parkingIndex++,gateNameCode, gateNumber, gateTypeCode,latitude,longitude,
+						Convert.ToDouble(heading),Convert.ToDouble(radius),Convert.ToDouble(teeOffset1),Convert.ToDouble(teeOffset2),
+						Convert.ToDouble(teeOffset3),Convert.ToDouble(teeOffset4));
 					// The stride per parking depends on the record type: 40 bytes for 173, 56 for
 					// 231 and 36 otherwise. Four bytes per airline code follow each entry.
 					if (sType == (Int16)173)
