@@ -354,7 +354,7 @@ namespace WhereAreMyAircraft.Bgl
 			numHelipads = info[11];
 			longitude = BglCalc.LongitudeFromDword(BitConverter.ToInt32(info, 12));
 			latitude = BglCalc.LatitudeFromDword(BitConverter.ToInt32(info, 16));
-			altitude = (double)(BitConverter.ToInt32(info, 20) / 1000.0) / Definitions.FeetInMeters;
+			altitude = BitConverter.ToInt32(info, 20) / 1000.0 / Definitions.FeetInMeters;
 			towerLongitude = BglCalc.LongitudeFromDword(BitConverter.ToInt32(info, 24));
 			towerLatitude = BglCalc.LatitudeFromDword(BitConverter.ToInt32(info, 28));
 			towerAltitude = (double)BitConverter.ToInt32(info, 32) / 1000.0 / Definitions.FeetInMeters;
@@ -651,7 +651,7 @@ namespace WhereAreMyAircraft.Bgl
 				throw new InvalidDataException("Invalid waypoint record size");
 			int siz = Convert.ToInt32(size);
 			info = new byte[siz - 6];
-			bytesRead = fsSource.Read(info, 0, (int)siz-6);
+			bytesRead = fsSource.Read(info, 0, siz-6);
 			ident = BglCalc.IcaoFromDword(BitConverter.ToInt32(info, 14),true);
 			longitude = BglCalc.LongitudeFromDword(BitConverter.ToInt32(info, 2));
 			latitude = BglCalc.LatitudeFromDword(BitConverter.ToInt32(info, 6));
@@ -707,7 +707,7 @@ namespace WhereAreMyAircraft.Bgl
 			if (ssize < 6 || ssize - 6 > fsSource.Length - fsSource.Position)
 				throw new InvalidDataException("Invalid com record size");
 			info = new byte[ssize - 6];
-			bytesRead = fsSource.Read(info, 0, (int)ssize-6);
+			bytesRead = fsSource.Read(info, 0, ssize-6);
 			type = BitConverter.ToInt16(info, 0);
 			// The stored value is divided by a million. For example 118100000 gives 118.1.
 			frequency = BitConverter.ToInt32(info, 2) / 1000000.0;
@@ -730,7 +730,7 @@ namespace WhereAreMyAircraft.Bgl
 			if (ssize < 6 || ssize - 6 > fsSource.Length - fsSource.Position)
 				throw new InvalidDataException("Invalid name record size");
 			info = new byte[ssize - 6];
-			bytesRead = fsSource.Read(info, 0, (int)ssize-6);
+			bytesRead = fsSource.Read(info, 0, ssize-6);
 			name = Encoding.ASCII.GetString(info, 0, ssize-6).TrimEnd((Char)0);
 		}
 	}
@@ -889,7 +889,7 @@ namespace WhereAreMyAircraft.Bgl
 			if (ssize < 6 || ssize - 6 > fsSource.Length - fsSource.Position)
 				throw new InvalidDataException("Invalid parking record size");
 			info = new byte[ssize - 6];
-			bytesRead = fsSource.Read(info, 0, (int)ssize-6);
+			bytesRead = fsSource.Read(info, 0, ssize-6);
 			numParkings = BitConverter.ToInt16(info, 0);
 			int pos = 2;
 			// Reading past the body stops the loop. Any parkings already parsed are kept.
@@ -975,7 +975,7 @@ namespace WhereAreMyAircraft.Bgl
 			if (ssize < 8 || ssize - 8 > fsSource.Length - fsSource.Position)
 				throw new InvalidDataException("Invalid taxiway name record size");
 			info = new byte[ssize - 8];
-			bytesRead = fsSource.Read(info, 0, (int)ssize-8);
+			bytesRead = fsSource.Read(info, 0, ssize-8);
 			int pos = 0;
 			try
 			{
@@ -1016,7 +1016,7 @@ namespace WhereAreMyAircraft.Bgl
 			if (ssize < 6 || ssize - 6 > fsSource.Length - fsSource.Position)
 				throw new InvalidDataException("Invalid taxiway point record size");
 			info = new byte[ssize - 6];
-			bytesRead = fsSource.Read(info, 0, (int)ssize-6);
+			bytesRead = fsSource.Read(info, 0, ssize-6);
 			numTaxiPoints = BitConverter.ToInt16(info, 0);
 			int pos = 2;
 			try
@@ -1075,7 +1075,7 @@ namespace WhereAreMyAircraft.Bgl
 			if (ssize < 6 || ssize - 6 > fsSource.Length - fsSource.Position)
 				throw new InvalidDataException("Invalid taxiway path record size");
 			info = new byte[ssize - 6];
-			bytesRead = fsSource.Read(info, 0, (int)ssize-6);
+			bytesRead = fsSource.Read(info, 0, ssize-6);
 			numTaxiPaths = BitConverter.ToInt16(info, 0);
 			int pos = 2;
 			try
