@@ -282,10 +282,10 @@ namespace WhereAreMyAircraft
                             XmlSerializer serializer = new XmlSerializer(typeof(AddOnXml));
                             using (StreamReader reader = new StreamReader(addonXml))
                             {
-                                AddOnXml test = (AddOnXml)serializer.Deserialize(reader);
+                                AddOnXml addOn = (AddOnXml)serializer.Deserialize(reader);
 
 
-                                foreach (AddonComponent ac in test.components)
+                                foreach (AddonComponent ac in addOn.components)
                                 {
                                     // Only components whose category equals "simobjects", in any
                                     // case, are returned.
