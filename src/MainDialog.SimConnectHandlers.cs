@@ -301,14 +301,14 @@ namespace WhereAreMyAircraft
             if (SimPaused) return;
             try
             {
-                switch ((MainDialog.DATA_REQUESTS)(int)data.dwRequestID)
+                switch ((MainDialog.DATA_REQUESTS)data.dwRequestID)
                 {
                     case MainDialog.DATA_REQUESTS.GET_AI_POSITION_DATA:
                         this.lastAiUpdate = DateTime.Now; // For movement timout detection when in other window
                         this.aisus = (MainDialog.aiPositionStruct)data.dwData[0];
                         // Only non-user objects are handled. The user aircraft never gets
                         // relocated by the code below.
-                        if ((double)this.aisus.isUserSim == 0.0)
+                        if (this.aisus.isUserSim == 0)
                         {
                             // Update the position
                             // Don't update attributes - they won't change anyhow and the double() thing to GUID is expansive
@@ -393,12 +393,11 @@ namespace WhereAreMyAircraft
                                     break;
                                 }
                                 // object class evaluation
-                                StaticAircraft xx = (StaticAircraft)aiStat;
-                                double d = GeoCalc.distanceFeet(xx.location, aiLocation);
+                                double d = GeoCalc.distanceFeet(aiStat.location, aiLocation);
                                 // The conflict test uses half of the AI wingspan plus the full
                                 // Wingspan stored on the static aircraft, in feet. For example, a
                                 // 100 ft AI and a stored 60 conflict inside 110 ft.
-                                if (d < aisus.wingspan*0.5 + xx.location.Wingspan)
+                                if (d < aisus.wingspan*0.5 + aiStat.location.Wingspan)
                                 {
                                     test = true;
                                     // If so, sleep object that is close to avoid collision
@@ -504,8 +503,8 @@ namespace WhereAreMyAircraft
                 StaticObject rso = null;
                 // Only the head of each FIFO is looked at, so requests must stay in the order they
                 // were sent. Adding out of order would blame the wrong model.
-                if (createAiFIFO.Count > 0) rsc = (StaticAircraft)createAiFIFO[0];
-                if (createObjectsFIFO.Count > 0) rso = (StaticObject)createObjectsFIFO[0];
+                if (createAiFIFO.Count > 0) rsc = createAiFIFO[0];
+                if (createObjectsFIFO.Count > 0) rso = createObjectsFIFO[0];
                 // Is object first?
                 if (rsc != null && rso != null)
                 {
@@ -597,7 +596,7 @@ namespace WhereAreMyAircraft
 
         private void simconnect_OnRecvSystemState(SimConnect sender, SIMCONNECT_RECV_SYSTEM_STATE recEvent)
         {
-            switch ((MainDialog.DATA_REQUESTS)(int)recEvent.dwRequestID)
+            switch ((MainDialog.DATA_REQUESTS)recEvent.dwRequestID)
             {
                 case MainDialog.DATA_REQUESTS.SYSTEM_STATE:
                     Console.WriteLine("System State " + recEvent.dwInteger.ToString());
@@ -660,7 +659,7 @@ namespace WhereAreMyAircraft
 
         private void simconnect_OnRecvEventFilename(SimConnect sender, SIMCONNECT_RECV_EVENT_FILENAME recEvent)
         {            
-            switch ((MainDialog.VIEW_EVENTS)((SIMCONNECT_RECV_EVENT)recEvent).uEventID)
+            switch ((MainDialog.VIEW_EVENTS)recEvent.uEventID)
             {
                 case MainDialog.VIEW_EVENTS.FILE_LOADED:
                     // This event seems to be sent at start as well
