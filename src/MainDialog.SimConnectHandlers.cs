@@ -103,14 +103,14 @@ namespace WhereAreMyAircraft
             // FLY_SAVED_AC_BEGIN, and boundEvent stores it so a menu click can be traced back to
             // the position. The enum range past FLY_SAVED_AC_BEGIN has to be large enough for the
             // cap.
-            MainDialog.MENU_EVENTS c = MainDialog.MENU_EVENTS.FLY_SAVED_AC_BEGIN;
-            uint menuIdx1 = Convert.ToUInt32(MainDialog.MENU_EVENTS.FLY_SAVED_AC_BEGIN);
+            MainDialog.MENU_EVENTS menuEvent = MainDialog.MENU_EVENTS.FLY_SAVED_AC_BEGIN;
+            uint menuData = Convert.ToUInt32(MainDialog.MENU_EVENTS.FLY_SAVED_AC_BEGIN);
             foreach (AircraftPosition pos in profile.database.positions)
             {
-                simconnect.MenuAddSubItem(MENU_EVENTS.TOP_MENU, pos.DisplayStr, c, menuIdx1);
-                pos.boundEvent = c;
-                c++;
-                menuIdx1++;
+                simconnect.MenuAddSubItem(MENU_EVENTS.TOP_MENU, pos.DisplayStr, menuEvent, menuData);
+                pos.boundEvent = menuEvent;
+                menuEvent++;
+                menuData++;
                 menuIdx--;
                 // The limit is checked after the add. If menuIdx starts at zero or below, it never
                 // hits 0 again and every position gets listed.
@@ -225,9 +225,9 @@ namespace WhereAreMyAircraft
             {
                 switch (recEvent.uEventID)
                 {
-                    // Event 8 is handled as object removal. Other ids fall through with nothing
+                    // Only object removal is handled. Other ids fall through with nothing
                     // done.
-                    case 8:             // REMOVED                               
+                    case (uint)EVENTS.OBJECT_REMOVED:
                         showString = "OBJECT_REMOVED";
                         // This object removal was planned (probably duplicate), so we don't track any longer
                         foreach (AiInTransfer x in aiTransList)
@@ -378,7 +378,7 @@ namespace WhereAreMyAircraft
                             }
                             // Is plane in our vicinity without having an object id assigned?
                             GeoLocation aiLocation = new GeoLocation(aisus.latitude, aisus.longitude);
-                            bool test = false;
+                            bool conflict = false;
                             // Check if already in our bag AI
                             bool aiAssigned = false;
                             foreach (StaticAircraft aiStat in staticAircraft)
@@ -389,7 +389,7 @@ namespace WhereAreMyAircraft
                                 if (aiStat.objectId == data.dwObjectID)
                                 {
                                     aiAssigned = true;
-                                    test = false;
+                                    conflict = false;
                                     break;
                                 }
                                 // object class evaluation
@@ -399,19 +399,19 @@ namespace WhereAreMyAircraft
                                 // 100 ft AI and a stored 60 conflict inside 110 ft.
                                 if (d < aisus.wingspan*0.5 + aiStat.location.Wingspan)
                                 {
-                                    test = true;
+                                    conflict = true;
                                     // If so, sleep object that is close to avoid collision
                                 }
                             }
                             // Not one of our own? Check objects bag
                             if (!aiAssigned)
                             {
-                                foreach (StaticObject xy in staticObjects.Values)
+                                foreach (StaticObject ownObject in staticObjects.Values)
                                 {
-                                    if (xy.objectId == data.dwObjectID)
+                                    if (ownObject.objectId == data.dwObjectID)
                                     {
                                         aiAssigned = true; ;
-                                        test = false; // Already own
+                                        conflict = false; // Already own
                                         break;
                                     }
                                 }
@@ -419,36 +419,36 @@ namespace WhereAreMyAircraft
                             // To check duplicate: Is there a user defined object close to over position?
                             if (!aiAssigned)
                             {
-                                if (!test && profile.database.departureGate != null)
+                                if (!conflict && profile.database.departureGate != null)
                                 {
                                     double distToDeparture = GeoCalc.distanceFeet(aiLocation, profile.database.departureGate.MyLocation);
                                     // The 30 ft radius around the saved departure and arrival
                                     // gates is only checked when no static aircraft is already in
                                     // conflict.
-                                    if (distToDeparture < 30) test = true;
+                                    if (distToDeparture < 30) conflict = true;
                                 }
-                                if (!test && profile.database.arrivalGate != null)
+                                if (!conflict && profile.database.arrivalGate != null)
                                 {
-                                    double distToDeparture = GeoCalc.distanceFeet(aiLocation, profile.database.arrivalGate.MyLocation);
-                                    if (distToDeparture < 30) test = true;
+                                    double distToArrival = GeoCalc.distanceFeet(aiLocation, profile.database.arrivalGate.MyLocation);
+                                    if (distToArrival < 30) conflict = true;
                                 }
                             }
                             // Re-Park plane that will crash into us
-                            if (test)
+                            if (conflict)
                             {
                                 // The conflicting AI is set to a fixed far-off position, then
                                 // given a flight plan. The code comment says this gets it
                                 // destroyed.
-                                MainDialog.setPositionStruct data2 = default(MainDialog.setPositionStruct);
+                                MainDialog.setPositionStruct farPosition = default(MainDialog.setPositionStruct);
                                 // This is enough to remove them from P3D - they get destroyed
-                                data2.latitude = 0;
-                                data2.longitude = -90;
-                                data2.altitude = -100;
-                                data2.pitch = 3;
-                                data2.bank = 3;
-                                data2.heading = 0;
-                                data2.speed = 0; // Apparently needs to be set to avoid params error
-                                simconnect.SetDataOnSimObject(DEFINITIONS.SET_POSITIONSTRUCT, data.dwObjectID, SIMCONNECT_DATA_SET_FLAG.DEFAULT, data2);
+                                farPosition.latitude = 0;
+                                farPosition.longitude = -90;
+                                farPosition.altitude = -100;
+                                farPosition.pitch = 3;
+                                farPosition.bank = 3;
+                                farPosition.heading = 0;
+                                farPosition.speed = 0; // Apparently needs to be set to avoid params error
+                                simconnect.SetDataOnSimObject(DEFINITIONS.SET_POSITIONSTRUCT, data.dwObjectID, SIMCONNECT_DATA_SET_FLAG.DEFAULT, farPosition);
 
                                 // Needed: send plane on a nowhere flight plan
                                 FileInfo fp = new FileInfo(Path.Combine(profile.configPath, "TPL.pln"));
@@ -556,12 +556,12 @@ namespace WhereAreMyAircraft
                     // GetFreeCreateRequestOffset returns -1 when no request slot is free. In that
                     // case the aircraft has already left the FIFO and is dropped without a
                     // replacement.
-                    int test = GetFreeCreateRequestOffset();
+                    int freeOffset = GetFreeCreateRequestOffset();
                     // No room -> suppress!
-                    if (test != -1)
+                    if (freeOffset != -1)
                     {
                         rsc.baseCreateRequest = DATA_REQUESTS.REQUEST_AI_BASE;
-                        rsc.createRequestOffset = test;
+                        rsc.createRequestOffset = freeOffset;
                         if (profile.AsObjects)
                         {
                             if (Definitions.creationLog) profile.logIt("Default replacement create");
@@ -621,14 +621,14 @@ namespace WhereAreMyAircraft
                     // We don't need aircraft state
                     break;
                 case MainDialog.DATA_REQUESTS.REQUEST_FLIGHT_PLAN:
-                    AiFlightPlan my = null;
+                    AiFlightPlan flightPlan = null;
                     if (recEvent.szString != null && recEvent.szString.Length > 0 && File.Exists(recEvent.szString))
                     {
-                        my = new AiFlightPlan(recEvent.szString);
+                        flightPlan = new AiFlightPlan(recEvent.szString);
                     }
                     // This assumes a model is selected in the combo box. The KML is exported even
                     // when no plan file exists, with a null plan.
-                    myKmlHandler.KmlExportLookAt(((ComboItem)this.comboBoxPlaneModels.SelectedItem).guid, my);
+                    myKmlHandler.KmlExportLookAt(((ComboItem)this.comboBoxPlaneModels.SelectedItem).guid, flightPlan);
                     try
                     {
                         System.Diagnostics.Process.Start(profile.tempKmzFile);
