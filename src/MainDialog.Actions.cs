@@ -130,7 +130,7 @@ namespace WhereAreMyAircraft
         {
             DATA_REQUESTS baseOffset = DATA_REQUESTS.REQUEST_AI_BASE;
             int count = 0;
-            while ((int)baseOffset + count <= 1999)
+            while ((int)baseOffset + count <= (int)DATA_REQUESTS.REQUEST_AI_END)
             {
                 bool found = false;
                 foreach (StaticAircraft sa in createAiFIFO)
@@ -158,7 +158,7 @@ namespace WhereAreMyAircraft
         {
             DATA_REQUESTS baseOffset = DATA_REQUESTS.REQUEST_OBJECT_BASE;
             int count = 0;
-            while ((int)baseOffset + count <= 3999)
+            while ((int)baseOffset + count <= (int)DATA_REQUESTS.REQUEST_OBJECT_END)
             {
                 bool found = false;
                 foreach (StaticObject so in createObjectsFIFO)

@@ -103,7 +103,7 @@ namespace WhereAreMyAircraft
                     simconnect.RequestDataOnSimObject(DATA_REQUESTS.MOVEMENT_DATA_LOOP, DEFINITIONS.AC_POSITIONSTRUCT, SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_PERIOD.VISUAL_FRAME, SIMCONNECT_DATA_REQUEST_FLAG.DEFAULT, 0, 0, 0);
                 }
                 movementCycleTimeout = DateTime.Now;
-                HandleAircraftPosition((double)diffle, (double)diffri, (double)difffo, (double)diffba, (double)diffh);
+                HandleAircraftPosition(diffle, diffri, difffo, diffba, diffh);
             }
         }
 
@@ -173,7 +173,7 @@ namespace WhereAreMyAircraft
                 // Request ids from 1500 to 1999 belong to static aircraft created from
                 // createAiFIFO. When no pending entry matches, control falls through to the checks
                 // below.
-                if (data.dwRequestID >= 1500 && data.dwRequestID <= 1999)
+                if (data.dwRequestID >= (uint)DATA_REQUESTS.REQUEST_AI_BASE && data.dwRequestID <= (uint)DATA_REQUESTS.REQUEST_AI_END)
                 {
                     if (Definitions.creationLog)
                         profile.logIt("Request " + data.dwRequestID);
@@ -213,7 +213,7 @@ namespace WhereAreMyAircraft
 
                 // Request ids from 3000 to 3999 belong to scenery objects. Adding to the
                 // staticObjects dictionary throws if the guid is already present.
-                if (data.dwRequestID >= 3000 && data.dwRequestID <= 3999)
+                if (data.dwRequestID >= (uint)DATA_REQUESTS.REQUEST_OBJECT_BASE && data.dwRequestID <= (uint)DATA_REQUESTS.REQUEST_OBJECT_END)
                 {
                     if (Definitions.creationLog)
                         profile.logIt("REQUEST_OBJECT_BASE");
