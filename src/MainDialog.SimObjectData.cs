@@ -119,15 +119,15 @@ namespace WhereAreMyAircraft
                         break;
                     case DATA_REQUESTS.ADJUST_MODEL_ALT:
                         dbg = "ADJUST_MODEL_ALT";
-                        setPositionStruct posTarn = (setPositionStruct)data.dwData[0], posRaised;
-                        posRaised.latitude = posTarn.latitude;
-                        posRaised.longitude = posTarn.longitude;
+                        setPositionStruct posReported = (setPositionStruct)data.dwData[0], posRaised;
+                        posRaised.latitude = posReported.latitude;
+                        posRaised.longitude = posReported.longitude;
                         // Sets the object 30 units above its reported altitude and zeroes its
                         // speed. Pitch, bank and heading stay as reported.
-                        posRaised.altitude = posTarn.altitude + 30;
-                        posRaised.pitch = posTarn.pitch;
-                        posRaised.bank = posTarn.bank;
-                        posRaised.heading = posTarn.heading;
+                        posRaised.altitude = posReported.altitude + 30;
+                        posRaised.pitch = posReported.pitch;
+                        posRaised.bank = posReported.bank;
+                        posRaised.heading = posReported.heading;
                         posRaised.speed = 0;
                         simconnect.SetDataOnSimObject(DEFINITIONS.SET_POSITIONSTRUCT, data.dwObjectID, SIMCONNECT_DATA_SET_FLAG.DEFAULT, posRaised);
                         break;
@@ -1290,17 +1290,17 @@ namespace WhereAreMyAircraft
                             // well as aircraft with the user's own title.
                             if (!profile.ShowDuplicates)
                             {
-                                List<AircraftPosition> tempList1 = new List<AircraftPosition>();
+                                List<AircraftPosition> duplicatePositions = new List<AircraftPosition>();
                                 foreach (AircraftPosition aircraftPos in acAvailable)
                                 {
                                     if (aircraftPos.type == DATABASE_POSITION_TYPE.PERSIST && liveNames.Contains(aircraftPos.title))
                                     {
-                                        tempList1.Add(aircraftPos);
+                                        duplicatePositions.Add(aircraftPos);
                                     }
                                     else
                                        if (aircraftPos.title.Equals(userSus.title))
                                     {
-                                        tempList1.Add(aircraftPos);
+                                        duplicatePositions.Add(aircraftPos);
                                         if (aircraftPos.type == DATABASE_POSITION_TYPE.LIVE)
                                         {
                                             double dist = GeoCalc.distanceFeet(userPosition, aircraftPos.GetLoc());
@@ -1329,13 +1329,13 @@ namespace WhereAreMyAircraft
                                         }
                                     }
                                 }
-                                foreach (AircraftPosition pos in tempList1)
+                                foreach (AircraftPosition pos in duplicatePositions)
                                     acAvailable.Remove(pos);
                             }
                             //Delete aircraft no longer in our venicity ...
                             StaticAircraft closest = null;
                             double closestDist = 0;
-                            List<StaticAircraft> tempList = new List<StaticAircraft>();
+                            List<StaticAircraft> aircraftToRemove = new List<StaticAircraft>();
                             // Staying aircraft are taken off acAvailable so they are not created
                             // twice. Aircraft in transfer or out of range go to the removal list.
                             foreach (StaticAircraft item in staticAircraft)
@@ -1345,7 +1345,7 @@ namespace WhereAreMyAircraft
                                 {
                                     if (itemT.guid.Equals(item.guid))
                                     {
-                                        tempList.Add(item);
+                                        aircraftToRemove.Add(item);
                                         found = true;
                                         break;
                                     }
@@ -1375,9 +1375,9 @@ namespace WhereAreMyAircraft
                                     }
                                 }
                                 if (!found)
-                                    tempList.Add(item);
+                                    aircraftToRemove.Add(item);
                             }
-                            foreach (StaticAircraft item in tempList)
+                            foreach (StaticAircraft item in aircraftToRemove)
                             {
                                 if (item.objectId != Definitions.createId)
                                     simconnect.AIRemoveObject(item.objectId, DATA_REQUESTS.GENERIC_REMOVE);
@@ -1470,11 +1470,11 @@ namespace WhereAreMyAircraft
                         }
                     case DATA_REQUESTS.INITIALIZE_LOOP:
                         {
-                            acPositionStruct temp = (acPositionStruct)data.dwData[0];
-                            bool acce = false;
+                            acPositionStruct pos = (acPositionStruct)data.dwData[0];
+                            bool rateChanged = false;
                             // A rate of 0 means SimConnect does not report the rate, so the time
                             // machine is turned off for good.
-                            if (temp.simulationRate == 0)
+                            if (pos.simulationRate == 0)
                             {
                                 TimedMessage timedMessage = new TimedMessage("Time Machine has been disabled: SimConnect doesn't report the simulation rate!", 5);
                                 timedMessage.StartPosition = FormStartPosition.CenterParent;
@@ -1486,27 +1486,27 @@ namespace WhereAreMyAircraft
                             {
                                 // Moves the rate one step toward 1 per second. Once it reaches 1,
                                 // this loop stops and the user loop starts again.
-                                if (temp.simulationRate > 1)
+                                if (pos.simulationRate > 1)
                                 {
                                     simconnect.TransmitClientEvent(SimConnect.SIMCONNECT_OBJECT_ID_USER, EVENTS.SIM_RATE, 1, NOTIFICATION_GROUPS.GROUP0, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
                                     simconnect.TransmitClientEvent(SimConnect.SIMCONNECT_OBJECT_ID_USER, EVENTS.MINUS, 1, NOTIFICATION_GROUPS.GROUP0, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
-                                    acce = true;
+                                    rateChanged = true;
                                 }
-                                if (temp.simulationRate < 1)
+                                if (pos.simulationRate < 1)
                                 {
                                     simconnect.TransmitClientEvent(SimConnect.SIMCONNECT_OBJECT_ID_USER, EVENTS.SIM_RATE, 1, NOTIFICATION_GROUPS.GROUP0, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
                                     simconnect.TransmitClientEvent(SimConnect.SIMCONNECT_OBJECT_ID_USER, EVENTS.PLUS, 1, NOTIFICATION_GROUPS.GROUP0, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
-                                    acce = true;
+                                    rateChanged = true;
                                 }
                             }
-                            if (!acce)
+                            if (!rateChanged)
                             {
                                 simconnect.RequestDataOnSimObject(DATA_REQUESTS.INITIALIZE_LOOP, DEFINITIONS.AC_POSITIONSTRUCT, SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_PERIOD.NEVER, 0, 0, 0, 0);
                                 lastSimRate = 1;
                                 newSimRate = 1;
                                 simconnect.RequestDataOnSimObject(DATA_REQUESTS.USER_DATA_LOOP, DEFINITIONS.AC_POSITIONSTRUCT, SimConnect.SIMCONNECT_OBJECT_ID_USER, SIMCONNECT_PERIOD.SECOND, 0, 0, 0, 0);
                             }
-                            lastReportedSimRate = temp.simulationRate;
+                            lastReportedSimRate = pos.simulationRate;
                             break;
 
                         }
@@ -1514,14 +1514,14 @@ namespace WhereAreMyAircraft
                         {
                             dbg = "REQUEST_TIME";
                             if (!cbChangeTime.Checked) {
-                                timeStruct stru = (timeStruct)data.dwData[0];
-                                simTime.time = stru.time;
-                                simTime.dayOfYear = stru.dayOfYear;
-                                simTime.year = stru.year;
-                                simTime.offset = stru.offset;
-                                simTime.localTime = stru.localTime;
-                                simTime.localDayOfYear = stru.localDayOfYear;
-                                simTime.localYear = stru.localYear;
+                                timeStruct reportedTime = (timeStruct)data.dwData[0];
+                                simTime.time = reportedTime.time;
+                                simTime.dayOfYear = reportedTime.dayOfYear;
+                                simTime.year = reportedTime.year;
+                                simTime.offset = reportedTime.offset;
+                                simTime.localTime = reportedTime.localTime;
+                                simTime.localDayOfYear = reportedTime.localDayOfYear;
+                                simTime.localYear = reportedTime.localYear;
                                 // localTime is in seconds since midnight. For example, 45300 gives
                                 // 12:35.
                                 int myHour = simTime.localTime / 60 / 60;
@@ -1548,22 +1548,22 @@ namespace WhereAreMyAircraft
                     case DATA_REQUESTS.REQUEST_EXIT_OPEN:
                         {
                             dbg = "REQUEST_EXIT_OPEN";
-                            exitStruct e = (exitStruct)data.dwData[0];
+                            exitStruct exits = (exitStruct)data.dwData[0];
                             // An exit reading 0 is closed, so it is toggled open. Exits 1 to 4 map
                             // to exitOpen_0 to exitOpen_3.
-                            if (e.exitOpen_0 == 0)
+                            if (exits.exitOpen_0 == 0)
                             {
                                 simconnect.TransmitClientEvent(data.dwObjectID, EVENTS.TOGGLE_AIRCRAFT_EXIT, 1, NOTIFICATION_GROUPS.GROUP1, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
                             }
-                            if (e.exitOpen_1 == 0)
+                            if (exits.exitOpen_1 == 0)
                             {
                                 simconnect.TransmitClientEvent(data.dwObjectID, EVENTS.TOGGLE_AIRCRAFT_EXIT, 2, NOTIFICATION_GROUPS.GROUP1, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
                             }
-                            if (e.exitOpen_2 == 0)
+                            if (exits.exitOpen_2 == 0)
                             {
                                 simconnect.TransmitClientEvent(data.dwObjectID, EVENTS.TOGGLE_AIRCRAFT_EXIT, 3, NOTIFICATION_GROUPS.GROUP1, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
                             }
-                            if (e.exitOpen_3 == 0)
+                            if (exits.exitOpen_3 == 0)
                             {
                                 simconnect.TransmitClientEvent(data.dwObjectID, EVENTS.TOGGLE_AIRCRAFT_EXIT, 4, NOTIFICATION_GROUPS.GROUP1, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
                             }
@@ -1572,21 +1572,21 @@ namespace WhereAreMyAircraft
                     case DATA_REQUESTS.REQUEST_EXIT_CLOSE:
                         {
                             dbg = "REQUEST_EXIT_CLOSE";
-                            exitStruct e = (exitStruct)data.dwData[0];
+                            exitStruct exits = (exitStruct)data.dwData[0];
                             // Toggles each open exit closed.
-                            if (e.exitOpen_0 > 0)
+                            if (exits.exitOpen_0 > 0)
                             {
                                 simconnect.TransmitClientEvent(data.dwObjectID, EVENTS.TOGGLE_AIRCRAFT_EXIT, 1, NOTIFICATION_GROUPS.GROUP1, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
                             }
-                            if (e.exitOpen_1 > 0)
+                            if (exits.exitOpen_1 > 0)
                             {
                                 simconnect.TransmitClientEvent(data.dwObjectID, EVENTS.TOGGLE_AIRCRAFT_EXIT, 2, NOTIFICATION_GROUPS.GROUP1, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
                             }
-                            if (e.exitOpen_2 > 0)
+                            if (exits.exitOpen_2 > 0)
                             {
                                 simconnect.TransmitClientEvent(data.dwObjectID, EVENTS.TOGGLE_AIRCRAFT_EXIT, 3, NOTIFICATION_GROUPS.GROUP1, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
                             }
-                            if (e.exitOpen_3 > 0)
+                            if (exits.exitOpen_3 > 0)
                             {
                                 simconnect.TransmitClientEvent(data.dwObjectID, EVENTS.TOGGLE_AIRCRAFT_EXIT, 4, NOTIFICATION_GROUPS.GROUP1, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
                             }
@@ -1622,10 +1622,10 @@ namespace WhereAreMyAircraft
                                 // user when the speed is 0.
                                 if (dist > profile.GeFollowAltitude / 5) {
                                     lastUserPosition = userPosition.clone();
-                                    GeoLocation userPosition2 = GeoCalc.FindPointAtDistanceFrom(userPosition, GeoCalc.RadiansToDegrees(userPosition.Heading), profile.GeFollowAltitude / 5);
+                                    GeoLocation viewPosition = GeoCalc.FindPointAtDistanceFrom(userPosition, GeoCalc.RadiansToDegrees(userPosition.Heading), profile.GeFollowAltitude / 5);
                                     if (userPosition.Speed == 0)
-                                        userPosition2 = userPosition.clone();
-                                    String fileNL = myKmlHandler.KmlExportLiveLoop(userPosition2);
+                                        viewPosition = userPosition.clone();
+                                    String fileNL = myKmlHandler.KmlExportLiveLoop(viewPosition);
                                     Process.Start(fileNL);
                                 }
                             }
