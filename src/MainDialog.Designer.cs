@@ -88,7 +88,7 @@ namespace WhereAreMyAircraft
       buttonSendFltNum.FlatAppearance.BorderColor = Color.FromArgb(byte.MaxValue, 90, 0);
       buttonSendFltNum.FlatAppearance.BorderSize = 2;
       buttonSendFltNum.FlatStyle = FlatStyle.Flat;
-      buttonSendFltNum.Image = (Image) Resources.WAMA_send;
+      buttonSendFltNum.Image = Resources.WAMA_send;
       buttonSendFltNum.ImageAlign = ContentAlignment.MiddleLeft;
       buttonSendFltNum.Location = new Point(238, 194);
       buttonSendFltNum.Margin = new Padding(4, 5, 4, 5);
@@ -130,7 +130,7 @@ namespace WhereAreMyAircraft
       buttonFlightPlan.FlatAppearance.BorderColor = Color.FromArgb(byte.MaxValue, 90, 0);
       buttonFlightPlan.FlatAppearance.BorderSize = 2;
       buttonFlightPlan.FlatStyle = FlatStyle.Flat;
-      buttonFlightPlan.Image = (Image) Resources.WAMA_find;
+      buttonFlightPlan.Image = Resources.WAMA_find;
       buttonFlightPlan.ImageAlign = ContentAlignment.MiddleLeft;
       buttonFlightPlan.Location = new Point(238, 75);
       buttonFlightPlan.Margin = new Padding(4, 5, 4, 5);
@@ -147,7 +147,7 @@ namespace WhereAreMyAircraft
       buttonClose.FlatAppearance.BorderColor = Color.FromArgb(byte.MaxValue, 90, 0);
       buttonClose.FlatAppearance.BorderSize = 2;
       buttonClose.FlatStyle = FlatStyle.Flat;
-      buttonClose.Image = (Image) Resources.WAMA_close;
+      buttonClose.Image = Resources.WAMA_close;
       buttonClose.ImageAlign = ContentAlignment.MiddleLeft;
       buttonClose.Location = new Point(680, 557);
       buttonClose.Margin = new Padding(4, 5, 4, 5);
@@ -180,7 +180,7 @@ namespace WhereAreMyAircraft
       ibTimeMachine.FlatAppearance.BorderColor = Color.FromArgb(byte.MaxValue, 90, 0);
       ibTimeMachine.FlatAppearance.BorderSize = 2;
       ibTimeMachine.FlatStyle = FlatStyle.Flat;
-      ibTimeMachine.Image = (Image) Resources.WAMA_clock;
+      ibTimeMachine.Image = Resources.WAMA_clock;
       ibTimeMachine.ImageAlign = ContentAlignment.MiddleLeft;
       ibTimeMachine.Location = new Point(238, 132);
       ibTimeMachine.Margin = new Padding(4, 5, 4, 5);
@@ -204,8 +204,8 @@ namespace WhereAreMyAircraft
       cbActivateTM.CheckedChanged += new EventHandler(cbActivateTM_CheckedChanged);
       pbRec.BackColor = Color.Gainsboro;
       pbRec.BackgroundImageLayout = ImageLayout.Stretch;
-      pbRec.Image = (Image) Resources.led_circle_green_dark;
-      pbRec.InitialImage = (Image) Resources.led_circle_green_dark;
+      pbRec.Image = Resources.led_circle_green_dark;
+      pbRec.InitialImage = Resources.led_circle_green_dark;
       pbRec.Location = new Point(153, 212);
       pbRec.Margin = new Padding(4, 5, 4, 5);
       pbRec.Name = "pbRec";
@@ -218,7 +218,7 @@ namespace WhereAreMyAircraft
       ibLogBook.FlatAppearance.BorderColor = Color.FromArgb(byte.MaxValue, 90, 0);
       ibLogBook.FlatAppearance.BorderSize = 2;
       ibLogBook.FlatStyle = FlatStyle.Flat;
-      ibLogBook.Image = (Image) Resources.WAMA_LogBook;
+      ibLogBook.Image = Resources.WAMA_LogBook;
       ibLogBook.ImageAlign = ContentAlignment.MiddleLeft;
       ibLogBook.Location = new Point(22, 194);
       ibLogBook.Margin = new Padding(4, 5, 4, 5);
@@ -233,7 +233,7 @@ namespace WhereAreMyAircraft
       buttonEnter.FlatAppearance.BorderColor = Color.FromArgb(byte.MaxValue, 90, 0);
       buttonEnter.FlatAppearance.BorderSize = 2;
       buttonEnter.FlatStyle = FlatStyle.Flat;
-      buttonEnter.Image = (Image) Resources.WAMA_AClook;
+      buttonEnter.Image = Resources.WAMA_AClook;
       buttonEnter.ImageAlign = ContentAlignment.MiddleLeft;
       buttonEnter.Location = new Point(9, 32);
       buttonEnter.Margin = new Padding(4, 5, 4, 5);
@@ -248,7 +248,7 @@ namespace WhereAreMyAircraft
       buttonWarp.FlatAppearance.BorderColor = Color.FromArgb(byte.MaxValue, 90, 0);
       buttonWarp.FlatAppearance.BorderSize = 2;
       buttonWarp.FlatStyle = FlatStyle.Flat;
-      buttonWarp.Image = (Image) Resources.WAMA_warp;
+      buttonWarp.Image = Resources.WAMA_warp;
       buttonWarp.ImageAlign = ContentAlignment.MiddleLeft;
       buttonWarp.Location = new Point(15, 34);
       buttonWarp.Margin = new Padding(4, 5, 4, 5);
@@ -281,7 +281,7 @@ namespace WhereAreMyAircraft
       label4.TabIndex = 35;
       label4.Text = "Autominimize";
       pbAutoMinimize.BackgroundImageLayout = ImageLayout.None;
-      pbAutoMinimize.Image = (Image) Resources.WAMA_off;
+      pbAutoMinimize.Image = Resources.WAMA_off;
       pbAutoMinimize.Location = new Point(302, 123);
       pbAutoMinimize.Margin = new Padding(4, 5, 4, 5);
       pbAutoMinimize.Name = "pbAutoMinimize";
@@ -298,7 +298,7 @@ namespace WhereAreMyAircraft
       label1.TabIndex = 33;
       label1.Text = "Autoconnect";
       pbAutostart.BackgroundImageLayout = ImageLayout.None;
-      pbAutostart.Image = (Image) Resources.WAMA_off;
+      pbAutostart.Image = Resources.WAMA_off;
       pbAutostart.Location = new Point(302, 46);
       pbAutostart.Margin = new Padding(4, 5, 4, 5);
       pbAutostart.Name = "pbAutostart";
@@ -312,7 +312,7 @@ namespace WhereAreMyAircraft
       buttonDatabase.FlatAppearance.BorderColor = Color.FromArgb(byte.MaxValue, 90, 0);
       buttonDatabase.FlatAppearance.BorderSize = 2;
       buttonDatabase.FlatStyle = FlatStyle.Flat;
-      buttonDatabase.Image = (Image) Resources.WAMA_EditDB;
+      buttonDatabase.Image = Resources.WAMA_EditDB;
       buttonDatabase.ImageAlign = ContentAlignment.MiddleLeft;
       buttonDatabase.Location = new Point(10, 102);
       buttonDatabase.Margin = new Padding(4, 5, 4, 5);
@@ -327,7 +327,7 @@ namespace WhereAreMyAircraft
       buttonLoad.FlatAppearance.BorderColor = Color.FromArgb(byte.MaxValue, 90, 0);
       buttonLoad.FlatAppearance.BorderSize = 2;
       buttonLoad.FlatStyle = FlatStyle.Flat;
-      buttonLoad.Image = (Image) Resources.WAMA_connect;
+      buttonLoad.Image = Resources.WAMA_connect;
       buttonLoad.ImageAlign = ContentAlignment.MiddleLeft;
       buttonLoad.Location = new Point(10, 29);
       buttonLoad.Margin = new Padding(4, 5, 4, 5);
@@ -357,7 +357,7 @@ namespace WhereAreMyAircraft
       label3.TabIndex = 35;
       label3.Text = "Autossave";
       pbAutosave.BackgroundImageLayout = ImageLayout.None;
-      pbAutosave.Image = (Image) Resources.WAMA_off;
+      pbAutosave.Image = Resources.WAMA_off;
       pbAutosave.Location = new Point(306, 40);
       pbAutosave.Margin = new Padding(4, 5, 4, 5);
       pbAutosave.Name = "pbAutosave";
@@ -371,7 +371,7 @@ namespace WhereAreMyAircraft
       buttonSave.FlatAppearance.BorderColor = Color.FromArgb(byte.MaxValue, 90, 0);
       buttonSave.FlatAppearance.BorderSize = 2;
       buttonSave.FlatStyle = FlatStyle.Flat;
-      buttonSave.Image = (Image) Resources.WAMA_savePos;
+      buttonSave.Image = Resources.WAMA_savePos;
       buttonSave.ImageAlign = ContentAlignment.MiddleLeft;
       buttonSave.Location = new Point(15, 29);
       buttonSave.Margin = new Padding(4, 5, 4, 5);
@@ -411,7 +411,7 @@ namespace WhereAreMyAircraft
       label2.TabIndex = 34;
       label2.Text = "Autowarp";
       pbAutowarp.BackgroundImageLayout = ImageLayout.None;
-      pbAutowarp.Image = (Image) Resources.WAMA_off;
+      pbAutowarp.Image = Resources.WAMA_off;
       pbAutowarp.Location = new Point(306, 45);
       pbAutowarp.Margin = new Padding(4, 5, 4, 5);
       pbAutowarp.Name = "pbAutowarp";
@@ -444,7 +444,7 @@ namespace WhereAreMyAircraft
       iBGeLiveView.FlatAppearance.BorderColor = Color.FromArgb(byte.MaxValue, 90, 0);
       iBGeLiveView.FlatAppearance.BorderSize = 2;
       iBGeLiveView.FlatStyle = FlatStyle.Flat;
-      iBGeLiveView.Image = (Image) Resources.WAMA_GEPos;
+      iBGeLiveView.Image = Resources.WAMA_GEPos;
       iBGeLiveView.ImageAlign = ContentAlignment.MiddleLeft;
       iBGeLiveView.Location = new Point(261, 148);
       iBGeLiveView.Margin = new Padding(4, 5, 4, 5);
@@ -517,7 +517,7 @@ namespace WhereAreMyAircraft
       buttonFlyThis.FlatAppearance.BorderColor = Color.FromArgb(byte.MaxValue, 90, 0);
       buttonFlyThis.FlatAppearance.BorderSize = 2;
       buttonFlyThis.FlatStyle = FlatStyle.Flat;
-      buttonFlyThis.Image = (Image) Resources.WAMA_ACfly;
+      buttonFlyThis.Image = Resources.WAMA_ACfly;
       buttonFlyThis.ImageAlign = ContentAlignment.MiddleLeft;
       buttonFlyThis.Location = new Point(21, 80);
       buttonFlyThis.Margin = new Padding(4, 5, 4, 5);
@@ -533,7 +533,7 @@ namespace WhereAreMyAircraft
       buttonGoogleEarth.FlatAppearance.BorderSize = 2;
       buttonGoogleEarth.FlatStyle = FlatStyle.Flat;
       buttonGoogleEarth.Font = new Font("Microsoft Sans Serif", 8.25f, FontStyle.Regular, GraphicsUnit.Point, 0);
-      buttonGoogleEarth.Image = (Image) Resources.WAMA_GEPos;
+      buttonGoogleEarth.Image = Resources.WAMA_GEPos;
       buttonGoogleEarth.ImageAlign = ContentAlignment.MiddleLeft;
       buttonGoogleEarth.Location = new Point(261, 80);
       buttonGoogleEarth.Margin = new Padding(4, 5, 4, 5);
@@ -550,7 +550,7 @@ namespace WhereAreMyAircraft
       buttonSettings.FlatAppearance.BorderColor = Color.FromArgb(byte.MaxValue, 90, 0);
       buttonSettings.FlatAppearance.BorderSize = 2;
       buttonSettings.FlatStyle = FlatStyle.Flat;
-      buttonSettings.Image = (Image) Resources.WAMA_settings;
+      buttonSettings.Image = Resources.WAMA_settings;
       buttonSettings.ImageAlign = ContentAlignment.MiddleLeft;
       buttonSettings.Location = new Point(30, 557);
       buttonSettings.Margin = new Padding(4, 5, 4, 5);
@@ -599,7 +599,7 @@ namespace WhereAreMyAircraft
       lblTop.Size = new Size(64, 25);
       lblTop.TabIndex = 1;
       lblTop.Text = "label1";
-      pictureBox1.Image = (Image) Resources.wamaicon;
+      pictureBox1.Image = Resources.wamaicon;
       pictureBox1.Location = new Point(8, 0);
       pictureBox1.Margin = new Padding(4, 5, 4, 5);
       pictureBox1.Name = "pictureBox1";
@@ -628,7 +628,7 @@ namespace WhereAreMyAircraft
       ibCargo.FlatAppearance.BorderColor = Color.FromArgb(byte.MaxValue, 90, 0);
       ibCargo.FlatAppearance.BorderSize = 2;
       ibCargo.FlatStyle = FlatStyle.Flat;
-      ibCargo.Image = (Image) Resources.WAMA_Inventory;
+      ibCargo.Image = Resources.WAMA_Inventory;
       ibCargo.ImageAlign = ContentAlignment.MiddleLeft;
       ibCargo.Location = new Point(466, 554);
       ibCargo.Margin = new Padding(4, 5, 4, 5);
@@ -643,7 +643,7 @@ namespace WhereAreMyAircraft
       ibDestinations.FlatAppearance.BorderColor = Color.FromArgb(byte.MaxValue, 90, 0);
       ibDestinations.FlatAppearance.BorderSize = 2;
       ibDestinations.FlatStyle = FlatStyle.Flat;
-      ibDestinations.Image = (Image) Resources.wamadestfind;
+      ibDestinations.Image = Resources.wamadestfind;
       ibDestinations.ImageAlign = ContentAlignment.MiddleLeft;
       ibDestinations.Location = new Point(258, 554);
       ibDestinations.Margin = new Padding(4, 5, 4, 5);
@@ -673,7 +673,7 @@ namespace WhereAreMyAircraft
       lbMoveOwnAc.TabIndex = 39;
       lbMoveOwnAc.Text = "Move";
       pbMoveOwnAc.BackgroundImageLayout = ImageLayout.None;
-      pbMoveOwnAc.Image = (Image) Resources.WAMA_off;
+      pbMoveOwnAc.Image = Resources.WAMA_off;
       pbMoveOwnAc.Location = new Point(176, 34);
       pbMoveOwnAc.Margin = new Padding(4, 5, 4, 5);
       pbMoveOwnAc.Name = "pbMoveOwnAc";
@@ -688,7 +688,7 @@ namespace WhereAreMyAircraft
       bLeave.FlatAppearance.BorderSize = 2;
       bLeave.FlatStyle = FlatStyle.Flat;
       bLeave.Font = new Font("Microsoft Sans Serif", 8.25f, FontStyle.Regular, GraphicsUnit.Point, 0);
-      bLeave.Image = (Image) Resources.WAMA_loadDefault;
+      bLeave.Image = Resources.WAMA_loadDefault;
       bLeave.ImageAlign = ContentAlignment.MiddleLeft;
       bLeave.Location = new Point(249, 32);
       bLeave.Margin = new Padding(4, 5, 4, 5);
