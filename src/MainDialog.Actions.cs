@@ -703,7 +703,7 @@ namespace WhereAreMyAircraft
             }
         }
 
-        private void label1_Click(object sender, EventArgs e)
+        private void lblClose_Click(object sender, EventArgs e)
         {
             minimizeTimeout = 0;
             shutdownTimeout = -1;

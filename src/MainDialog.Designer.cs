@@ -590,7 +590,7 @@ namespace WhereAreMyAircraft
       lblClose.Size = new Size(25, 28);
       lblClose.TabIndex = 2;
       lblClose.Text = "X";
-      lblClose.Click += new EventHandler(label1_Click);
+      lblClose.Click += new EventHandler(lblClose_Click);
       lblTop.AutoSize = true;
       lblTop.Font = new Font("Microsoft Sans Serif", 9.75f, FontStyle.Regular, GraphicsUnit.Point, 0);
       lblTop.Location = new Point(64, 9);
