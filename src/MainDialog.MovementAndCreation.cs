@@ -258,12 +258,12 @@ namespace WhereAreMyAircraft
                         }
                         SIMCONNECT_DATA_WAYPOINT[] waypoints = new SIMCONNECT_DATA_WAYPOINT[routelist.Count];
                         int index = 0;
-                        foreach (SIMCONNECT_DATA_WAYPOINT wp2 in routelist)
+                        foreach (SIMCONNECT_DATA_WAYPOINT routeWaypoint in routelist)
                         {
                             if (index == waypoints.Length)
                                 break;
 
-                            waypoints[index++] = wp2;
+                            waypoints[index++] = routeWaypoint;
                         }
 
                         // SetDataOnSimObject takes the waypoints as an object array, so the
@@ -322,15 +322,15 @@ namespace WhereAreMyAircraft
 
         public StaticAircraft getCreatedAi(uint requestId)
         {
-            foreach (StaticAircraft df in this.createAiFIFO)
+            foreach (StaticAircraft pending in this.createAiFIFO)
             {
-                if ((uint)df.boundCreateRequest() == requestId)
+                if ((uint)pending.boundCreateRequest() == requestId)
                 {
                     // Removing inside the foreach over the same list is only valid because the
                     // method returns straight after the removal, so the enumerator is never
                     // advanced again.
-                    this.createAiFIFO.Remove(df);
-                    return df;
+                    this.createAiFIFO.Remove(pending);
+                    return pending;
                 }
             }
 
@@ -339,15 +339,15 @@ namespace WhereAreMyAircraft
 
         public StaticObject getCreatedObject(uint requestId)
         {
-            foreach (StaticObject cop in this.createObjectsFIFO)
+            foreach (StaticObject pending in this.createObjectsFIFO)
             {
-                if ((uint)cop.boundCreateRequest() == requestId)
+                if ((uint)pending.boundCreateRequest() == requestId)
                 {
                     // Removal during enumeration works here only because the method returns at
                     // once; letting the loop continue after a removal would make the enumerator
                     // throw.
-                    this.createObjectsFIFO.Remove(cop);
-                    return cop;
+                    this.createObjectsFIFO.Remove(pending);
+                    return pending;
                 }
 
             }
