@@ -128,14 +128,14 @@ namespace WhereAreMyAircraft
         /// </summary>
         public int GetFreeCreateRequestOffset()
         {
-            DATA_REQUESTS baseOffset = DATA_REQUESTS.REQUEST_AI_BASE;
+            DATA_REQUESTS baseRequest = DATA_REQUESTS.REQUEST_AI_BASE;
             int count = 0;
-            while ((int)baseOffset + count <= (int)DATA_REQUESTS.REQUEST_AI_END)
+            while ((int)baseRequest + count <= (int)DATA_REQUESTS.REQUEST_AI_END)
             {
                 bool found = false;
                 foreach (StaticAircraft sa in createAiFIFO)
                 {
-                    if ((int)(sa.boundCreateRequest()) == ((int)baseOffset + count))
+                    if ((int)(sa.boundCreateRequest()) == ((int)baseRequest + count))
                     {
                         found = true; break;
                     }
@@ -156,14 +156,14 @@ namespace WhereAreMyAircraft
         /// </summary>
         public int GetFreeObjectCreateRequestOffset()
         {
-            DATA_REQUESTS baseOffset = DATA_REQUESTS.REQUEST_OBJECT_BASE;
+            DATA_REQUESTS baseRequest = DATA_REQUESTS.REQUEST_OBJECT_BASE;
             int count = 0;
-            while ((int)baseOffset + count <= (int)DATA_REQUESTS.REQUEST_OBJECT_END)
+            while ((int)baseRequest + count <= (int)DATA_REQUESTS.REQUEST_OBJECT_END)
             {
                 bool found = false;
                 foreach (StaticObject so in createObjectsFIFO)
                 {
-                    if ((int)(so.boundCreateRequest()) == ((int)baseOffset + count))
+                    if ((int)(so.boundCreateRequest()) == ((int)baseRequest + count))
                     {
                         found = true; break;
                     }

@@ -981,12 +981,12 @@ namespace WhereAreMyAircraft
         /// Load is meant for the disconnected state and Database for the connected one. A
         /// successful connect calls this with (false, true).
         /// </summary>
-        private void setButtons(bool bLoad, bool bSave)
+        private void setButtons(bool bLoad, bool bDatabase)
         {
             minimizeTimeout = 0;
 
             buttonLoad.Enabled = bLoad;
-            buttonDatabase.Enabled = bSave;
+            buttonDatabase.Enabled = bDatabase;
 
         }
 
