@@ -262,11 +262,11 @@ namespace WhereAreMyAircraft
         }
 
 
-        public void UnLoadPayloadItem(PayloadStation pls, InventoryItem ite, double directionDegrees, double distanceFeet)
+        public void UnLoadPayloadItem(PayloadStation pls, InventoryItem item, double directionDegrees, double distanceFeet)
         {
             
             //  1- remove item from payload station
-            pls.RemoveItem(ite);
+            pls.RemoveItem(item);
             UpdateWeight();
 
             // 2- look for scenery object around aircraft to attach it unloaded item to
@@ -305,9 +305,9 @@ namespace WhereAreMyAircraft
             }
             // create a new object to add to the scene chosen (probably the Unloaded Objects Scene)
             GeoLocation goal = GeoCalc.FindPointAtDistanceFrom(userPosition, GeoCalc.Normalize(GeoCalc.RadiansToDegrees(userPosition.Heading) + directionDegrees), distanceFeet / Definitions.NmInFeet);
-            goal.Title = ite.simObjectTitle;
-            goal.Pitch = ite.pitch;
-            goal.Bank = ite.bank;
+            goal.Title = item.simObjectTitle;
+            goal.Pitch = item.pitch;
+            goal.Bank = item.bank;
             // The unloaded object takes the aircraft's heading, not the unload direction.
             goal.Heading = userPosition.Heading;
             ObjectPosition newObjPos = profile.AddSceneryToDataBase(survey.guid, goal);

@@ -1035,8 +1035,8 @@ namespace WhereAreMyAircraft
                             }
 
                              nowDt = DateTime.Now;
-                            long durationX = nowDt.Ticks - lastAiUpdate.Ticks;
-                            TimeSpan lastAiSpan = new TimeSpan(durationX);
+                            long aiElapsedTicks = nowDt.Ticks - lastAiUpdate.Ticks;
+                            TimeSpan lastAiSpan = new TimeSpan(aiElapsedTicks);
 
 
                             // AI positions are polled every 0.25 s while the live map runs, or
