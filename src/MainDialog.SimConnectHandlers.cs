@@ -392,7 +392,6 @@ namespace WhereAreMyAircraft
                                     conflict = false;
                                     break;
                                 }
-                                // object class evaluation
                                 double d = GeoCalc.distanceFeet(aiStat.location, aiLocation);
                                 // The conflict test uses half of the AI wingspan plus the full
                                 // Wingspan stored on the static aircraft, in feet. For example, a
