@@ -21,7 +21,7 @@ namespace WhereAreMyAircraft.KML {
         private PictureBox pictureBox3;
         private Panel panel1;
         private CheckBox cbAutoStart;
-        private ResizeIconButton button1;
+        private ResizeIconButton buttonClose;
         private ResizeIconButton bStop;
         private ResizeIconButton bStart;
         private CheckBox cbGeSeparate;
@@ -133,7 +133,7 @@ namespace WhereAreMyAircraft.KML {
         }
 
 
-        private void button1_Click(object sender, EventArgs e) {
+        private void buttonClose_Click(object sender, EventArgs e) {
 
             this.Close();
 
@@ -220,7 +220,7 @@ namespace WhereAreMyAircraft.KML {
             this.label1 = new Label();
             this.nudFollowAlt = new NumericUpDown();
             this.cbAutoStart = new CheckBox();
-            this.button1 = new ResizeIconButton();
+            this.buttonClose = new ResizeIconButton();
             this.bStop = new ResizeIconButton();
             this.bStart = new ResizeIconButton();
             this.cbGeSeparate = new CheckBox();
@@ -300,7 +300,7 @@ namespace WhereAreMyAircraft.KML {
             this.panel1.Controls.Add(this.label1);
             this.panel1.Controls.Add(this.nudFollowAlt);
             this.panel1.Controls.Add(this.cbAutoStart);
-            this.panel1.Controls.Add(this.button1);
+            this.panel1.Controls.Add(this.buttonClose);
             this.panel1.Controls.Add(this.bStop);
             this.panel1.Controls.Add(this.bStart);
             this.panel1.Controls.Add(this.cbGeSeparate);
@@ -367,20 +367,20 @@ namespace WhereAreMyAircraft.KML {
             this.cbAutoStart.UseVisualStyleBackColor = true;
             this.cbAutoStart.Click += new EventHandler(this.cbAutoStart_CheckedChanged);
             // 
-            // button1
+            // buttonClose
             // 
-            this.button1.BackColor = Color.Gainsboro;
-            this.button1.BorderWidth = 2;
-            this.button1.FlatAppearance.BorderColor = Color.FromArgb(255, 90, 0);
-            this.button1.FlatAppearance.BorderSize = 2;
-            this.button1.FlatStyle = FlatStyle.Flat;
-            this.button1.Location = new System.Drawing.Point(741, 283);
-            this.button1.Name = "button1";
-            this.button1.Size = new Size(106, 45);
-            this.button1.TabIndex = 42;
-            this.button1.Text = "Close";
-            this.button1.UseVisualStyleBackColor = false;
-            this.button1.Click += new EventHandler(this.button1_Click);
+            this.buttonClose.BackColor = Color.Gainsboro;
+            this.buttonClose.BorderWidth = 2;
+            this.buttonClose.FlatAppearance.BorderColor = Color.FromArgb(255, 90, 0);
+            this.buttonClose.FlatAppearance.BorderSize = 2;
+            this.buttonClose.FlatStyle = FlatStyle.Flat;
+            this.buttonClose.Location = new System.Drawing.Point(741, 283);
+            this.buttonClose.Name = "buttonClose";
+            this.buttonClose.Size = new Size(106, 45);
+            this.buttonClose.TabIndex = 42;
+            this.buttonClose.Text = "Close";
+            this.buttonClose.UseVisualStyleBackColor = false;
+            this.buttonClose.Click += new EventHandler(this.buttonClose_Click);
             // 
             // bStop
             // 

@@ -479,7 +479,7 @@ namespace WhereAreMyAircraft.Logbook
             this.bExportRows.TabIndex = 5;
             this.bExportRows.Text = "Export selected rows";
             this.bExportRows.UseVisualStyleBackColor = false;
-            this.bExportRows.Click += new System.EventHandler(this.button1_Click);
+            this.bExportRows.Click += new System.EventHandler(this.bExportRows_Click);
             // 
             // bDeleteRows
             // 

@@ -349,7 +349,7 @@ namespace WhereAreMyAircraft.Logbook
             }
         }
 
-        private void button1_Click(object sender, EventArgs e)
+        private void bExportRows_Click(object sender, EventArgs e)
         {
             if (dgvLogBook.SelectedRows == null || dgvLogBook.SelectedRows.Count == 0)
             {

@@ -380,7 +380,7 @@ namespace WhereAreMyAircraft.Tests
                 DateTime last = File.GetLastWriteTime(live);
                 Thread.Sleep(2500);
                 Assert.Equal(last, File.GetLastWriteTime(live));
-                Assert.True(ProgramHost.Click(ges, "button1"));
+                Assert.True(ProgramHost.Click(ges, "buttonClose"));
                 Assert.True(ProgramHost.WaitFor(() => !ges.Visible));
             }
             finally
