@@ -134,14 +134,14 @@ namespace WhereAreMyAircraft.Logbook
             SQLiteCommand command;
 
             string query = "delete from logset where guid = @guid";
-            SQLiteCommand command2 = new SQLiteCommand(query, m_dbConnection);
-            command2.Parameters.AddWithValue("@guid", entry.guid ?? "");
-            command2.ExecuteNonQuery();
+            SQLiteCommand deleteCommand = new SQLiteCommand(query, m_dbConnection);
+            deleteCommand.Parameters.AddWithValue("@guid", entry.guid ?? "");
+            deleteCommand.ExecuteNonQuery();
 
             query = "delete from logentry where guid = @guid";
-            command2 = new SQLiteCommand(query, m_dbConnection);
-            command2.Parameters.AddWithValue("@guid", entry.guid ?? "");
-            command2.ExecuteNonQuery();
+            deleteCommand = new SQLiteCommand(query, m_dbConnection);
+            deleteCommand.Parameters.AddWithValue("@guid", entry.guid ?? "");
+            deleteCommand.ExecuteNonQuery();
 
             // Numbers are formatted with Definitions.Instance.culture rather than the thread
             // culture, so the decimal separator stays valid in SQL. Values rounded to 0 digits
@@ -188,10 +188,10 @@ namespace WhereAreMyAircraft.Logbook
             // stored screenshots, while an empty list deletes them all.
             if (entry.screenshots != null)
             {
-                string query3 = "delete from screenshots where leguid = @guid";
-                SQLiteCommand command3 = new SQLiteCommand(query3, m_dbConnection);
-                command3.Parameters.AddWithValue("@guid", entry.guid ?? "");
-                command3.ExecuteNonQuery();
+                string screenshotQuery = "delete from screenshots where leguid = @guid";
+                SQLiteCommand screenshotCommand = new SQLiteCommand(screenshotQuery, m_dbConnection);
+                screenshotCommand.Parameters.AddWithValue("@guid", entry.guid ?? "");
+                screenshotCommand.ExecuteNonQuery();
 
                 foreach (ScreenShot shot in entry.screenshots)
                 {
@@ -238,7 +238,7 @@ namespace WhereAreMyAircraft.Logbook
         // ---------------
         public List<LogComment> GetCommentsForLog(LogEntry entry)
         {
-            List<LogComment> downloads = new List<LogComment>();
+            List<LogComment> comments = new List<LogComment>();
 
             string sql = "SELECT leguid, sctimestamp, comment FROM comments where leguid = @guid order by sctimestamp";
             SQLiteCommand command = new SQLiteCommand(sql, m_dbConnection);
@@ -249,12 +249,12 @@ namespace WhereAreMyAircraft.Logbook
             {
                 DateTime scTimestamp = getDateTimeField(reader, "sctimestamp");
                 string comment = getStringField(reader, "comment");
-                downloads.Add(new LogComment(entry.guid, scTimestamp, comment));
+                comments.Add(new LogComment(entry.guid, scTimestamp, comment));
             }
 
             reader.Close();
 
-            return downloads;
+            return comments;
         }
 
         /// <summary>
@@ -328,7 +328,7 @@ namespace WhereAreMyAircraft.Logbook
 
         public List<string> GetAllAircraft()
         {
-            List<string> downloads = new List<string>();
+            List<string> allAircraft = new List<string>();
 
             string sql = "SELECT distinct aircraft FROM logentry order by aircraft";
             SQLiteCommand command = new SQLiteCommand(sql, m_dbConnection);
@@ -340,12 +340,12 @@ namespace WhereAreMyAircraft.Logbook
                 // Entries saved without an aircraft are stored as "" (see the ?? "" in
                 // AddEntryToLogbook), so they are skipped here.
                 if (aircraft.Length > 0)
-                    downloads.Add(aircraft);
+                    allAircraft.Add(aircraft);
             }
 
             reader.Close();
 
-            return downloads;
+            return allAircraft;
         }
 
         public LogEntry GetEntryFromLog(string guid)

@@ -69,7 +69,7 @@ namespace WhereAreMyAircraft.Logbook
             if (setIDs < 2)
                 setIDs = 2;
 
-            LogSet Set = new LogSet(setIDs++, latitude, longitude, altitude, DateTime.Now);
+            LogSet point = new LogSet(setIDs++, latitude, longitude, altitude, DateTime.Now);
 
             if (route == null)
             {
@@ -95,7 +95,7 @@ namespace WhereAreMyAircraft.Logbook
                 }
             }
 
-            route.Add(Set);
+            route.Add(point);
         }
 
         public void AddScreenshot(double latitude, double longitude, double altitude, DateTime scTs, string filename)
@@ -123,10 +123,10 @@ namespace WhereAreMyAircraft.Logbook
 
             if (route != null)
             {
-                foreach (LogSet key in route)
+                foreach (LogSet point in route)
                 {
-                    if (key.altitude > max)
-                        max = key.altitude;
+                    if (point.altitude > max)
+                        max = point.altitude;
                 }
             }
 
