@@ -298,8 +298,7 @@ namespace WhereAreMyAircraft.Logbook
                 if(entry.durationsim == 0)
                 {
                     // workaround at the moment, because of previously not used duration property
-                    Int64 duration = entry.arrival.timestamp.Ticks - entry.departure.timestamp.Ticks;
-                    TimeSpan t = new TimeSpan(duration);
+                    TimeSpan t = new TimeSpan(entry.arrival.timestamp.Ticks - entry.departure.timestamp.Ticks);
                     row.Cells[6].Value = t.Hours.ToString() + ":" + Definitions.make2Digits(t.Minutes);
                 }
                 else
@@ -675,7 +674,7 @@ namespace WhereAreMyAircraft.Logbook
             // "trip.html_Screenshots". It is deleted recursively first, so shots from an earlier
             // export under the same name are removed.
             if (Directory.Exists(htmlFileName + "_Screenshots")) Directory.Delete(htmlFileName+ "_Screenshots", true); // clear the first
-            DirectoryInfo scrapin = Directory.CreateDirectory(htmlFileName + "_Screenshots");
+            DirectoryInfo screenshotFolder = Directory.CreateDirectory(htmlFileName + "_Screenshots");
 
             using (StreamWriter writer = new StreamWriter(htmlFileName))
             {
@@ -769,7 +768,7 @@ namespace WhereAreMyAircraft.Logbook
                             // so shots with the same file name from different entries cannot
                             // clash. Substring(LastIndexOf(".")) needs a dot in the source file
                             // name and throws without one.
-                            FileInfo exportShotFile = new FileInfo(Path.Combine(scrapin.FullName, Guid.NewGuid() + comment.shot.fileName.Substring(comment.shot.fileName.LastIndexOf("."))));
+                            FileInfo exportShotFile = new FileInfo(Path.Combine(screenshotFolder.FullName, Guid.NewGuid() + comment.shot.fileName.Substring(comment.shot.fileName.LastIndexOf("."))));
                             File.Copy(comment.shot.fileName, exportShotFile.FullName);
                             writer.WriteLine("<TD WIDTH=75%>");
                             writer.WriteLine("<TABLE>");
@@ -945,7 +944,7 @@ namespace WhereAreMyAircraft.Logbook
                 // Convert.ToInt32 rounds to nearest with ties to even, so the maximum altitude
                 // goes to the nearest thousand. 12345 gives 12000, 12600 gives 13000, 12500 gives
                 // 12000 and 13500 gives 14000.
-                flightplan.AppendChild(CreateElement(doc, "CruisingAlt", Convert.ToInt32(Convert.ToInt32(entry.GetMaxAltitude() / 1000)*1000).ToString()));
+                flightplan.AppendChild(CreateElement(doc, "CruisingAlt", (Convert.ToInt32(entry.GetMaxAltitude() / 1000)*1000).ToString()));
                 flightplan.AppendChild(CreateElement(doc, "DepartureID", entry.departure.location));
                 flightplan.AppendChild(CreateElement(doc, "DepartureLLA", getlatLonStr(entry.departure.latitude, entry.departure.longitude, entry.departure.altitude)));
                 flightplan.AppendChild(CreateElement(doc, "DestinationID", entry.arrival.location));
@@ -979,25 +978,25 @@ namespace WhereAreMyAircraft.Logbook
         /// </summary>
         private string getlatLonStr(double lat, double lon, double alt)
         {
-            string n = "";
-            string o = "";
-            string h = "";
-            if (lat >= 0) n = "N"; else { lat = Math.Abs(lat); n = "S"; }
-            double d = Math.Truncate(lat);
-            double m = 60.0 * (lat - d);
-            double s = Math.Truncate(m);
-            double ss = Math.Truncate(60.0 * (m - s));
-            n = n + d.ToString() + "° " + s.ToString() + "' " + ss.ToString() + "\"";
-            if (lon >= 0) o = "E"; else { lon = Math.Abs(lon); o = "W"; }
-            d = Math.Truncate(lon);
-            m = 60.0 * (lon - d);
-            s = Math.Truncate(m);
-            ss = Math.Truncate(60.0 * (m - s));
-            o = o + d.ToString() + "° " + s.ToString() + "' " + ss.ToString() + "\"";
-            h = Math.Truncate(alt).ToString();
-            while (h.Length < 6) h = "0" + h;
-            h = h + ".00";
-            return n + "," + o + ",+" + h;
+            string latStr = "";
+            string lonStr = "";
+            string altStr = "";
+            if (lat >= 0) latStr = "N"; else { lat = Math.Abs(lat); latStr = "S"; }
+            double degrees = Math.Truncate(lat);
+            double minutes = 60.0 * (lat - degrees);
+            double wholeMinutes = Math.Truncate(minutes);
+            double seconds = Math.Truncate(60.0 * (minutes - wholeMinutes));
+            latStr = latStr + degrees.ToString() + "° " + wholeMinutes.ToString() + "' " + seconds.ToString() + "\"";
+            if (lon >= 0) lonStr = "E"; else { lon = Math.Abs(lon); lonStr = "W"; }
+            degrees = Math.Truncate(lon);
+            minutes = 60.0 * (lon - degrees);
+            wholeMinutes = Math.Truncate(minutes);
+            seconds = Math.Truncate(60.0 * (minutes - wholeMinutes));
+            lonStr = lonStr + degrees.ToString() + "° " + wholeMinutes.ToString() + "' " + seconds.ToString() + "\"";
+            altStr = Math.Truncate(alt).ToString();
+            while (altStr.Length < 6) altStr = "0" + altStr;
+            altStr = altStr + ".00";
+            return latStr + "," + lonStr + ",+" + altStr;
         }
 
         /// <summary>
