@@ -96,32 +96,32 @@ namespace WhereAreMyAircraft
             doc.Load(flightPlanFile);
             // SelectSingleNode returns null if DepartureID or DestinationID is absent, and
             // InnerText then throws; both elements are treated as required.
-            XmlNode x = doc.DocumentElement.SelectSingleNode("/SimBase.Document/FlightPlan.FlightPlan/DepartureID");
-            icaoDep = x.InnerText;
-            x = doc.DocumentElement.SelectSingleNode("/SimBase.Document/FlightPlan.FlightPlan/DestinationID");
-            icaoArr = x.InnerText;
+            XmlNode node = doc.DocumentElement.SelectSingleNode("/SimBase.Document/FlightPlan.FlightPlan/DepartureID");
+            icaoDep = node.InnerText;
+            node = doc.DocumentElement.SelectSingleNode("/SimBase.Document/FlightPlan.FlightPlan/DestinationID");
+            icaoArr = node.InnerText;
             cruiseAlt = 0;
-            x = doc.DocumentElement.SelectSingleNode("/SimBase.Document/FlightPlan.FlightPlan/CruisingAlt");
+            node = doc.DocumentElement.SelectSingleNode("/SimBase.Document/FlightPlan.FlightPlan/CruisingAlt");
             // CruisingAlt may be written with a fraction, so it is parsed as a double and rounded
             // to int; like the coordinates below, it is read with a dot as decimal separator.
-            if (x != null && x.InnerText != null) cruiseAlt = Convert.ToInt32(Double.Parse(x.InnerText, profile.numberFormat));
+            if (node != null && node.InnerText != null) cruiseAlt = Convert.ToInt32(Double.Parse(node.InnerText, profile.numberFormat));
 
             foreach (XmlNode n in doc.DocumentElement.SelectNodes("/SimBase.Document/FlightPlan.FlightPlan/ATCWaypoint"))
             {
-                XmlNode iw = n.SelectSingleNode("WorldPosition");
+                XmlNode worldPosition = n.SelectSingleNode("WorldPosition");
                 // getLocationFromLLAString returns null when WorldPosition does not split into
                 // exactly three comma parts, and setting Name on that null would throw.
-                GeoLocation l = getLocationFromLLAString(iw.InnerText);
-                foreach (XmlAttribute a in n.Attributes)
+                GeoLocation waypoint = getLocationFromLLAString(worldPosition.InnerText);
+                foreach (XmlAttribute attribute in n.Attributes)
                 {
                     // The attribute name is compared case-insensitively, so "id" and "ID" both set
                     // the waypoint name.
-                    if (a.Name.ToLower().Equals("id"))
+                    if (attribute.Name.ToLower().Equals("id"))
                     {
-                        l.Name = a.Value;
+                        waypoint.Name = attribute.Value;
                     }
                 }
-                waypoints.Add(l);
+                waypoints.Add(waypoint);
             }
         }
 
@@ -400,8 +400,7 @@ namespace WhereAreMyAircraft
         private double parseAltStr(string altstr)
         {
             //parts[2] = "ssssss.ss
-            double disc = Convert.ToDouble(decimal.Parse(altstr.Substring(1), profile.numberFormat));
-            return (disc);
+            return Convert.ToDouble(decimal.Parse(altstr.Substring(1), profile.numberFormat));
         }
 
         /// <summary>

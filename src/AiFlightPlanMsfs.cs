@@ -66,10 +66,10 @@ namespace WhereAreMyAircraft {
             if (node != null && node.InnerText != null) cruiseAlt = Convert.ToInt32(Double.Parse(node.InnerText, profile.numberFormat));
 
             foreach (XmlNode nav in xDoc.DocumentElement.SelectNodes("/SimBase.Document/FlightPlan.FlightPlan/ATCWaypoint")) {
-                XmlNode naviaid = nav.SelectSingleNode("WorldPosition");
+                XmlNode worldPosition = nav.SelectSingleNode("WorldPosition");
                 // Returns null when WorldPosition does not split into three comma-separated parts,
                 // and setting Name then throws.
-                GeoLocation loc = getLocationFromLLAString(naviaid.InnerText);
+                GeoLocation loc = getLocationFromLLAString(worldPosition.InnerText);
                 foreach (XmlAttribute attrib in nav.Attributes) {
                     // The id attribute is matched without regard to case and gives the waypoint
                     // its name.
@@ -350,10 +350,8 @@ namespace WhereAreMyAircraft {
         }
 
         private double parseAltStr(string altstr) {
-            double result;
             // The leading sign character is dropped, so "-000100.00" would still read as +100.
-            result = Convert.ToDouble(decimal.Parse(altstr.Substring(1), profile.numberFormat));
-            return result;
+            return Convert.ToDouble(decimal.Parse(altstr.Substring(1), profile.numberFormat));
         }
 
         /// <summary>
