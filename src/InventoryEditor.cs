@@ -117,10 +117,10 @@ namespace WhereAreMyAircraft
             {
                 // Shifting the form by the pointer's offset from the press point keeps that point
                 // under the cursor.
-                Point VarPointMove = this.Location;
-                VarPointMove.X += e.X - _Offset.X;
-                VarPointMove.Y += e.Y - _Offset.Y;
-                this.Location = VarPointMove;
+                Point newlocation = this.Location;
+                newlocation.X += e.X - _Offset.X;
+                newlocation.Y += e.Y - _Offset.Y;
+                this.Location = newlocation;
             }
         }
 

@@ -18,33 +18,33 @@ namespace WhereAreMyAircraft
         public String precipitation;
         public String visibility;
         public String pressure;
-        public void update(MainDialog.acPositionStruct sus)
+        public void update(MainDialog.acPositionStruct position)
         {
-            this.verticalspeed = sus.verticalSpeed;
-            this.lateralspeed = sus.lateralSpeed;
-            this.longitudinalspeed = sus.longinalSpeed;
-            this.pitch = sus.pitch;
-            this.bank = sus.bank;
-            this.heading = sus.heading;
-            this.wind = Math.Round(sus.ambientWindDirection, 0).ToString() +
-                    " °, " + Math.Round(sus.ambientWindVelocity, 0).ToString() + " kn";
-            this.temperature = Math.Round(sus.ambientTemperature, 0).ToString() + " C";
+            this.verticalspeed = position.verticalSpeed;
+            this.lateralspeed = position.lateralSpeed;
+            this.longitudinalspeed = position.longinalSpeed;
+            this.pitch = position.pitch;
+            this.bank = position.bank;
+            this.heading = position.heading;
+            this.wind = Math.Round(position.ambientWindDirection, 0).ToString() +
+                    " °, " + Math.Round(position.ambientWindVelocity, 0).ToString() + " kn";
+            this.temperature = Math.Round(position.ambientTemperature, 0).ToString() + " C";
             // Visibility arrives in meters and is converted to nautical miles, capped at 100 so
             // very clear air shows "100 nm".
-            double visibilityNm = sus.ambientVisibility / Definitions.NmInMeters;
+            double visibilityNm = position.ambientVisibility / Definitions.NmInMeters;
             if (visibilityNm > 100)
                 visibilityNm = 100;
             this.visibility = Math.Round(visibilityNm, 0).ToString() + " nm";
-            this.pressure = Math.Round(sus.barometricPressure, 0).ToString() + " Millibars";
+            this.pressure = Math.Round(position.barometricPressure, 0).ToString() + " Millibars";
 
             // Stays "None" when the precipitation state is 2; otherwise the rate word and the kind
             // are joined.
             this.precipitation = "None";
-            if (sus.ambientPrecipState != 2)
+            if (position.ambientPrecipState != 2)
             {
                 // A rate outside 0 to 4 leaves "None" in place, and the kind below may then be
                 // appended to it.
-                switch (sus.ambientPrecipRate)
+                switch (position.ambientPrecipRate)
                 {
                     case 0:
                         this.precipitation = "Very light ";
@@ -64,7 +64,7 @@ namespace WhereAreMyAircraft
                 }
                 // Only states 4 and 8 add a kind; any other state leaves just the rate word with
                 // its trailing space.
-                switch (sus.ambientPrecipState)
+                switch (position.ambientPrecipState)
                 {
                     case 4:
                         this.precipitation += "rain";

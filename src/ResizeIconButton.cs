@@ -30,7 +30,7 @@ namespace WhereAreMyAircraft {
             if (Image != null && Image.Width == 256) { 
                // Scales to two thirds of the button height, e.g. a 36-pixel button gets a 24x24
                // icon; the result is square whatever the source aspect.
-               Image = (Image)ResizeImage(Image, Height * 2 / 3, Height * 2 / 3);
+               Image = ResizeImage(Image, Height * 2 / 3, Height * 2 / 3);
             }
         }
 

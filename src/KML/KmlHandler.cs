@@ -688,9 +688,7 @@ namespace WhereAreMyAircraft.KML
                 // Colours are created lazily and kept on the handler, so the plan and route keep
                 // the same colours across live refreshes.
                 if (userColors == null) userColors = new ColorHolder("user");
-                // cruiseAlt is parsed with the profile number format, so it must be written in
-                // that format.
-                folder.Placemarks.Add(GetPlaceMarkLine(userFp.waypoints, Convert.ToDouble(userFp.cruiseAlt, profile.numberFormat), userColors));
+                folder.Placemarks.Add(GetPlaceMarkLine(userFp.waypoints, userFp.cruiseAlt, userColors));
                 kmlData.Document.folders.Add(folder);
             }
 
