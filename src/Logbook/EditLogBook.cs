@@ -305,7 +305,7 @@ namespace WhereAreMyAircraft.Logbook
                 {
                     // durationsim is in seconds, and a TimeSpan tick is 100 ns, hence the factor
                     // 10,000,000. For example 5400 s gives 54,000,000,000 ticks, shown as "1:30".
-                    TimeSpan t = new TimeSpan(Convert.ToInt64(entry.durationsim * 10000000));
+                    TimeSpan t = new TimeSpan(Convert.ToInt64(entry.durationsim * TimeSpan.TicksPerSecond));
                     row.Cells[6].Value = t.Hours.ToString() + ":" + Definitions.make2Digits(t.Minutes);
                 }
                 row.Cells[7].Value = Math.Round(entry.milesTraveled, 1);
@@ -465,7 +465,7 @@ namespace WhereAreMyAircraft.Logbook
                 Int64 tsim = entry.arrival.timestamp.Ticks - entry.departure.timestamp.Ticks;
                 // The "Time away" column takes durationsim. If that has zero hours and zero
                 // minutes (any span under a minute too), it falls back to arrival minus departure.
-                TimeSpan t = new TimeSpan(Convert.ToInt64(entry.durationsim * 10000000));
+                TimeSpan t = new TimeSpan(Convert.ToInt64(entry.durationsim * TimeSpan.TicksPerSecond));
                 if (t.Hours + t.Minutes == 0) t = new TimeSpan(tsim);
                 row.Add(t.Hours.ToString() + ":" + Definitions.make2Digits(t.Minutes));
                 row.Add(Math.Round(entry.milesTraveled, 1).ToString());
@@ -637,7 +637,7 @@ namespace WhereAreMyAircraft.Logbook
                 }
                 writer.WriteLine("<TD>" + commentDep + "</TD>");
                 Int64 tsim = entry.arrival.timestamp.Ticks - entry.departure.timestamp.Ticks;
-                TimeSpan t = new TimeSpan(Convert.ToInt64(entry.durationsim * 10000000));
+                TimeSpan t = new TimeSpan(Convert.ToInt64(entry.durationsim * TimeSpan.TicksPerSecond));
                 if (t.Hours + t.Minutes == 0) t = new TimeSpan(tsim);
                 writer.WriteLine("<TD>" + t.Hours.ToString() + ":" + Definitions.make2Digits(t.Minutes) + "</TD>");
                 writer.WriteLine("<TD>" + Math.Round(entry.milesTraveled, 1).ToString() + "</TD>");
@@ -694,7 +694,7 @@ namespace WhereAreMyAircraft.Logbook
                     writer.WriteLine("<B>  Payload " + Math.Round(entry.payload, 1).ToString() + " lb<br/></B>");
                     writer.WriteLine("<B>  Fuel burn " + Math.Round(entry.fuelburn, 1).ToString() + " lb<br/></B>");
                     Int64 tsim = entry.arrival.timestamp.Ticks - entry.departure.timestamp.Ticks;
-                    TimeSpan t = new TimeSpan(Convert.ToInt64(entry.durationsim * 10000000));
+                    TimeSpan t = new TimeSpan(Convert.ToInt64(entry.durationsim * TimeSpan.TicksPerSecond));
                     if (t.Hours + t.Minutes == 0) t = new TimeSpan(tsim);
                     writer.WriteLine("<B>  Time away " + t.Hours.ToString() + ":" + Definitions.make2Digits(t.Minutes) + "<br/></B>");
                     t = new TimeSpan(tsim);

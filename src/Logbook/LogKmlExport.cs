@@ -52,7 +52,7 @@ namespace WhereAreMyAircraft.Logbook
                     Definitions.GoogleEarthDeparture, "ff00ff00"));
 
                 // Time away as in the logbook grid: the simulator duration, else the clock time.
-                TimeSpan t = new TimeSpan(Convert.ToInt64(entry.durationsim * 10000000));
+                TimeSpan t = new TimeSpan(Convert.ToInt64(entry.durationsim * TimeSpan.TicksPerSecond));
                 if (t.Hours + t.Minutes == 0) t = new TimeSpan(entry.arrival.timestamp.Ticks - entry.departure.timestamp.Ticks);
                 folder.Placemarks.Add(GetPin(entry.arrival, "Arrival " + entry.arrival.location,
                     "Arrival " + entry.arrival.timestamp.ToString("yyyy-MM-dd HH:mm") +
