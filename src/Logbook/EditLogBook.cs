@@ -749,17 +749,17 @@ namespace WhereAreMyAircraft.Logbook
                             writer.WriteLine("Latitude: " + Math.Round(comment.shot.latitude, 10).ToString("F10", Definitions.Instance.culture) + "<br/>");
                             writer.WriteLine("Longitude: " + Math.Round(comment.shot.longitude, 10).ToString("F10", Definitions.Instance.culture) + "<br/>");
                             writer.WriteLine("Altitude: " + Math.Round(comment.shot.altitude, 0).ToString("F0", Definitions.Instance.culture) + " ft<br/>");
-                            GeoLocation l = new GeoLocation(comment.shot.latitude, comment.shot.longitude);
+                            GeoLocation shotLocation = new GeoLocation(comment.shot.latitude, comment.shot.longitude);
                             if (entry.departure != null)
                             {
-                                double d = GeoCalc.distanceFeet(l, new GeoLocation(entry.departure.latitude, entry.departure.longitude));
+                                double d = GeoCalc.distanceFeet(shotLocation, new GeoLocation(entry.departure.latitude, entry.departure.longitude));
                                 // distanceFeet returns feet, and dividing by NmInFeet gives
                                 // nautical miles shown with two decimals in the profile culture.
                                 writer.WriteLine(Math.Round(d / Definitions.NmInFeet, 2).ToString("F2", Definitions.Instance.culture) + " nm from departure " + entry.departure.location + "<br/>");
                             }
                             if (entry.arrival != null)
                             {
-                                double d = GeoCalc.distanceFeet(l, new GeoLocation(entry.arrival.latitude, entry.arrival.longitude));
+                                double d = GeoCalc.distanceFeet(shotLocation, new GeoLocation(entry.arrival.latitude, entry.arrival.longitude));
                                 writer.WriteLine(Math.Round(d / Definitions.NmInFeet, 2).ToString("F2", Definitions.Instance.culture) + " nm from arrival " + entry.arrival.location + "<br/>");
                             }
 
