@@ -1503,13 +1503,13 @@ namespace WhereAreMyAircraft
             {
                 latitude = "S";
             }
-            double num = Math.Abs(latitudeFar);
-            double y = Math.Floor(num);
-            latitude = latitude + Math.Abs(Convert.ToInt32(y)).ToString() + '°'.ToString() + " ";
-            double y2 = Math.Floor((num - y) * 60.0);
-            latitude = latitude + Math.Abs(Convert.ToInt32(y2)).ToString() + '\''.ToString() + " ";
-            double num5 = ((num - y) - (y2 / 60.0)) * 3600.0;
-            latitude = latitude + Math.Round(num5, 2).ToString("F2", Definitions.Instance.culture) + "\"";
+            double absoluteDegrees = Math.Abs(latitudeFar);
+            double degrees = Math.Floor(absoluteDegrees);
+            latitude = latitude + Math.Abs(Convert.ToInt32(degrees)).ToString() + '°'.ToString() + " ";
+            double minutes = Math.Floor((absoluteDegrees - degrees) * 60.0);
+            latitude = latitude + Math.Abs(Convert.ToInt32(minutes)).ToString() + '\''.ToString() + " ";
+            double seconds = ((absoluteDegrees - degrees) - (minutes / 60.0)) * 3600.0;
+            latitude = latitude + Math.Round(seconds, 2).ToString("F2", Definitions.Instance.culture) + "\"";
             return latitude;
         }
 
@@ -1527,13 +1527,13 @@ namespace WhereAreMyAircraft
             {
                 longitude = "E";
             }
-            double num = Math.Abs(longitudeFar);
-            double y = Math.Floor(num);
-            longitude = longitude + Math.Abs(Convert.ToInt32(y)).ToString() + '°'.ToString() + " ";
-            double y2 = Math.Floor((num - y) * 60.0);
-            longitude = longitude + Math.Abs(Convert.ToInt32(y2)).ToString() + '\''.ToString() + " ";
-            double num5 = ((num - y) - (y2 / 60.0)) * 3600.0;
-            longitude = longitude + Math.Round(num5, 2).ToString("F2", Definitions.Instance.culture) + "\"";
+            double absoluteDegrees = Math.Abs(longitudeFar);
+            double degrees = Math.Floor(absoluteDegrees);
+            longitude = longitude + Math.Abs(Convert.ToInt32(degrees)).ToString() + '°'.ToString() + " ";
+            double minutes = Math.Floor((absoluteDegrees - degrees) * 60.0);
+            longitude = longitude + Math.Abs(Convert.ToInt32(minutes)).ToString() + '\''.ToString() + " ";
+            double seconds = ((absoluteDegrees - degrees) - (minutes / 60.0)) * 3600.0;
+            longitude = longitude + Math.Round(seconds, 2).ToString("F2", Definitions.Instance.culture) + "\"";
             return longitude;
         }
 
