@@ -223,12 +223,12 @@ namespace WhereAreMyAircraft
             // same mapping.
             if (profile.DataBaseReadOnly)
             {
-                pbReadOnly.Image = (Image)Properties.Resources.WAMA_on_red;
+                pbReadOnly.Image = Properties.Resources.WAMA_on_red;
                 lbSetDb.ForeColor = Color.Red;
             }
             else
             {
-                pbReadOnly.Image = (Image)Properties.Resources.WAMA_off_green;
+                pbReadOnly.Image = Properties.Resources.WAMA_off_green;
                 lbSetDb.ForeColor = Color.Black;
             }
 
@@ -1362,12 +1362,12 @@ namespace WhereAreMyAircraft
             profile.DataBaseReadOnly = !profile.DataBaseReadOnly;
             if (profile.DataBaseReadOnly)
             {
-                pbReadOnly.Image = (Image)Properties.Resources.WAMA_on_red;
+                pbReadOnly.Image = Properties.Resources.WAMA_on_red;
                 lbSetDb.ForeColor = Color.Red;
             }
             else
             {
-                pbReadOnly.Image = (Image)Properties.Resources.WAMA_off_green;
+                pbReadOnly.Image = Properties.Resources.WAMA_off_green;
                 lbSetDb.ForeColor = Color.Black;
                 
                 SaveDialog qdlg = new SaveDialog();
@@ -2661,7 +2661,7 @@ namespace WhereAreMyAircraft
             // pbReadOnly
             // 
             this.pbReadOnly.BackgroundImageLayout = ImageLayout.None;
-            this.pbReadOnly.Image = (Image)Properties.Resources.WAMA_off_green;
+            this.pbReadOnly.Image = Properties.Resources.WAMA_off_green;
             this.pbReadOnly.Location = new Point(499, 3);
             this.pbReadOnly.Name = "pbReadOnly";
             this.pbReadOnly.Size = new Size(54, 25);
@@ -2704,7 +2704,7 @@ namespace WhereAreMyAircraft
             // 
             // pictureBox1
             // 
-            this.pictureBox1.Image = (Image)Properties.Resources.wamaicon;
+            this.pictureBox1.Image = Properties.Resources.wamaicon;
             this.pictureBox1.Location = new Point(5, 0);
             this.pictureBox1.Name = "pictureBox1";
             this.pictureBox1.Size = new Size(27, 27);
