@@ -591,14 +591,14 @@ namespace WhereAreMyAircraft.Database
 			if (icao == null)
 				return new List<GateInformation>();
 
-			List<GateInformation> airports;
-			if (gateDict.TryGetValue(icao, out airports))
+			List<GateInformation> gates;
+			if (gateDict.TryGetValue(icao, out gates))
 			{
-				return airports;
+				return gates;
 			}
 			else
 			{
-				airports = new List<GateInformation>();
+				gates = new List<GateInformation>();
 
 				if (icao != null)
 				{
@@ -617,15 +617,15 @@ namespace WhereAreMyAircraft.Database
 						gateInfo.airport = getStringField(reader, "icao");
 						gateInfo.name = getStringField(reader, "gatename");
 
-						airports.Add(gateInfo);
+						gates.Add(gateInfo);
 					}
 					reader.Close();
 
 					// An airport with no gates is cached as an empty list, so later calls skip the
 					// query until ClearGates removes the entry.
-					gateDict.Add(icao, airports);
+					gateDict.Add(icao, gates);
 				}
-				return airports;
+				return gates;
 			}
 		}
 
