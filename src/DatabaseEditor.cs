@@ -167,7 +167,7 @@ namespace WhereAreMyAircraft
             soFinder = new SimObjectFinder(treeView1, progressBar1);
 
             this.Load += new System.EventHandler(DatabaseEditor_Load);
-            this.FormClosing += new FormClosingEventHandler(ProfileForm_FormClosing);
+            this.FormClosing += new FormClosingEventHandler(DatabaseEditor_FormClosing);
 
             lblTop.Text = "Edit Database";
             myToolTip = new ToolTip();
@@ -186,7 +186,7 @@ namespace WhereAreMyAircraft
             buttonWarpMe.BorderWidth=1;
 
             dgvSceneObjects.MouseDown += new MouseEventHandler(dgvSceneObjects_MouseDown);
-            dgvSceneObjects.CellEndEdit += new DataGridViewCellEventHandler(dataGridView1_CellEndEdit);
+            dgvSceneObjects.CellEndEdit += new DataGridViewCellEventHandler(dgvSceneObjects_CellEndEdit);
             contextMenuStrip1.ItemClicked += new ToolStripItemClickedEventHandler(contextMenuStrip1_Click);
             
 
@@ -411,7 +411,7 @@ namespace WhereAreMyAircraft
         /// Saves the description column (4). A null value writes nothing. The edited row also
         /// becomes the selected object.
         /// </summary>
-        void dataGridView1_CellEndEdit(object sender, DataGridViewCellEventArgs e)
+        void dgvSceneObjects_CellEndEdit(object sender, DataGridViewCellEventArgs e)
         {
 
             if (selectedScene == null) return;
@@ -770,7 +770,7 @@ namespace WhereAreMyAircraft
         /// Runs for every close path, so the locked object is always released. The main dialog is
         /// found by its name "MainDialog" among the open forms.
         /// </summary>
-        void ProfileForm_FormClosing(object sender, FormClosingEventArgs e)
+        void DatabaseEditor_FormClosing(object sender, FormClosingEventArgs e)
         {
             MainDialog.Instance.ReleaseLockedObject();
             DatabaseEditor.instance = null;
