@@ -473,10 +473,10 @@ namespace WhereAreMyAircraft
                 {
                     if (op.guid.Equals(selectedObjectGuid))
                     {
-                        ChangeScene T = new ChangeScene();
-                        T.Initialize(selectedScene.guid, op);
-                        T.FormClosed += new FormClosedEventHandler(dlg_FormClosed);
-                        T.ShowDialog(this);
+                        ChangeScene dlg = new ChangeScene();
+                        dlg.Initialize(selectedScene.guid, op);
+                        dlg.FormClosed += new FormClosedEventHandler(dlg_FormClosed);
+                        dlg.ShowDialog(this);
                         // Stops at the first object with that guid.
                         return;
                     }
@@ -488,11 +488,11 @@ namespace WhereAreMyAircraft
                 {
                     if (op.guid.Equals(selectedObjectGuid))
                     {
-                        RouteEditor T = new RouteEditor();
+                        RouteEditor dlg = new RouteEditor();
                         
-                        T.Initialize(selectedScene.guid, selectedObjectGuid, op.route);
-                        T.FormClosed += new FormClosedEventHandler(dlg_FormClosed);
-                        T.ShowDialog(this);
+                        dlg.Initialize(selectedScene.guid, selectedObjectGuid, op.route);
+                        dlg.FormClosed += new FormClosedEventHandler(dlg_FormClosed);
+                        dlg.ShowDialog(this);
                     }
                 }
             }
