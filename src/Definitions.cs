@@ -850,13 +850,13 @@ namespace WhereAreMyAircraft
             AirportInformation airport = gateinfo.GetClosestAirport(loc, 3.0);
             foreach (AircraftPosition pos in database.positions)
             {
-                double dist3 = GeoCalc.distanceFeet(pos.GetLoc(), loc);
+                double distance = GeoCalc.distanceFeet(pos.GetLoc(), loc);
                 // Proximity is checked before the title, so any LIVE record within one wingspan is
                 // taken over by this aircraft, title included. The match radius is the incoming
                 // aircraft's wingspan, read as feet because distanceFeet is compared against it.
                 // Records are scanned in list order, so a same-title record earlier in the list
                 // can be reached before a nearby one further down.
-                if (dist3 < loc.Wingspan && pos.type == DATABASE_POSITION_TYPE.LIVE)
+                if (distance < loc.Wingspan && pos.type == DATABASE_POSITION_TYPE.LIVE)
                 {
                     pos.title = loc.Title;
                     pos.latitude = loc.Latitude;
@@ -1405,9 +1405,9 @@ namespace WhereAreMyAircraft
         /// </summary>
         public bool IsDefaultVehicle(string title)
         {
-            foreach (AircraftPosition pos2 in database.favourites)
+            foreach (AircraftPosition fav in database.favourites)
             {
-                if (pos2.title.Equals(title))
+                if (fav.title.Equals(title))
                     return true;
             }
             return false;
