@@ -725,17 +725,17 @@ namespace WhereAreMyAircraft.Database
 		{
 			try
 			{
-				bool success = false;
+				bool found = false;
 				string sql = "SELECT title FROM sceneryarea WHERE title='" + escStr(title) + "'";
 				SQLiteCommand command = new SQLiteCommand(sql, m_dbConnection);
 				SQLiteDataReader reader = command.ExecuteReader();
 				if (reader.Read())
 				{
-					success = true;
+					found = true;
 				}
 				reader.Close();
 
-				if (success)
+				if (found)
 				{
 					sql = "update sceneryarea set included = " + (included ? "1" : "0") + " where title='" + escStr(title) + "'";
 					command = new SQLiteCommand(sql, m_dbConnection);
@@ -756,17 +756,17 @@ namespace WhereAreMyAircraft.Database
 		{
 			try
 			{
-				bool success = false;
+				bool found = false;
 				string sql = "SELECT title FROM sceneryarea WHERE title='" + escStr(title) + "'";
 				SQLiteCommand command = new SQLiteCommand(sql, m_dbConnection);
 				SQLiteDataReader reader = command.ExecuteReader();
 				if (reader.Read())
 				{
-					success = true;
+					found = true;
 				}
 				reader.Close();
 
-				if (success)
+				if (found)
 				{
 
 				}
