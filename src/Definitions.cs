@@ -1505,9 +1505,9 @@ namespace WhereAreMyAircraft
             }
             double absoluteDegrees = Math.Abs(latitudeFar);
             double degrees = Math.Floor(absoluteDegrees);
-            latitude = latitude + Math.Abs(Convert.ToInt32(degrees)).ToString() + '°'.ToString() + " ";
+            latitude = latitude + Math.Abs(Convert.ToInt32(degrees)).ToString() + "° ";
             double minutes = Math.Floor((absoluteDegrees - degrees) * 60.0);
-            latitude = latitude + Math.Abs(Convert.ToInt32(minutes)).ToString() + '\''.ToString() + " ";
+            latitude = latitude + Math.Abs(Convert.ToInt32(minutes)).ToString() + "' ";
             double seconds = ((absoluteDegrees - degrees) - (minutes / 60.0)) * 3600.0;
             latitude = latitude + Math.Round(seconds, 2).ToString("F2", Definitions.Instance.culture) + "\"";
             return latitude;
@@ -1529,9 +1529,9 @@ namespace WhereAreMyAircraft
             }
             double absoluteDegrees = Math.Abs(longitudeFar);
             double degrees = Math.Floor(absoluteDegrees);
-            longitude = longitude + Math.Abs(Convert.ToInt32(degrees)).ToString() + '°'.ToString() + " ";
+            longitude = longitude + Math.Abs(Convert.ToInt32(degrees)).ToString() + "° ";
             double minutes = Math.Floor((absoluteDegrees - degrees) * 60.0);
-            longitude = longitude + Math.Abs(Convert.ToInt32(minutes)).ToString() + '\''.ToString() + " ";
+            longitude = longitude + Math.Abs(Convert.ToInt32(minutes)).ToString() + "' ";
             double seconds = ((absoluteDegrees - degrees) - (minutes / 60.0)) * 3600.0;
             longitude = longitude + Math.Round(seconds, 2).ToString("F2", Definitions.Instance.culture) + "\"";
             return longitude;
