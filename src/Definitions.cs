@@ -220,8 +220,8 @@ namespace WhereAreMyAircraft
             kmzFile = Path.Combine(wamaDocumentsPath, "WAMA_Google_Maps_Export.kmz");
             tempKmzFile = Path.Combine(wamaDocumentsPath, "WAMA_Google_Maps_View.kmz");
 
-            iconsFolder = Path.Combine(wamaDocumentsPath, "icons"); ;
-            modelsFolder = Path.Combine(wamaDocumentsPath, "models"); ;
+            iconsFolder = Path.Combine(wamaDocumentsPath, "icons");
+            modelsFolder = Path.Combine(wamaDocumentsPath, "models");
 
             CopyIcons(false);
 
