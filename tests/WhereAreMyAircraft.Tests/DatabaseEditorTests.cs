@@ -221,8 +221,12 @@ namespace WhereAreMyAircraft.Tests
             {
                 File.Delete(flt);
             }
+            // The editor lists the new position once the import's message has closed; selected
+            // before that, the list it reloads then would choose the position selected before.
             AircraftPosition pos = null;
-            Assert.True(ProgramHost.WaitFor(() => (pos = Profile.database.positions.FirstOrDefault(p => p.title == title)) != null));
+            ComboBox positions = Field<ComboBox>(dbe, "comboBoxPlaneModels");
+            Assert.True(ProgramHost.WaitFor(() => (pos = Profile.database.positions.FirstOrDefault(p => p.title == title)) != null
+                && positions.Items.Cast<ComboItem>().Any(i => i.guid == pos.guid)));
             ProgramHost.Ui(() => dbe.SelectAircraftPageOne(pos.guid));
             return pos;
         }
