@@ -40,8 +40,9 @@ namespace WhereAreMyAircraft
 
         private void shutDownTimer_Tick(object sender, EventArgs e)
         {
-            // Still shown: the modal loop has not ended yet.
-            if (Visible) return;
+            // Still modal: ShowDialog, and with it the main window's FormClosing handler, has not
+            // returned yet (under Mono the dialog is already hidden inside its modal loop).
+            if (Modal) return;
             shutDownTimer.Stop();
             MainDialog.Instance.ShutDown();
         }
