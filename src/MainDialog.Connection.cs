@@ -57,8 +57,10 @@ namespace WhereAreMyAircraft
 				simconnect = null;
 			}
 
-			// Queued and parked aircraft and objects, and the movement loop flag, are cleared
-			// because they depend on the connection that was just closed.
+			// Queued and parked aircraft and objects, the AI traffic seen, and the movement loop
+			// flag are cleared because they depend on the connection that was just closed (a
+			// restarted simulator hands out the same object ids again).
+			realAi.Clear();
 			createAiFIFO.Clear();
 			staticAircraft.Clear();
 			createObjectsFIFO.Clear();

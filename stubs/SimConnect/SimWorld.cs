@@ -71,7 +71,8 @@ namespace LockheedMartin.Prepar3D.SimConnect
         private double routeTime;
         private readonly Stopwatch watch = Stopwatch.StartNew();
         private double lastSeconds;
-        private uint nextId = 100;
+        // Object ids stay unique while the simulator runs, also across a restart of the world.
+        private static uint nextId = 100;
         private static readonly CultureInfo Inv = CultureInfo.InvariantCulture;
 
         internal static SimWorld Instance
