@@ -57,7 +57,10 @@ namespace WhereAreMyAircraft.Tests
                     started = running = true;
                     startProgram.Set();
                 }
-                for (int i = 0; i < 600 && (main = Running()) == null; i++)
+                // Under Mono a dialog the start shows (from the main window's Load) runs while the
+                // main window's handle is still being made; until that is over, InvokeRequired is
+                // false and Invoke runs on the calling thread. The start is over once it is true.
+                for (int i = 0; i < 600 && ((main = Running()) == null || !main.InvokeRequired); i++)
                     Thread.Sleep(100);
                 if (main == null)
                     throw new TimeoutException("The main window did not open.");
@@ -214,6 +217,11 @@ namespace WhereAreMyAircraft.Tests
         /// </summary>
         public static void Quit()
         {
+            // Under Mono a closed modal window's loop runs on, hidden, until the next window message
+            // comes (a test's Invoke is not one). A main window closed inside that loop does not end
+            // Application.Run, as Mono posts the quit only from the main window's own loop; so Quit
+            // waits until the UI thread has left every ShowDialog.
+            Xunit.Assert.True(WaitFor(() => !new System.Diagnostics.StackTrace().GetFrames().Any(f => f.GetMethod()?.Name == "ShowDialog")));
             Xunit.Assert.True(Click("buttonClose"));
             Xunit.Assert.True(Click(OpenForm<QuitDialog>(), "buttonYes"));
             for (int i = 0; i < 100 && running; i++)
