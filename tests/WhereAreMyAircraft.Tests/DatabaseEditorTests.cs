@@ -153,7 +153,11 @@ namespace WhereAreMyAircraft.Tests
         }
 
         /// <summary>
-        /// Closes a window and any dialog still open over it (left by a failed step).
+        /// Closes a window and any dialog still open over it (left by a failed step). Under Mono a
+        /// closed modal window's loop runs on, hidden, until the next window message comes (a
+        /// test's Invoke is not one), and the code that showed it goes on only then; the import of
+        /// a file that holds no scene keeps that file open until its message's loop ends. So this
+        /// waits until the window is no longer modal.
         /// </summary>
         private static void Close(Form form)
         {
@@ -161,7 +165,7 @@ namespace WhereAreMyAircraft.Tests
             {
                 if (ProgramHost.Ui(() => !f.IsDisposed && f.Visible))
                     ProgramHost.Ui(() => f.Close());
-                ProgramHost.WaitFor(() => f.IsDisposed || !f.Visible);
+                ProgramHost.WaitFor(() => (f.IsDisposed || !f.Visible) && !f.Modal);
             }
         }
 
@@ -301,7 +305,7 @@ namespace WhereAreMyAircraft.Tests
 
         /// <summary>
         /// Types a path into the open file dialog (the program's own dialog under Mono) and
-        /// confirms it.
+        /// confirms it; the program uses the file once the dialog's modal loop has ended.
         /// </summary>
         private static void ChooseFile(FileDialog dialog, string path)
         {
@@ -309,7 +313,7 @@ namespace WhereAreMyAircraft.Tests
             Assert.True(ProgramHost.WaitFor(() => form.Visible));
             ProgramHost.Ui(() => Field<ComboBox>(dialog, "fileNameComboBox").Text = path);
             Assert.True(ProgramHost.Click(dialog, "openSaveButton"));
-            Assert.True(ProgramHost.WaitFor(() => !form.Visible));
+            Assert.True(ProgramHost.WaitFor(() => !form.Visible && !form.Modal));
         }
 
         private static List<string> GridColumn(DataGridView grid, int column)
