@@ -1596,8 +1596,9 @@ namespace WhereAreMyAircraft
                         //Do some processing for GeLive and AIs list maintenance
                         geCounter += 1;
                         // The live map file is exported every GeLiveInterval seconds. Google Earth
-                        // is started once, if it is not already running.
-                        if (!(geCounter < profile.GeLiveInterval)) {
+                        // is started once, if it is not already running. A sample already on its
+                        // way when Stop was clicked exports nothing.
+                        if (geLiveActive && !(geCounter < profile.GeLiveInterval)) {
                             geCounter = 0;
                             myKmlHandler.KmlExportLive(userPosition, realAi, currentFlightPlan, currentLogEntry != null ? currentLogEntry.route : null);
                             if (!geLiveLoopWritten) {

@@ -346,9 +346,11 @@ namespace WhereAreMyAircraft.Tests
                 UserClick(ges, "rbIcons");
                 Assert.Equal(new object[] { 1, false, false, false, true }, ProgramHost.Ui(() => new object[] { p.GeLiveInterval, p.GeAutoStart, p.GeFollowMe, p.GeUseAircraft3DModels, p.GeShowAircraftLabels }));
 
+                // The stand-in sends a first sample within 50 ms, so one is on its way at Stop.
                 ProgramHost.Ui(() =>
                 {
                     ProgramHost.Get<Button>(ges, "bStart").PerformClick();
+                    Thread.Sleep(200);
                     ProgramHost.Get<Button>(ges, "bStop").PerformClick();
                 });
                 Thread.Sleep(2500);
