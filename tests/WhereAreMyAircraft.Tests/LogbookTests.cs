@@ -258,10 +258,9 @@ namespace WhereAreMyAircraft.Tests
         /// </summary>
         private static void Closed(Form dialog)
         {
-            Assert.True(ProgramHost.WaitFor(() => dialog.IsDisposed || !dialog.Visible, 10));
-            // The modal loop ends after the call that saw the window hidden; the next call runs
-            // when the opener's code has finished.
-            ProgramHost.Ui(() => 0);
+            // Under Mono the closed window's modal loop runs on, hidden, until the next window
+            // message comes (a test's Invoke is not one); the opener's code goes on once it ends.
+            Assert.True(ProgramHost.WaitFor(() => (dialog.IsDisposed || !dialog.Visible) && !dialog.Modal, 10));
         }
 
         /// <summary>
@@ -272,7 +271,7 @@ namespace WhereAreMyAircraft.Tests
             Helpers.TimedMessage tm = ProgramHost.OpenForm<Helpers.TimedMessage>(10);
             Assert.NotNull(tm);
             string text = ProgramHost.Ui(() => Control<Label>(tm, "lblMessage").Text);
-            Assert.True(ProgramHost.WaitFor(() => tm.IsDisposed || !tm.Visible, 10));
+            Assert.True(ProgramHost.WaitFor(() => (tm.IsDisposed || !tm.Visible) && !tm.Modal, 10));
             return text;
         }
 
