@@ -153,11 +153,9 @@ namespace WhereAreMyAircraft.Tests
         }
 
         /// <summary>
-        /// Closes a window and any dialog still open over it (left by a failed step). Under Mono a
-        /// closed modal window's loop runs on, hidden, until the next window message comes (a
-        /// test's Invoke is not one), and the code that showed it goes on only then; the import of
-        /// a file that holds no scene keeps that file open until its message's loop ends. So this
-        /// waits until the window is no longer modal.
+        /// Closes a window and any dialog still open over it (left by a failed step), and waits
+        /// until the code that showed each has gone on (the import of a file that holds no scene
+        /// keeps that file open until its message's loop ends).
         /// </summary>
         private static void Close(Form form)
         {
@@ -165,7 +163,7 @@ namespace WhereAreMyAircraft.Tests
             {
                 if (ProgramHost.Ui(() => !f.IsDisposed && f.Visible))
                     ProgramHost.Ui(() => f.Close());
-                ProgramHost.WaitFor(() => (f.IsDisposed || !f.Visible) && !f.Modal);
+                ProgramHost.WaitClosed(f);
             }
         }
 
@@ -313,7 +311,7 @@ namespace WhereAreMyAircraft.Tests
             Assert.True(ProgramHost.WaitFor(() => form.Visible));
             ProgramHost.Ui(() => Field<ComboBox>(dialog, "fileNameComboBox").Text = path);
             Assert.True(ProgramHost.Click(dialog, "openSaveButton"));
-            Assert.True(ProgramHost.WaitFor(() => !form.Visible && !form.Modal));
+            Assert.True(ProgramHost.WaitClosed(form));
         }
 
         private static List<string> GridColumn(DataGridView grid, int column)

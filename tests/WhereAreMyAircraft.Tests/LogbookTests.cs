@@ -258,9 +258,7 @@ namespace WhereAreMyAircraft.Tests
         /// </summary>
         private static void Closed(Form dialog)
         {
-            // Under Mono the closed window's modal loop runs on, hidden, until the next window
-            // message comes (a test's Invoke is not one); the opener's code goes on once it ends.
-            Assert.True(ProgramHost.WaitFor(() => (dialog.IsDisposed || !dialog.Visible) && !dialog.Modal, 10));
+            Assert.True(ProgramHost.WaitClosed(dialog, 10));
         }
 
         /// <summary>
@@ -271,7 +269,7 @@ namespace WhereAreMyAircraft.Tests
             Helpers.TimedMessage tm = ProgramHost.OpenForm<Helpers.TimedMessage>(10);
             Assert.NotNull(tm);
             string text = ProgramHost.Ui(() => Control<Label>(tm, "lblMessage").Text);
-            Assert.True(ProgramHost.WaitFor(() => (tm.IsDisposed || !tm.Visible) && !tm.Modal, 10));
+            Assert.True(ProgramHost.WaitClosed(tm, 10));
             return text;
         }
 

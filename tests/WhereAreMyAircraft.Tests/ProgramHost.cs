@@ -189,6 +189,16 @@ namespace WhereAreMyAircraft.Tests
         }
 
         /// <summary>
+        /// Waits until a window is closed and, for a modal one, the code that showed it has gone on:
+        /// under Mono a closed modal window's loop runs on, hidden, until the next window message
+        /// comes (a test's Invoke is not one).
+        /// </summary>
+        public static bool WaitClosed(Form form, int seconds = 30)
+        {
+            return WaitFor(() => (form.IsDisposed || !form.Visible) && !form.Modal, seconds);
+        }
+
+        /// <summary>
         /// A shown window of the program of the given type (waits for it), or null; typeName picks
         /// one of Mono's own dialog forms by class name. Closed modal windows stay hidden in the
         /// list of open forms under Mono.
